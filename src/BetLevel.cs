@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class BetLevel : MonoBehaviour
+{
+    public int bet_level_index;
+}

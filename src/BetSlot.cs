@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class BetSlot : MonoBehaviour
+{
+
+    public int slot_index;
+}

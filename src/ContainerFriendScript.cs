@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class ContainerFriendScript : MonoBehaviour {
+
+    public UIScrollView ScrollAll;
+    public UIScrollView ScrollOnline;
+}

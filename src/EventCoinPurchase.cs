@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class EventCoinPurchase:EventItem
+{
+	public override void UpdateData (int extra)
+	{
+		if(this.Available){
+			if (this.Reach) {
+				
+			} 
+		}
+	}
+	
+	public override void ResetView ()
+	{
+		base.ResetView ();
+	}
+
+}

@@ -1,0 +1,38 @@
+/*
+ * Account reply holding a name, email and phone string, gold and silver balances as long, and an
+ * Int32 level, keyed 17, 13, 14, 18, 19 and 23. The keys need not follow the declaration order.
+ */
+using GameProtocol.Protocol;
+using Photon.SocketServer.Rpc;
+using System;
+using System.Collections.Generic;
+
+namespace GameProtocol.ACC
+{
+    public class ACC0_Response : ResponseBase
+    {
+        public ACC0_Response()
+        {
+            // Both constructors set CodeRun after the base constructor has run, so CodeRun ends up
+            // as "ACC0" either way.
+            CodeRun = "ACC0";
+        }
+        public ACC0_Response(Dictionary<byte, object> data)
+            : base(data)
+        {
+            CodeRun = "ACC0";
+        }
+        [DataMember(Code = 17, IsOptional = false)]
+        public string FullName{get; set;}
+        [DataMember(Code = 18, IsOptional = false)]
+        public long GoldCash{get; set;}
+        [DataMember(Code = 19, IsOptional = false)]
+        public long SilverCash { get; set; }
+        [DataMember(Code = 13, IsOptional = false)]
+        public string Email{get; set;}
+        [DataMember(Code = 14, IsOptional = false)]
+        public string Phone{get; set;}
+        [DataMember(Code = 23, IsOptional = false)]
+        public Int32 Level { get; set; }   
+    }
+}

@@ -1,0 +1,25 @@
+using System;
+using System.Collections.Generic;
+using GameProtocol.Protocol;
+using Photon.SocketServer.Rpc;
+
+namespace GameProtocol.FRI
+{
+    public class FRI5_Response : ResponseBase
+    {
+        public FRI5_Response()
+        {
+            CodeRun = "FRI5";
+        }
+
+        public FRI5_Response(Dictionary<Byte, Object> data)
+            : base(data)
+        {
+            CodeRun = "FRI5";
+        }
+
+
+        [DataMember(Code = 26, IsOptional = false)]
+        public string ListFBUsers { get; set; }
+    }
+}

@@ -1,0 +1,26 @@
+using System;
+using System.Collections.Generic;
+using Photon.SocketServer.Rpc;
+using GameProtocol.Protocol;
+
+namespace GameProtocol.GME
+{
+    public class GME12_Push : MessageBase
+    {
+        public GME12_Push()
+        {
+            CodeRun = "GME12";
+        }
+
+        public GME12_Push(Dictionary<Byte, Object> dict)
+            : base(dict) {
+            CodeRun = "GME12";
+        }
+
+        [DataMember(Code = 13, IsOptional = false)]
+        public string GameId { get; set; }
+
+        [DataMember(Code = 34, IsOptional = false)]
+        public int Level { get; set; }
+    }
+}

@@ -1,0 +1,27 @@
+using System;
+using System.Collections.Generic;
+using Photon.SocketServer.Rpc;
+using GameProtocol.Protocol;
+
+namespace GameProtocol.GME
+{
+    public class GME22_Push : MessageBase
+    {
+        public GME22_Push()
+        {
+            CodeRun = "GME22";
+        }
+
+        public GME22_Push(Dictionary<Byte, Object> dict)
+            : base(dict)
+        {
+            CodeRun = "GME22";
+        }
+
+        [DataMember(Code = 13, IsOptional = false)]
+        public string GameId { get; set; }
+
+        [DataMember(Code = 37, IsOptional = false)]
+        public int TotalEvent { get; set; }
+    }
+}

@@ -1,0 +1,31 @@
+/*
+ * Response GME23 carrying a jackpot flag and the total pot, both required members under keys 40
+ * and 41. The constructors set CodeRun after the base constructor has run, so it always ends as
+ * GME23.
+ */
+using GameProtocol.Protocol;
+using System.Collections.Generic;
+using Photon.SocketServer.Rpc;
+using GameProtocol.Serialization;
+
+namespace GameProtocol.GME
+{
+    public class GME23_Response : ResponseBase
+    {
+        public GME23_Response()
+        {
+            CodeRun = "GME23";
+        }
+
+        public GME23_Response(Dictionary<byte, object> data) : base(data)
+        {
+            CodeRun = "GME23";
+        }
+
+        [DataMember(Code = 40, IsOptional = false)]
+        public bool Jackpot { get; set; }
+
+		[DataMember(Code = 41, IsOptional = false)]
+		public long TotalPot { get; set; }
+    }
+}

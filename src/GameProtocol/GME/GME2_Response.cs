@@ -1,0 +1,45 @@
+/*
+ * Response GME2 returning a tool id, gold and silver balances, an action number, a status number
+ * and a message text, all required members under their byte keys.
+ */
+using GameProtocol.Protocol;
+using System.Collections.Generic;
+using Photon.SocketServer.Rpc;
+using GameProtocol.Serialization;
+
+namespace GameProtocol.GME
+{
+    public class GME2_Response : ResponseBase
+    {
+        public GME2_Response()
+        {
+            CodeRun = "GME2";
+        }
+        public GME2_Response(Dictionary<byte, object> data) : base(data)
+        {
+            CodeRun = "GME2";
+        }
+
+        [DataMember(Code = 45, IsOptional = false)]
+        public string ToolId { get; set; }
+
+        /// <summary>
+        /// Gold and silver use keys 51 and 52 here, not 25 and 26 as in the login responses, so
+        /// keys must be read for each message type.
+        /// </summary>
+        [DataMember(Code = 51, IsOptional = false)]
+        public long CashGold { get; set; }
+
+        [DataMember(Code = 52, IsOptional = false)]
+        public long CashSilver { get; set; }
+
+        [DataMember(Code = 46, IsOptional = false)]
+        public int Action { get; set; }
+
+        [DataMember(Code = 47, IsOptional = false)]
+        public int Status { get; set; }
+
+        [DataMember(Code = 15, IsOptional = false)]
+        public string Msg { get; set; }
+    }
+}

@@ -1,0 +1,46 @@
+/*
+ * Response LGI3 returning gold and silver balances, an avatar, game and table ids and a session
+ * string, each required under its byte key.
+ */
+using GameProtocol.Protocol;
+using System.Collections.Generic;
+using Photon.SocketServer.Rpc;
+using GameProtocol.Serialization;
+
+namespace GameProtocol.LGI
+{
+    public class LGI3_Response : ResponseBase
+    {
+		public LGI3_Response()
+		{
+			CodeRun = "LGI3";
+		}
+		
+		public LGI3_Response(Dictionary<byte, object> data) : base(data)
+        {
+            CodeRun = "LGI3";
+        }
+
+        [DataMember(Code = 25, IsOptional = false)]
+        public long CashGold { get; set; }
+
+        [DataMember(Code = 26, IsOptional = false)]
+        public long CashSilver { get; set; }
+
+        [DataMember(Code = 16, IsOptional = false)]
+        public string Avatar { get; set; }
+
+		/// <summary>
+		/// GameId and TableId use keys 17 and 18 here, not 13 and 14 as in the GME responses.
+		/// Session shares key 12 with SessionId in LGI0.
+		/// </summary>
+		[DataMember(Code = 17, IsOptional = false)]
+        public string GameId { get; set; }
+
+		[DataMember(Code = 18, IsOptional = false)]
+        public string TableId { get; set; }
+        
+        [DataMember(Code = 12, IsOptional = false)]
+        public string Session { get; set; }
+    }
+}

@@ -1,0 +1,26 @@
+/*
+ * Response carrying an array of Chat records under required key 11. The parameterless constructor
+ * sets CodeRun to MSG11 and the data constructor sets it to MSG0.
+ */
+using Photon.SocketServer.Rpc;
+using System.Collections.Generic;
+using GameProtocol.Protocol;
+using GameProtocol.Serialization;
+
+namespace GameProtocol.MSG
+{
+    public class MSG11_Response : ResponseBase
+    {
+        public MSG11_Response()
+        {
+            CodeRun = "MSG11";
+        }
+        public MSG11_Response(Dictionary<byte, object> data) : base(data)
+        {
+            CodeRun = "MSG0";
+        }
+
+        [DataMember(Code = 11, IsOptional = false)]
+        public Chat[] Chats { get; set; }
+    }
+}

@@ -1,0 +1,26 @@
+using System.Collections.Generic;
+using Photon.SocketServer.Rpc;
+using GameProtocol.Protocol;
+
+namespace GameProtocol.PAY
+{
+	public class PAY11_Response : ResponseBase
+	{
+		public PAY11_Response()
+		{
+			CodeRun = "PAY11";
+		}
+		public PAY11_Response(Dictionary<byte, object> data)
+            : base(data)
+        {
+			CodeRun = "PAY11";
+        }
+        /// <summary>
+        /// Request PAY 11
+        /// </summary>
+        [DataMember(Code = 32, IsOptional = false)]
+		public long CashGold  { get; set; }
+		[DataMember(Code = 33, IsOptional = false)]
+		public long CashSilver  { get; set; }
+	}
+}

@@ -1,0 +1,26 @@
+/*
+ * Defines a request whose only payload is the required user-action flag, sent under code 21 as in
+ * PKR3.
+ */
+using Photon.SocketServer;
+using Photon.SocketServer.Rpc;
+using ExitGames.Concurrency.Fibers;
+
+using PhotonHostRuntimeInterfaces;
+using GameProtocol.Protocol;
+namespace GameProtocol.PKR 
+{
+	public class PKR6_Request : MessageBase
+	{
+		public PKR6_Request(IRpcProtocol protocol, OperationRequest operationRequest) : base(protocol, operationRequest)
+		{
+		}
+		public PKR6_Request()
+		{
+			CodeRun = "PKR6";
+		}
+
+        [DataMember(Code = (byte)21, IsOptional = false)]
+        public bool IsUserAction { get; set; }
+	}
+}

@@ -1,0 +1,11 @@
+/*
+ * Two native dialog modes, with WEBVIEW_DIALOG_MODE as the zero default.
+ */
+namespace NativeDialogModes
+{
+	public enum eModes
+	{
+		WEBVIEW_DIALOG_MODE,
+		FAST_APP_SWITCH_SHARE_DIALOG
+	}
+}

@@ -1,0 +1,12 @@
+/*
+ * Choice between reusing and replacing existing objects, with Auto as zero.
+ */
+namespace Newtonsoft.Json
+{
+	public enum ObjectCreationHandling
+	{
+		Auto,
+		Reuse,
+		Replace
+	}
+}

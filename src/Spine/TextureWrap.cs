@@ -1,0 +1,12 @@
+/*
+ * Texture wrap modes, with MirroredRepeat as the zero default value.
+ */
+namespace Spine
+{
+	public enum TextureWrap
+	{
+		MirroredRepeat,
+		ClampToEdge,
+		Repeat
+	}
+}

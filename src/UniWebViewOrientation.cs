@@ -1,0 +1,7 @@
+/// <summary>
+/// Screen orientations for web views: Portrait is 0 and LandScape is 1.
+/// </summary>
+public enum UniWebViewOrientation {
+	Portrait,
+	LandScape
+}

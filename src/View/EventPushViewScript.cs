@@ -1,0 +1,24 @@
+using UnityEngine;
+using Common.Object.PlayerInfo;
+using Controller;
+
+namespace View
+{
+    public class EventPushViewScript : ViewScript
+    {
+
+        void Awake()
+        {
+            Controller = new EventPushController();
+            Controller.StartController(this);
+        }
+
+        void Start()
+        {
+        }
+	
+        void Update()
+        {
+        }
+    }
+}
