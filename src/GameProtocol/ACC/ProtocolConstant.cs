@@ -515,9 +515,9 @@ namespace GameProtocol.PKR
 namespace GameProtocol.PRX
 {
 	/// <summary>
-	/// Codes 10 to 50; DisplayName is 50 here, 29 in LGI and 61 in SBI.
+	/// Codes 10 to 54; DisplayName is 50 here, 29 in LGI and 61 in SBI.
 	/// </summary>
-	public enum PRX_ParameterCode : byte
+	public enum ParameterCode : byte
 	{
 		Path = 10,
 		Query = 11,
@@ -528,38 +528,42 @@ namespace GameProtocol.PRX
 		Number = 16,
 		Start = 17,
 		Level = 18,
-		Exp = 19,
-		MExp = 20,
-		TotalHand = 21,
-		WHand = 22,
-		DHand = 23,
+		ExpNow = 19,
+		ExpMax = 20,
+		TotalRound = 21,
+		WinRound = 22,
+		DrawingRound = 23,
 		LHand = 24,
-		MWCash = 25,
-		MLCash = 26,
+		FirstMaxMoney = 25,
+		BazaarMaxMoney = 26,
 		EventId = 27,
 		EventName = 28,
 		Icon = 29,
 		EventUrl = 30,
 		Detail = 31,
 		Total = 32,
-		Anns = 33,
-		Cates = 34,
+		AnnoucementArray = 33,
+		Categories = 34,
 		TopCates = 35,
 		TopPlayer = 36,
 		Events = 37,
 		ExchangeCates = 38,
 		ExItems = 39,
-		ExItemHistory = 40,
+		History = 40,
 		GCMRegisterId = 41,
 		OS = 42,
 		APIVersion = 43,
 		Title = 44,
 		Content = 45,
 		NumGet = 46,
-		TopDaiGiaName = 47,
+		TextTopDaiGia = 47,
 		Tops = 48,
-		NumHot = 49,
-		DisplayName = 50
+		HotNewsCount = 49,
+		DisplayName = 50,
+		Message = 51,
+		Talkings = 52,
+		ImageUrl = 53,
+		Url = 54
 	}
 }
 
@@ -642,15 +646,15 @@ namespace GameProtocol.SBI
 
 
 	/// <summary>
-	/// Codes 10 to 66 with no gaps, the highest among the byte-backed enums; an explicit value
+	/// Codes 10 to 67 with no gaps, the highest among the byte-backed enums; an explicit value
 	/// above 255 would not compile.
 	/// </summary>
-	public enum SBI_ParameterCode : byte
+	public enum ParameterCode : byte
 	{
 		GameId = 10,
 		TableId = 11,
 		Tables = 12,
-		JType = 13,
+		JoinType = 13,
 		State = 14,
 		Blind = 15,
 		Level = 16,
@@ -670,14 +674,14 @@ namespace GameProtocol.SBI
 		Players = 30,
 		Times = 31,
 		Ready = 32,
-		Lock = 33,
+		LockTable = 33,
 		Cards = 34,
 		Master = 35,
 		NextPlayer = 36,
 		WaitTime = 37,
 		NewRound = 38,
-		Start = 39,
-		Count = 40,
+		ReqStart = 39,
+		ReqCount = 40,
 		Jackpot = 41,
 		TotalPot = 42,
 		SlotCount = 43,
@@ -703,7 +707,8 @@ namespace GameProtocol.SBI
 		Url = 63,
 		Tip = 64,
 		Password = 65,
-		ViewSlotId = 66
+		ViewSlotId = 66,
+		Bet = 67
 	}
 }
 

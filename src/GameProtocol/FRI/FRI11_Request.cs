@@ -19,7 +19,7 @@ namespace GameProtocol.FRI
             CodeRun = "FRI11";
         }
 
-        [DataMemberAttribute(Code = 14, IsOptional = false)]
+        [DataMember(Code = 14, IsOptional = false)]
         public string Username { get; set; }
     }
 

@@ -5,7 +5,6 @@
 using Photon.SocketServer;
 using Photon.SocketServer.Rpc;
 using GameProtocol.Protocol;
-using GameProtocol.Serialization;
 
 namespace GameProtocol.LGI
 {

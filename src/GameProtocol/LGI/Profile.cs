@@ -4,7 +4,6 @@
  * type code, so it can be carried as a nested value. Serialize and Deserialize must stay mirror
  * images of each other.
  */
-using GameProtocol.Serialization;
 
 namespace GameProtocol.LGI
 {

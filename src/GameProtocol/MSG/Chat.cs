@@ -3,7 +3,6 @@
  * one-byte type code, so chat lines can be nested in messages such as the MSG11 response's Chats
  * array.
  */
-using GameProtocol.Serialization;
 
 namespace GameProtocol.MSG
 {

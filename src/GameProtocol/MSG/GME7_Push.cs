@@ -5,7 +5,6 @@
 using GameProtocol.Protocol;
 using System.Collections.Generic;
 using Photon.SocketServer.Rpc;
-using GameProtocol.Serialization;
 
 namespace GameProtocol.MSG
 {

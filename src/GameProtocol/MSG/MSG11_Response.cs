@@ -5,7 +5,6 @@
 using Photon.SocketServer.Rpc;
 using System.Collections.Generic;
 using GameProtocol.Protocol;
-using GameProtocol.Serialization;
 
 namespace GameProtocol.MSG
 {

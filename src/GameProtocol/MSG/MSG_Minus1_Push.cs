@@ -7,7 +7,6 @@
 using GameProtocol.Protocol;
 using System.Collections.Generic;
 using Photon.SocketServer.Rpc;
-using GameProtocol.Serialization;
 
 namespace GameProtocol.MSG
 {

@@ -4,9 +4,7 @@
 using System;
 using Photon.SocketServer;
 using Photon.SocketServer.Rpc;
-using ExitGames.Concurrency.Fibers;
 
-using PhotonHostRuntimeInterfaces;
 using GameProtocol.Protocol;
 namespace GameProtocol.PKR 
 {

@@ -7,7 +7,6 @@ using UnityEngine;
 using GameProtocol.Protocol;
 using Photon.SocketServer;
 using Photon.SocketServer.Rpc;
-using Core;
 
 namespace GameProtocol.TLN
 {

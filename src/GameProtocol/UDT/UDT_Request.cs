@@ -8,7 +8,6 @@ using UnityEngine;
 using GameProtocol.Protocol;
 using Photon.SocketServer;
 using Photon.SocketServer.Rpc;
-using Core;
 
 namespace GameProtocol.UDT
 {

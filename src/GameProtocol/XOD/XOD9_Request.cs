@@ -3,7 +3,6 @@
  */
 using Photon.SocketServer;
 using GameProtocol.Protocol;
-using XOD.BaseType;
 
 namespace GameProtocol.XOD
 {

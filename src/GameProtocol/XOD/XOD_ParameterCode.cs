@@ -3,7 +3,7 @@
  */
 namespace GameProtocol.XOD
 {
-	public enum XOD_ParameterCode
+	public enum ParameterCode
 	{
 		/// <summary>
 		/// Numbering starts at 10 and follows declaration order, so ResultPlayers is 11, and
@@ -50,7 +50,7 @@ namespace GameProtocol.XOD
 		Summary,
 		Password,
 		BetValues,
-		History,
+		Histories,
 		TotalUserBet,
 		Total,
 		Bet,
@@ -58,8 +58,10 @@ namespace GameProtocol.XOD
 		Banker,
 		ViewSlotId,
 		Reason,
-		view_slot_1,
-		view_slot_2,
-		MaxBetOnSlot
+		ViewSlot1,
+		ViewSlot2,
+		MaxBetOnSlot,
+		UserBet,
+		UserName
 	}
 }

@@ -1,0 +1,7 @@
+// Placeholder until the engine stand-in lands: gives the UnityEngine namespace.
+namespace UnityEngine
+{
+    internal static class Namespace
+    {
+    }
+}
