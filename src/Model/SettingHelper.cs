@@ -355,14 +355,14 @@ namespace Model
                             var filepath = path.Substring(0, path.IndexOf('.'));
                             if (!Maps.ContainsKey(filepath))
                             {
-                                Framework.Utilities.Logger.LogError(nameof(SettingHelper), "Config has not key: " + filepath + ", " + Maps.ContainsKey(filepath));
+                                Utilities.Logger.LogError(nameof(SettingHelper), "Config has not key: " + filepath + ", " + Maps.ContainsKey(filepath));
                                 continue;
                             }
                             LoadSound(gameObject, Maps[filepath], filepath);
                         }
                         else if (file.Extension != ".meta")
                         {
-                            Framework.Utilities.Logger.LogError(nameof(SettingHelper), "Unknown Extension: " + dirpath + "/" + file.Name);
+                            Utilities.Logger.LogError(nameof(SettingHelper), "Unknown Extension: " + dirpath + "/" + file.Name);
                             continue;
                         }
                         else
