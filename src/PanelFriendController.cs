@@ -9,7 +9,6 @@ using Model.Interface;
 using Model.Broadcast;
 using Model.Invoker;
 using Model.Helper;
-using FullInspector;
 using Network;
 
 

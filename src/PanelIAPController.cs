@@ -6,10 +6,8 @@ using Model.Helper;
 using Model.Listener;
 using GameProtocol.PAY;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 using Model.Helper.ClientHelper;
 using System.Collections;
-using MovementEffects;
 
 public class PanelIAPController : UIController
 {

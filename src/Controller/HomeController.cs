@@ -15,8 +15,6 @@ using Facebook;
 using GameProtocol.UDT;
 using GameProtocol.FRI;
 using GameProtocol.PAY;
-using FullInspector;
-using Facebook.MiniJSON;
 using System;
 
 namespace Controller

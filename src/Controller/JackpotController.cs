@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using Facebook;
-using Facebook.MiniJSON;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 
 
 using System.Collections.Generic;

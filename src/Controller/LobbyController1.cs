@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Facebook.Unity;
 using GameProtocol.PAY;
 using Model.Broadcast;
 using Model.Helper;

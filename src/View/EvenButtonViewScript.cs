@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using Model.Helper;
 using Model.Object;
 using DG.Tweening;
-using JsonLib;
 
 namespace View
 {

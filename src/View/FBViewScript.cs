@@ -7,7 +7,6 @@ using Model.Helper;
 using UnityEngine;
 using View;
 using GameProtocol;
-using Facebook.Unity;
 using GameProtocol.FRI;
 using Model.Object;
 using DG.Tweening;

@@ -9,11 +9,8 @@ using Controller;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using DG.Tweening;
-using Holoville.HOTween;
-using Kernys.Bson;
 using Model.Account;
 using Captcha;
-using TFLibs_Sharp.Core.Log;
 
 namespace View
 {

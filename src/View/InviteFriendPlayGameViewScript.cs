@@ -26,9 +26,7 @@ using GameProtocol;
 using System.Diagnostics;
 using View;
 using Controller;
-using MiniJSON;
 using Model.ThreadHelper.ThreadJobFb;
-using Boomlagoon.JSON;
 
 using FBGraph;
 

@@ -15,7 +15,6 @@ using Controller;
 using System.Threading;
 using DG.Tweening;
 using Game.Model.Invoker;
-using Mgl;
 
 namespace View
 {

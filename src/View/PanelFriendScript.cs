@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Facebook.MiniJSON;
 using Model.Helper;
 using DG.Tweening;
 using System.Collections.Generic;

@@ -2,7 +2,6 @@ namespace View
 {
     using Controller;
     using DG.Tweening;
-    using Facebook.MiniJSON;
     using GameProtocol;
     using GameProtocol.AFA;
     using GameProtocol.JLN;
