@@ -1,0 +1,26 @@
+// Stand-in for UnityEngine's Debug: every line goes to the engine's output writer (standard output unless the
+// player sets Engine.Output); warnings and errors carry a "Warning: "/"Error: " prefix.
+using System;
+
+namespace UnityEngine
+{
+    public static class Debug
+    {
+        public static void Log(object message) => Write("", message);
+        public static void Log(object message, Object context) => Write("", message);
+        public static void LogWarning(object message) => Write("Warning: ", message);
+        public static void LogWarning(object message, Object context) => Write("Warning: ", message);
+        public static void LogError(object message) => Write("Error: ", message);
+        public static void LogError(object message, Object context) => Write("Error: ", message);
+        public static void LogException(Exception exception) => Write("Error: ", exception);
+
+        internal static void Write(string prefix, object message)
+        {
+            lock (Engine.outputLock)
+            {
+                Engine.Output.WriteLine(prefix + (message ?? "Null"));
+                Engine.Output.Flush();
+            }
+        }
+    }
+}

@@ -1,0 +1,68 @@
+// Part of the engine stand-in: fills the unassigned inspector fields of a component added to a placeholder
+// GameObject, as a scene or prefab would have them. Inspector fields: instance fields that are public or
+// [SerializeField], not readonly, not [NonSerialized], not [HideInInspector]. A null GameObject (or Object) field
+// gets a blank placeholder child named after the field; a null Component field a placeholder child with that
+// component (filled the same way, skipping types already being filled up the chain, to a depth of 6); arrays become
+// empty, lists empty, strings "".
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    internal static class Placeholders
+    {
+        const int MaxDepth = 6;
+        static readonly List<Type> filling = new List<Type>();
+        static readonly Dictionary<Type, FieldInfo[]> fieldsOf = new Dictionary<Type, FieldInfo[]>();
+
+        internal static void Fill(Component c)
+        {
+            if (filling.Count >= MaxDepth) return;
+            filling.Add(c.GetType());
+            try
+            {
+                foreach (FieldInfo f in InspectorFields(c.GetType()))
+                {
+                    if (f.GetValue(c) is not null) continue;
+                    object value = Make(f, c);
+                    if (value is not null) f.SetValue(c, value);
+                }
+            }
+            finally
+            {
+                filling.RemoveAt(filling.Count - 1);
+            }
+        }
+
+        static object Make(FieldInfo f, Component owner)
+        {
+            Type t = f.FieldType;
+            if (t == typeof(string)) return "";
+            if (t.IsArray) return Array.CreateInstance(t.GetElementType(), 0);
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(t);
+            if (t == typeof(GameObject) || t == typeof(Object)) return Child(owner, f.Name);
+            if (t == typeof(Transform)) return Child(owner, f.Name).transform;
+            if (!typeof(Component).IsAssignableFrom(t) || t.IsAbstract || filling.Contains(t)) return null;
+            return Child(owner, f.Name).AddComponent(t);
+        }
+
+        static GameObject Child(Component owner, string name) => new GameObject(name, owner.transform, true, false);
+
+        static FieldInfo[] InspectorFields(Type type)
+        {
+            if (fieldsOf.TryGetValue(type, out FieldInfo[] found)) return found;
+            var list = new List<FieldInfo>();
+            for (Type t = type; t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute))
+                        && !f.IsDefined(typeof(HideInInspector)))
+                        list.Add(f);
+            return fieldsOf[type] = list.ToArray();
+        }
+
+        // Blank asset placeholders: Resources.Load and asset bundles.
+        internal static GameObject Asset(string name) => new GameObject(name, null, true, true);
+    }
+}
