@@ -12,7 +12,14 @@ namespace UnityEngine
         public static void LogWarning(object message, Object context) => Write("Warning: ", message);
         public static void LogError(object message) => Write("Error: ", message);
         public static void LogError(object message, Object context) => Write("Error: ", message);
-        public static void LogException(Exception exception) => Write("Error: ", exception);
+        // Like Unity: "Type: message" and the stack, without the reflection frames that called the script.
+        public static void LogException(Exception exception)
+        {
+            var lines = new System.Collections.Generic.List<string>();
+            foreach (string line in exception.ToString().Split('\n'))
+                if (!line.Contains("System.Reflection.") && !line.Contains("InvokeStub_")) lines.Add(line.TrimEnd('\r'));
+            Write("Error: ", string.Join(Environment.NewLine, lines));
+        }
 
         internal static void Write(string prefix, object message)
         {

@@ -43,7 +43,7 @@ namespace UnityEngine
             foreach (GameObject r in roots.ToArray())
                 if (!r.dontDestroy) DestroyNow(r);
             Application.loadedLevelName = name;
-            var root = new GameObject(name, null, true, false);
+            var root = SceneRoot = new GameObject(name, null, true, false);
             if (!scenes.TryGetValue(name, out Action<GameObject> populate))
             {
                 Debug.Log("Scene " + name + ": no root script in this code");
@@ -63,6 +63,12 @@ namespace UnityEngine
                 EndBatch();
             }
         }
+
+        /// <summary>The placeholder root of the loaded scene (named after it).</summary>
+        public static GameObject SceneRoot { get; private set; }
+
+        /// <summary>A placeholder GameObject (scene content that is not written): components added to it get their inspector fields filled.</summary>
+        public static GameObject NewPlaceholder(string name, Transform parent) => new GameObject(name, parent, true, false);
 
         /// <summary>The root GameObjects: the scene's and the DontDestroyOnLoad ones.</summary>
         public static IReadOnlyList<GameObject> Roots => roots.ToArray();
@@ -149,6 +155,7 @@ namespace UnityEngine
             pendingLoad = null;
             pendingAsync = null;
             QuitRequested = false;
+            SceneRoot = null;
             Application.loadedLevelName = "";
             Time.time = 0;
             Time.frameCount = 0;

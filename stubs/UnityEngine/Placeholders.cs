@@ -1,9 +1,9 @@
 // Part of the engine stand-in: fills the unassigned inspector fields of a component added to a placeholder
 // GameObject, as a scene or prefab would have them. Inspector fields: instance fields that are public or
 // [SerializeField], not readonly, not [NonSerialized], not [HideInInspector]. A null GameObject (or Object) field
-// gets a blank placeholder child named after the field; a null Component field a placeholder child with that
-// component (filled the same way, skipping types already being filled up the chain, to a depth of 6); arrays become
-// empty, lists empty, strings "".
+// gets a blank placeholder child named after the field; a null field of a concrete Component type (not the bare
+// Component/Behaviour/MonoBehaviour) a placeholder child with that component (filled the same way, skipping types
+// already being filled up the chain, to a depth of 6); arrays become empty, lists empty, strings "".
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -44,7 +44,8 @@ namespace UnityEngine
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(t);
             if (t == typeof(GameObject) || t == typeof(Object)) return Child(owner, f.Name);
             if (t == typeof(Transform)) return Child(owner, f.Name).transform;
-            if (!typeof(Component).IsAssignableFrom(t) || t.IsAbstract || filling.Contains(t)) return null;
+            if (!typeof(Component).IsAssignableFrom(t) || t.IsAbstract || filling.Contains(t)
+                || t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour)) return null;
             return Child(owner, f.Name).AddComponent(t);
         }
 

@@ -1,0 +1,281 @@
+// The player's host (not a Unity type): starts the game (scene table, first scene), runs frames and executes the
+// player's commands (click, type, call, show, wait, scene, quit). Tests use it in-process; Program drives it from
+// standard input.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+using Debug = UnityEngine.Debug;
+
+namespace Player
+{
+    public class PlayerHost
+    {
+        public const double FrameSeconds = 1.0 / 30;
+        public static readonly Assembly GameAssembly = typeof(UICamera).Assembly;
+
+        readonly Capture capture;
+
+        public PlayerHost(TextWriter output = null)
+        {
+            capture = new Capture(output ?? Console.Out);
+        }
+
+        /// <summary>True once the game has ended (quit command, Application.Quit).</summary>
+        public bool Ended { get; private set; }
+
+        /// <summary>Starts afresh: resets the engine, registers the scene table and loads the first scene.</summary>
+        public void Start(string firstScene = "SplashScene")
+        {
+            Engine.Reset();
+            Engine.Output = capture;
+            Ended = false;
+            SceneTable.Register();
+            Engine.LoadScene(firstScene);
+        }
+
+        public void RunFrame()
+        {
+            if (Ended) return;
+            Engine.RunFrame();
+            if (Engine.QuitRequested) Quit();
+        }
+
+        /// <summary>Runs frames at about 30 per second for that many seconds of real time.</summary>
+        public void RunFor(double seconds)
+        {
+            var clock = Stopwatch.StartNew();
+            while (!Ended && clock.Elapsed.TotalSeconds < seconds)
+            {
+                double next = clock.Elapsed.TotalSeconds + FrameSeconds;
+                RunFrame();
+                double rest = next - clock.Elapsed.TotalSeconds;
+                if (rest > 0) Thread.Sleep(TimeSpan.FromSeconds(rest));
+            }
+        }
+
+        /// <summary>OnApplicationQuit on every script, then everything is destroyed.</summary>
+        public void Quit()
+        {
+            if (Ended) return;
+            Ended = true;
+            Engine.Shutdown();
+        }
+
+        /// <summary>Echoes and executes one command line; returns what it printed (the echo excluded).</summary>
+        public string Execute(string line)
+        {
+            Print("> " + line);
+            capture.Begin();
+            try
+            {
+                Run(line.Trim());
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e is TargetInvocationException t && t.InnerException != null ? t.InnerException : e);
+            }
+            return capture.End();
+        }
+
+        void Run(string line)
+        {
+            if (line.Length == 0 || line.StartsWith("#")) return;
+            string[] words = line.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+            string rest = words.Length > 1 ? words[1].Trim() : "";
+            switch (words[0])
+            {
+                case "click":
+                    GameObject target = Active(rest);
+                    if (target != null) UICamera.Notify(target, "OnClick", null);
+                    break;
+                case "type":
+                    string[] parts = rest.Split(' ', 2);
+                    GameObject field = Active(parts[0]);
+                    if (field == null) break;
+                    UIInput input = field.GetComponents<UIInput>().FirstOrDefault();
+                    if (input == null) Debug.LogError(parts[0] + " has no UIInput");
+                    else input.value = parts.Length > 1 ? parts[1] : "";
+                    break;
+                case "call":
+                    Call(rest);
+                    break;
+                case "show":
+                    if (rest.Length == 0)
+                        foreach (GameObject r in Engine.Roots) Show(r, 0);
+                    else if (Active(rest) is GameObject shown) Show(shown, 0);
+                    break;
+                case "wait":
+                    RunFor(double.Parse(rest, CultureInfo.InvariantCulture));
+                    break;
+                case "scene":
+                    Print(Application.loadedLevelName);
+                    break;
+                case "quit":
+                    Quit();
+                    break;
+                default:
+                    Debug.LogError("unknown command: " + words[0]);
+                    break;
+            }
+        }
+
+        static void Print(string text) => Debug.Log(text);
+
+        // An active object by name (anywhere) or by path a/b/c (a anywhere, then children by name).
+        static GameObject Active(string path)
+        {
+            string[] names = path.Split('/', StringSplitOptions.RemoveEmptyEntries);
+            foreach (GameObject start in ActiveObjects().Where(g => names.Length > 0 && g.name == names[0]))
+            {
+                Transform t = start.transform;
+                for (int i = 1; i < names.Length && t != null; i++)
+                    t = Children(t).FirstOrDefault(c => c.gameObject.activeInHierarchy && c.name == names[i]);
+                if (t != null) return t.gameObject;
+            }
+            Debug.LogError("no active object " + path);
+            return null;
+        }
+
+        static IEnumerable<Transform> Children(Transform t)
+        {
+            for (int i = 0; i < t.childCount; i++) yield return t.GetChild(i);
+        }
+
+        static IEnumerable<GameObject> ActiveObjects()
+        {
+            var stack = new Stack<Transform>(Engine.Roots.Reverse().Select(r => r.transform));
+            while (stack.Count > 0)
+            {
+                Transform t = stack.Pop();
+                if (!t.gameObject.activeInHierarchy) continue;
+                yield return t.gameObject;
+                foreach (Transform c in Children(t).Reverse()) stack.Push(c);
+            }
+        }
+
+        // What a user would read: each active object, indented by depth, with its label's text and input's value.
+        static void Show(GameObject g, int depth)
+        {
+            if (!g.activeInHierarchy) return;
+            var line = new StringBuilder(new string(' ', depth * 2)).Append(g.name);
+            foreach (UILabel label in g.GetComponents<UILabel>()) line.Append(" \"").Append(label.text).Append('"');
+            foreach (UIInput input in g.GetComponents<UIInput>()) line.Append(" [").Append(input.value).Append(']');
+            Print(line.ToString());
+            foreach (Transform c in Children(g.transform)) Show(c.gameObject, depth + 1);
+        }
+
+        // call TYPE.METHOD [ARG...]: on the first active component of that type; made as the scene would have it
+        // (a placeholder named after the type under the scene root) when there is none.
+        static void Call(string text)
+        {
+            string[] args = text.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            int dot = args.Length == 0 ? -1 : args[0].LastIndexOf('.');
+            if (dot <= 0)
+            {
+                Debug.LogError("call TYPE.METHOD [ARG...]");
+                return;
+            }
+            string typeName = args[0].Substring(0, dot), methodName = args[0].Substring(dot + 1);
+            Type type = GameAssembly.GetType(typeName)
+                ?? GameAssembly.GetTypes().FirstOrDefault(t => t.Name == typeName && typeof(Component).IsAssignableFrom(t))
+                ?? GameAssembly.GetTypes().FirstOrDefault(t => t.Name == typeName);
+            if (type == null)
+            {
+                Debug.LogError("no type " + typeName);
+                return;
+            }
+            string[] values = args.Skip(1).ToArray();
+            MethodInfo method = Methods(type, methodName)
+                .Where(m => Fits(m, values.Length))
+                .OrderBy(m => m.GetParameters().Length != values.Length)
+                .FirstOrDefault();
+            if (method == null)
+            {
+                Debug.LogError("no method " + type.Name + "." + methodName + " taking " + values.Length + " argument(s)");
+                return;
+            }
+            object target = null;
+            if (!method.IsStatic)
+            {
+                Component live = ActiveObjects().SelectMany(g => g.GetComponents<Component>()).FirstOrDefault(type.IsInstanceOfType);
+                if (live == null)
+                {
+                    Transform parent = Engine.SceneRoot != null ? Engine.SceneRoot.transform : null;
+                    live = Engine.NewPlaceholder(type.Name, parent).AddComponent(type);
+                }
+                target = live;
+            }
+            ParameterInfo[] ps = method.GetParameters();
+            var converted = new object[ps.Length];
+            for (int i = 0; i < ps.Length; i++)
+                converted[i] = i < values.Length ? Convert(values[i], ps[i].ParameterType) : ps[i].DefaultValue;
+            object result = method.Invoke(target, converted);
+            if (result is IEnumerator routine && target is MonoBehaviour behaviour) behaviour.StartCoroutine(routine);
+        }
+
+        static IEnumerable<MethodInfo> Methods(Type type, string name)
+        {
+            const BindingFlags all = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+            for (Type t = type; t != null; t = t.BaseType)
+                foreach (MethodInfo m in t.GetMethods(all))
+                    if (m.Name == name && !m.IsGenericMethodDefinition) yield return m;
+        }
+
+        static bool Fits(MethodInfo m, int given)
+        {
+            ParameterInfo[] ps = m.GetParameters();
+            return given <= ps.Length && ps.Skip(given).All(p => p.IsOptional);
+        }
+
+        static object Convert(string value, Type type)
+        {
+            if (type == typeof(string)) return value;
+            if (type == typeof(GameObject)) return Active(value);
+            if (type.IsEnum)
+                return long.TryParse(value, out long n) ? Enum.ToObject(type, n) : Enum.Parse(type, value, true);
+            return System.Convert.ChangeType(value, Nullable.GetUnderlyingType(type) ?? type, CultureInfo.InvariantCulture);
+        }
+
+        // The writer the engine prints to: passes everything on, and keeps a copy while a command runs.
+        sealed class Capture : TextWriter
+        {
+            readonly TextWriter inner;
+            StringBuilder copy;
+
+            public Capture(TextWriter inner) { this.inner = inner; }
+
+            public override Encoding Encoding => inner.Encoding;
+
+            public override void Write(char value)
+            {
+                inner.Write(value);
+                copy?.Append(value);
+            }
+
+            public override void Write(string value)
+            {
+                inner.Write(value);
+                copy?.Append(value);
+            }
+
+            public override void Flush() => inner.Flush();
+
+            public void Begin() => copy = new StringBuilder();
+
+            public string End()
+            {
+                string text = copy.ToString();
+                copy = null;
+                return text;
+            }
+        }
+    }
+}

@@ -1,0 +1,53 @@
+// The player's scene table: which script each scene of the game has at its root (by type name, looked up in the
+// Game assembly, since some scripts are not in the build yet), plus the scripts a scene wires on objects of its own
+// (each on a placeholder child of the scene root named after the type). Later work adds scene-wired scripts here.
+using System;
+using UnityEngine;
+
+namespace Player
+{
+    public static class SceneTable
+    {
+        static readonly (string Scene, string RootScript, string[] SceneScripts)[] Scenes =
+        {
+            ("SplashScene", "View.SplashScript", new string[0]),
+            ("HomeScene", "View.HomeScript", new string[0]),
+            ("MainGame", "View.LobbyViewScript", new string[0]),
+            ("XocDia", "View.BettingViewScript", new string[0]),
+            // Games whose root script is not in this code.
+            ("InGameTLMN", null, new string[0]),
+            ("Poker", null, new string[0]),
+            ("MauBinh", null, new string[0]),
+            ("Dummy", null, new string[0]),
+        };
+
+        public static void Register()
+        {
+            foreach (var entry in Scenes)
+                Engine.RegisterScene(entry.Scene, root => Populate(root, entry.Scene, entry.RootScript, entry.SceneScripts));
+        }
+
+        static void Populate(GameObject root, string scene, string rootScript, string[] sceneScripts)
+        {
+            if (rootScript == null)
+            {
+                Debug.Log("Scene " + scene + ": no root script in this code");
+                return;
+            }
+            Type type = Find(scene, rootScript);
+            if (type != null) root.AddComponent(type);
+            foreach (string name in sceneScripts)
+            {
+                Type t = Find(scene, name);
+                if (t != null) Engine.NewPlaceholder(t.Name, root.transform).AddComponent(t);
+            }
+        }
+
+        static Type Find(string scene, string typeName)
+        {
+            Type t = PlayerHost.GameAssembly.GetType(typeName);
+            if (t == null) Debug.Log("Scene " + scene + ": " + typeName + " is not in the build yet");
+            return t;
+        }
+    }
+}
