@@ -1,8 +1,8 @@
 // Part of the engine stand-in: Instantiate. A deep copy of a GameObject, its children and components; each
 // component is copied field by field (public and private, base classes included) and fields that point at objects
 // inside the copied hierarchy are remapped to their copies, also inside arrays and List<T> (which are copied).
-// Delegates are not copied (Unity does not serialize them). The copy is a root named "<name>(Clone)" (or is parented
-// when asked); Awake/OnEnable run on its active scripts, Start next frame.
+// Delegates are not copied (Unity does not serialize them). The copy is a root named "<name>(Clone)"; Awake/OnEnable run
+// on its active scripts, Start next frame.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -15,7 +15,7 @@ namespace UnityEngine
     {
         static readonly Dictionary<Type, FieldInfo[]> fieldsOf = new Dictionary<Type, FieldInfo[]>();
 
-        internal static Object Clone(Object original, Transform parent, bool worldStays, Vector3? position, Quaternion? rotation)
+        internal static Object Clone(Object original, Vector3? position, Quaternion? rotation)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject source = original as GameObject ?? (original as Component)?.go;
@@ -30,7 +30,7 @@ namespace UnityEngine
             Engine.BeginBatch();
             try
             {
-                GameObject root = CopyTree(source, parent, map, pairs);
+                GameObject root = CopyTree(source, null, map, pairs);
                 root.name = source.name + "(Clone)";
                 if (position.HasValue) root.transform.position = position.Value;
                 if (rotation.HasValue) root.transform.rotation = rotation.Value;

@@ -5,11 +5,11 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public float orthographicSize { get; set; } = 1f;
+        const float OrthographicSize = 1f;
 
         public Vector3 ScreenToWorldPoint(Vector3 p)
         {
-            float unit = orthographicSize / (Screen.height / 2f);
+            float unit = OrthographicSize / (Screen.height / 2f);
             return transform.position + new Vector3((p.x - Screen.width / 2f) * unit, (p.y - Screen.height / 2f) * unit, p.z);
         }
     }

@@ -7,11 +7,8 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Write("", message);
-        public static void Log(object message, Object context) => Write("", message);
         public static void LogWarning(object message) => Write("Warning: ", message);
-        public static void LogWarning(object message, Object context) => Write("Warning: ", message);
         public static void LogError(object message) => Write("Error: ", message);
-        public static void LogError(object message, Object context) => Write("Error: ", message);
         // Like Unity: "Type: message" and the stack, without the reflection frames that called the script.
         public static void LogException(Exception exception)
         {

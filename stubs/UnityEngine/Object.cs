@@ -47,14 +47,12 @@ namespace UnityEngine
             return copy;
         }
 
-        public static Object Instantiate(Object original) => Cloner.Clone(original, null, false, null, null);
+        public static Object Instantiate(Object original) => Cloner.Clone(original, null, null);
 
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) =>
-            Cloner.Clone(original, null, false, position, rotation);
+            Cloner.Clone(original, position, rotation);
 
-        public static Object Instantiate(Object original, Transform parent) => Cloner.Clone(original, parent, false, null, null);
-
-        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, false, null, null);
+        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, null);
 
         public static void Destroy(Object obj) => Engine.Destroy(obj, 0f);
 

@@ -26,8 +26,15 @@ namespace UnityEngine
                 foreach (FieldInfo f in InspectorFields(c.GetType()))
                 {
                     if (f.GetValue(c) is not null) continue;
-                    object value = Make(f, c);
-                    if (value is not null) f.SetValue(c, value);
+                    try
+                    {
+                        object value = Make(f, c);
+                        if (value is not null) f.SetValue(c, value);
+                    }
+                    catch (Exception e)
+                    {
+                        Debug.LogException(e);
+                    }
                 }
             }
             finally

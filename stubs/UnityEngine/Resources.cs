@@ -38,7 +38,5 @@ namespace UnityEngine
         public Object mainAsset => main ??= Placeholders.Asset(name);
 
         public Object[] LoadAll() => new[] { mainAsset };
-
-        public void Unload(bool unloadAllLoadedObjects) { }
     }
 }

@@ -43,19 +43,11 @@ namespace UnityEngine
             set { localRotation = parentT is null ? value : Quaternion.Inverse(parentT.rotation) * value; }
         }
 
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
-        }
-
         public Vector3 TransformPoint(Vector3 p) => position + Vector3.Scale(lossyScale, p);
 
         public Vector3 InverseTransformPoint(Vector3 p) => Divide(p - position, lossyScale);
 
-        public Vector3 TransformVector(Vector3 v) => Vector3.Scale(lossyScale, v);
-
-        public Vector3 TransformVector(float x, float y, float z) => TransformVector(new Vector3(x, y, z));
+        public Vector3 TransformVector(float x, float y, float z) => Vector3.Scale(lossyScale, new Vector3(x, y, z));
 
         static Vector3 Divide(Vector3 a, Vector3 b) =>
             new Vector3(b.x == 0 ? a.x : a.x / b.x, b.y == 0 ? a.y : a.y / b.y, b.z == 0 ? a.z : a.z / b.z);
