@@ -1,0 +1,43 @@
+// Stand-in for the Java plug-in behind PushNotification (Android: Google Cloud Messaging registration, and the
+// notification the user opened the app from). No push service here: registration succeeds only when the setting
+// PUSH_REGISTRATION_ID gives the registration id (unset = the device cannot register); the notification the app
+// was opened from is the setting PUSH_NOTIFICATION (its JSON payload text), handed over once (unset = none, an
+// empty string). Registration answers at once, inside the call.
+using System;
+using UnityEngine;
+
+namespace Plugins.Android
+{
+    public static class PushNotificationPlugin
+    {
+        private static bool notificationTaken;
+
+        /// <summary>Registers with the push service; answers the registration id, or an empty string on failure.</summary>
+        public static void Register(Action<string> onRegistered)
+        {
+            string id = Environment.GetEnvironmentVariable("PUSH_REGISTRATION_ID") ?? string.Empty;
+            Debug.Log(id.Length > 0 ? "Android: push registration done" : "Android: push registration failed (no push service)");
+            if (onRegistered != null)
+            {
+                onRegistered(id);
+            }
+        }
+
+        /// <summary>The payload of the notification the app was opened from, once; then an empty string.</summary>
+        public static string GetClickedNotification()
+        {
+            if (notificationTaken)
+            {
+                return string.Empty;
+            }
+            notificationTaken = true;
+            return Environment.GetEnvironmentVariable("PUSH_NOTIFICATION") ?? string.Empty;
+        }
+
+        /// <summary>The Android API level of the device: 0, there is none.</summary>
+        public static int GetApiLevel()
+        {
+            return 0;
+        }
+    }
+}
