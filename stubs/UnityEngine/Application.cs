@@ -1,7 +1,9 @@
 // Stand-in for UnityEngine's Application, Time, Screen, Input (no device: no key is down, no acceleration),
 // KeyCode, Handheld and SleepTimeout. Scenes load through the scene table the player registers (Engine).
+// Application.platform is the desktop player of the operating system the stand-in runs on.
 using System;
 using System.IO;
+using System.Runtime.InteropServices;
 
 namespace UnityEngine
 {
@@ -18,6 +20,16 @@ namespace UnityEngine
         public static void OpenURL(string url) => Debug.Log("OpenURL: " + url);
 
         public static void Quit() => Engine.QuitRequested = true;
+
+        public static RuntimePlatform platform
+        {
+            get
+            {
+                if (RuntimeInformation.IsOSPlatform(OSPlatform.Windows)) return RuntimePlatform.WindowsPlayer;
+                if (RuntimeInformation.IsOSPlatform(OSPlatform.OSX)) return RuntimePlatform.OSXPlayer;
+                return RuntimePlatform.LinuxPlayer;
+            }
+        }
 
         public static bool runInBackground { get; set; }
         public static int targetFrameRate { get; set; } = -1;

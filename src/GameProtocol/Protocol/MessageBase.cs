@@ -114,7 +114,7 @@ namespace GameProtocol.Protocol
             return data;
         }
 
-        private static object ToType(object value, Type type)
+        private static object ToType(object value, System.Type type)
         {
             if (value == null || type.IsInstanceOfType(value))
             {
