@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Runtime.ExceptionServices;
 using UnityEngine;
 
 public class EventDelegate
@@ -31,6 +32,7 @@ public class EventDelegate
     public EventDelegate(Callback call)
     {
         callback = call;
+        parameters = new Parameter[0];
     }
 
     /// <summary>The method of that name on the target (public or not); one Parameter per method parameter.</summary>
@@ -81,9 +83,9 @@ public class EventDelegate
         {
             method.Invoke(target, args);
         }
-        catch (TargetInvocationException e)
+        catch (TargetInvocationException e) when (e.InnerException != null)
         {
-            throw e.InnerException ?? e;
+            ExceptionDispatchInfo.Capture(e.InnerException).Throw();
         }
         return true;
     }
