@@ -29,11 +29,16 @@ namespace Model.Object
         }
 
         /// <summary>
-        /// The total on each slot that XOD3 (a bet) lists.
+        /// The total on each slot that XOD3 (a bet, or another player's bet) lists; none when it lists
+        /// none.
         /// </summary>
         public static Dictionary<string, long> ToMoneyDictionary(XOD3_Response.Slot[] slots)
         {
             Dictionary<string, long> money = new Dictionary<string, long>();
+            if (slots == null)
+            {
+                return money;
+            }
             foreach (XOD3_Response.Slot slot in slots)
             {
                 money[slot.SlotId] = slot.Total;
