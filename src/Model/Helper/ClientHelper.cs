@@ -157,8 +157,8 @@ namespace Model.Helper
             public static bool FROMLOGIN { get; set; }
 
             /// <summary>
-            /// True when the lobby in use is the few-player one, false for the many-player one
-            /// (LobbyController, from the lobby type of the chosen game).
+            /// False when the chosen game's lobby type (CMN3) is 1, the many-player lobby, and true
+            /// for the other, the few-player lobby (LobbyController.ClickGetLobbyGame).
             /// </summary>
             public static bool FROMLOBBY_FEW { get; set; }
 
