@@ -1,9 +1,6 @@
 using UnityEngine;
-using GameProtocol.ATH;
 using Controller;
-using GameProtocol.Helper;
 using Model;
-using Model.Provider;
 using Model.Listener;
 using Model.Helper;
 using View;

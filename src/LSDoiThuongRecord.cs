@@ -7,7 +7,7 @@ using GameProtocol;
 using GameProtocol.PAY;
 using GameProtocol.COU;
 using Model.Helper;
-using Model.Helper.ClientHelper;
+using static Model.Helper.ClientHelper;
 using Model.Listener;
 
 /// <summary>

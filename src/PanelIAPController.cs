@@ -1,12 +1,11 @@
 using System;
 using System.Collections.Generic;
 using Controller;
-using Model.Config;
 using Model.Helper;
 using Model.Listener;
 using GameProtocol.PAY;
 using UnityEngine;
-using Model.Helper.ClientHelper;
+using static Model.Helper.ClientHelper;
 using System.Collections;
 
 public class PanelIAPController : UIController

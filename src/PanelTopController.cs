@@ -6,6 +6,7 @@ using Network;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using EventHandler = Controller.EventHandler;
 
 public class PanelTopController : UIController
 {

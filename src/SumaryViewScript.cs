@@ -3,6 +3,7 @@ using GameProtocol;
 using GameProtocol.TLN;
 using System.Collections.Generic;
 using System;
+using Model.Helper;
 
 public class SumaryViewScript : MonoBehaviour
 {

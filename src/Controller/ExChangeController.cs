@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using GameProtocol.PRX;
 using Model.Interface;
-using Controller.Interface;
 using Model.Broadcast;
 using Model.Listener;
 using Model.Invoker;

@@ -6,7 +6,6 @@ using View;
 using Network;
 using Model.Listener;
 using Model.Helper;
-using Controller.SignIn;
 using SimpleJSON;
 
 namespace Controller
@@ -55,7 +54,7 @@ namespace Controller
             UnityEngine.Debug.Log("FBListController: TryToInviteFBFriend");
             curAct = CurrentFBAction.INVITE;
             int index = -1;
-            if (curInviteType == FBViewScript.FBInviteType.COMMON)
+            if (curInviteType == FBViewScript.FBInviteType.COIN)
             {
                 index = 0;
             }
@@ -293,7 +292,7 @@ namespace Controller
                 OpenSelectDialog();
                 ShowLoading(true);
                 checkAndGetFBUserName();
-                if (curInviteType == FBViewScript.FBInviteType.COMMON)
+                if (curInviteType == FBViewScript.FBInviteType.COIN)
                 {
                     RequestCMN2GetCashInviteFriend();
                 }
@@ -400,7 +399,7 @@ namespace Controller
 
         private void RequestFRI3InviteFriend(int invitedFriends, int totalFriends)
         {
-            int iType = curInviteType == FBViewScript.FBInviteType.COMMON ? 0 : 1;
+            int iType = curInviteType == FBViewScript.FBInviteType.COIN ? 0 : 1;
 
             DataListener dataListener = new DataListener(FRI3HandleResponse);
             FRI.FRI3_Request request = new FRI.FRI3_Request
@@ -482,7 +481,7 @@ namespace Controller
             }
             else
             {
-                if (curInviteType == FBViewScript.FBInviteType.COMMON) RequestFRI4SendInvitedUsers();
+                if (curInviteType == FBViewScript.FBInviteType.COIN) RequestFRI4SendInvitedUsers();
                 Dictionary<string, object> param = new Dictionary<string, object>();
                 param.Add("response", res);
                 View.OnUpdateUI("OpenDialog", param);
@@ -587,7 +586,7 @@ namespace Controller
                         friendsList_cache_to_invite_all.Add(friendsList[i].Id);
                         friendList_cache_name_to_invite_all.Add(friendsList[i].FacebookName);
                     }
-                    if (curInviteType == FBViewScript.FBInviteType.COMMON)
+                    if (curInviteType == FBViewScript.FBInviteType.COIN)
                     {
                         if (invitedFriendFromServer.Length == friendList.Count && friendList.Count != 0)
                         {

@@ -1,4 +1,3 @@
-using Controller.Interface;
 using Model.Broadcast;
 using Model.Helper;
 using GameProtocol;

@@ -3,7 +3,6 @@ using Model.Listener;
 using GameProtocol.FRI;
 using Model.Broadcast;
 using Model.Helper;
-using Controller.Interface;
 using Model.Interface;
 using System.Text.RegularExpressions;
 using System.Text;

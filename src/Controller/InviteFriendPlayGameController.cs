@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.Text;
 using GameProtocol;
 using GameProtocol.GME;
-using Controller.Command;
-using GameCommon;
 using Model.Listener;
 using Network;
 

@@ -10,7 +10,6 @@ using System.Collections.Generic;
 
 
 
-using Common.Utils;
 
 using GameProtocol;
 using Model.Helper;
@@ -18,19 +17,13 @@ using GameProtocol.GME;
 using Controller;
 
 using Model.Interface;
-using Model.Protocol.StoredProcedure;
 using System.Security.Cryptography;
-using Model.ObjectData;
 using Model;
-using Model.Protocol;
 
 
 using View;
 
-using Model.Event;
-using Model.Factory;
 
-using Model.Event.EventMessage;
 
 
 namespace Controller {

@@ -4,7 +4,6 @@ using Model.Broadcast;
 using Model.Helper;
 using Model.Listener;
 using Model.Object;
-using Model.Object.Pool;
 using Network;
 using UnityEngine;
 

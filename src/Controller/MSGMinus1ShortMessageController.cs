@@ -5,7 +5,6 @@ using Model.Broadcast;
 using Model.Helper;
 using Controller;
 using Model.Object;
-using Model.Helper.Network;
 
 namespace Controller
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Model.Helper;
 using System.Linq;
 using Model.Listener;
-using Model.Provider;
 using GameProtocol.PRX;
 using GameProtocol.FRI;
 using Model.Broadcast;

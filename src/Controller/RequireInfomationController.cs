@@ -22,10 +22,10 @@ namespace Controller
         {
             base.StartController(view);
             content_list = new Dictionary<string, object>();
-            RegisterEventHandler(new Model.Event.EventController.EventHandler(ConfirmAction));
-            RegisterEventHandler(new Model.Event.EventController.EventHandler(ClosePopup));
-            RegisterEventHandler(new Model.Event.EventController.EventHandler(RegisterEVN0));
-            RegisterEventHandler(new Model.Event.EventController.EventHandler(EnableHandler));
+            RegisterEventHandler(new EventHandler(ConfirmAction));
+            RegisterEventHandler(new EventHandler(ClosePopup));
+            RegisterEventHandler(new EventHandler(RegisterEVN0));
+            RegisterEventHandler(new EventHandler(EnableHandler));
             RegisterPushController("ACC", this);
             RegisterPushController("MSG", this);
         }

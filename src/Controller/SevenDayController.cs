@@ -16,9 +16,9 @@ namespace Controller
         public override void StartController(Model.Interface.IView view)
         {
             base.StartController(view);
-            RegisterEventHandler(new Model.Event.EventController.EventHandler(RequestEVN4SuKien7Ngay));
-            RegisterEventHandler(new Model.Event.EventController.EventHandler(GetReward));
-            RegisterEventHandler(new Model.Event.EventController.EventHandler(LGI1LogOut));
+            RegisterEventHandler(new EventHandler(RequestEVN4SuKien7Ngay));
+            RegisterEventHandler(new EventHandler(GetReward));
+            RegisterEventHandler(new EventHandler(LGI1LogOut));
         }
 
         void Start()

@@ -7,7 +7,6 @@ using Model.Broadcast;
 using Model.Helper;
 using Model.Listener;
 using GameProtocol.LGI;
-using GameProtocol.GME.GME3_Response;
 using Network;
 using Model.Helper.Network;
 using System.Reflection;

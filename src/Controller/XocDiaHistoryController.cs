@@ -19,7 +19,7 @@ namespace Controller
         public override void StartController(IView view)
         {
             base.StartController(view);
-            RegisterEventHandler(new Model.Event.EventController.EventHandler(XOD10GetHistory));
+            RegisterEventHandler(new EventHandler(XOD10GetHistory));
         }
 
         private void XOD10GetHistory(Dictionary<string, object> param)

@@ -14,7 +14,7 @@ namespace Controller
         public override void StartController(Model.Interface.IView view)
         {
             base.StartController(view);
-            RegisterEventHandler(new Model.Event.EventController.EventHandler(SBI30_XODGetListStandingPlayer));
+            RegisterEventHandler(new EventHandler(SBI30_XODGetListStandingPlayer));
         }
 
         private void SBI30_XODGetListStandingPlayer(Dictionary<string, object> param)

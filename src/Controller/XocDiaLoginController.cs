@@ -7,7 +7,6 @@ using Model.Helper;
 using Model.Listener;
 using Model.Object;
 using Network;
-using Security;
 using UnityEngine;
 
 namespace Controller

@@ -936,7 +936,7 @@ namespace View
             bool is_me = (bool)param["is_me"];
             if (is_me)
             {
-                SettingHelper.Sound.PlaySound(money >= 0 ? SettingHelper.Sound.SoundId.Thang : SettingHelper.Sound.SoundId.Thua);
+                SettingHelper.Sound.PlaySound(money >= 0 ? SettingHelper.Sound.SoundId.Win : SettingHelper.Sound.SoundId.Lose);
             }
             XocDiaPlayerViewScript player = null;
             if (is_me && pos < 0)

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using Controller;
 using Model;
 using Model.Helper;
-using Model.Config;
 using Model.Object;
 using DG.Tweening;
 using SimpleJSON;

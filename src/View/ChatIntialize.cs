@@ -4,6 +4,7 @@ using SimpleJSON;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using Model.Object;
 
 namespace View
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using Controller;
-using Model.Helper.ClientHelper;
+using static Model.Helper.ClientHelper;
 using Model.Object;
 using Model.Helper;
 using System.Collections.Generic;

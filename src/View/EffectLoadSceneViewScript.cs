@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Model.Helper;
-using Model.DataModel;
 
 namespace View
 {

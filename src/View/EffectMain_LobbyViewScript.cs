@@ -1,10 +1,8 @@
 using UnityEngine;
 using System.Collections;
 using Model.Helper;
-using GameProtocol.EVZ;
 using View;
 using System;
-using Model.Form;
 using Controller;
 using Model.Object;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Common.Object.PlayerInfo;
 using Controller;
 
 namespace View

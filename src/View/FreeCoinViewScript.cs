@@ -4,7 +4,6 @@ using Controller;
 using System.Collections.Generic;
 using Model.Object;
 using Model.Helper;
-using Common.Utils;
 using ChartboostSDK;
 
 namespace View

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using Model.Helper;
 using Model.Object;
 using GameProtocol.FRI;
-using Model.Helper.SettingHelper;
+using static Model.Helper.SettingHelper;
 using DG.Tweening;
 using System.Threading;
 using System;

@@ -1,5 +1,4 @@
 using System;
-using Model.ObjectValue;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;

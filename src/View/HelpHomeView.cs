@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Model.Helper;
-using Model.Helper.SettingHelper;
+using static Model.Helper.SettingHelper;
 
 using DG.Tweening;
 

@@ -4,13 +4,13 @@ using Controller;
 
 using Model.Object;
 using Model.Helper;
-using Model.Helper.ClientHelper;
+using static Model.Helper.ClientHelper;
 
 using GameProtocol.MSG;
 
 using System.Collections.Generic;
 
-using Model.Helper.SettingHelper;
+using static Model.Helper.SettingHelper;
 
 using DG.Tweening;
 

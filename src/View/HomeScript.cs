@@ -9,8 +9,6 @@ using Controller;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using DG.Tweening;
-using Model.Account;
-using Captcha;
 
 namespace View
 {
@@ -800,7 +798,7 @@ namespace View
         {
             if (!isdestroyed)
             {
-                PopupViewScript.GetInstance().ShowAlertPopup(msg, OnClick, "pupup_close",tit);
+                PopupViewScript.GetInstance().ShowAlertPopup(msg, OnClick, "pupup_close", title: tit);
             }
             yield return null;
             end.OnEnd(this);

@@ -9,6 +9,7 @@ using System.Threading;
 using UnityEngine;
 using Model.Helper;
 using Model.Object;
+using PRX = GameProtocol.PRX;
 
 namespace View
 {

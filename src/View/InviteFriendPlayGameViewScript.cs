@@ -2,17 +2,12 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Model.Event;
-using Model.Protocol;
-using Model.Protocol.StoredProcedure;
 using GameProtocol.GME;
 using Model.Helper;
 using Model.Interface;
 using Model;
 using DG.Tweening;
 using Model.Object;
-using Model.Dialog;
-using FBGraph;
 
 
 using System.Collections.Generic;
@@ -20,15 +15,12 @@ using System.Collections.Generic;
 
 
 
-using Common.Utils;
 
 using GameProtocol;
 using System.Diagnostics;
 using View;
 using Controller;
-using Model.ThreadHelper.ThreadJobFb;
 
-using FBGraph;
 
 
 

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using Model.Object;
 using Model.Helper;
 using DG.Tweening;
-using Model.Helper.SettingHelper;
+using static Model.Helper.SettingHelper;
 
 namespace View
 {

@@ -5,7 +5,7 @@ using UnityEngine;
 using Model;
 using Model.Helper;
 using Model.Object;
-using Model.Helper.SettingHelper;
+using static Model.Helper.SettingHelper;
 
 namespace View
 {

@@ -3,18 +3,15 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Model;
-using GameProtocol.CMN.CMN3_Response;
 
 using Model.Object;
 using Model.Helper;
 using GameProtocol.SBI;
 using SimpleJSON;
-using GameProtocol.SBI.SBI0_V2_Response;
 using Controller;
 
 using System.Threading;
 using DG.Tweening;
-using Game.Model.Invoker;
 
 namespace View
 {

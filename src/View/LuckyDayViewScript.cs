@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Model.Object;
 using Model.Helper;
 using System;
-using Model.Constant;
 using Controller;
 
 namespace View

@@ -33,7 +33,7 @@ namespace View
             int time_out = (int)param["time_out"];
             PopupViewScript popup = PopupViewScript.GetInstance();
             if (popup == null) yield break;
-            popup.ShowAlertPopup(msg: msg, time_out: time_out);
+            popup.ShowAlertPopup(msg: msg, count_down_time: time_out);
             yield return null;
             onend.OnEnd(this);
         }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Model.Helper;
-using BaseCallBack;
 
 namespace View
 {

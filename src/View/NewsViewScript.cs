@@ -1,12 +1,10 @@
 using UnityEngine;
 using System.Collections;
-using GameProtocol.Struct;
 using Model.Object;
 using Model.Helper;
 using GameProtocol.EVN;
-using GameProtocol.EVN.EVN7_Response;
+using static GameProtocol.EVN.EVN7_Response;
 using System.Collections.Generic;
-using GameProtocol.BAS;
 using SimpleJSON;
 using System;
 using DG.Tweening;

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using GameProtocol.PRX;
 using Model.Object;
-using Model.Controller;
 using Model.Helper;
 using DG.Tweening;
 

@@ -1,6 +1,5 @@
 using Model.Helper;
 using UnityEngine;
-using BaseCallBack;
 using DG.Tweening;
 
 
@@ -116,7 +115,7 @@ namespace View
         /// <summary>
         /// Alert popup
         /// </summary>
-        public void ShowAlertPopup(string msg, BaseCallBack.OnButtonClick yourfunction = null, string ok_text = "ok_default", int important = -1, string title = "", int count_down_time = -1)
+        public void ShowAlertPopup(string msg, OnButtonClick yourfunction = null, string ok_text = "ok_default", int important = -1, string title = "", int count_down_time = -1)
         {
             if (is_important > important)
             {
@@ -163,7 +162,7 @@ namespace View
         /// <summary>
         /// Alert popup Full
         /// </summary>
-        public void ShowFullPopup(string msg, BaseCallBack.OnButtonClick okbuttonclick = null, BaseCallBack.OnButtonClick cancelbuttonclick = null, string ok_key = "ok_default", string cancel_key = "cancel_default", int important = -1, string title = "", int count_down_time = -1)
+        public void ShowFullPopup(string msg, OnButtonClick okbuttonclick = null, OnButtonClick cancelbuttonclick = null, string ok_key = "ok_default", string cancel_key = "cancel_default", int important = -1, string title = "", int count_down_time = -1)
         {
             if (is_important > important)
             {

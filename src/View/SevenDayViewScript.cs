@@ -3,6 +3,7 @@ using Model.Object;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using Model.Helper;
 
 namespace View
 {

@@ -3,11 +3,7 @@ namespace View
     using Controller;
     using DG.Tweening;
     using GameProtocol;
-    using GameProtocol.AFA;
-    using GameProtocol.JLN;
     using GameProtocol.LGI;
-    using iCasino.Assets.Scripts.GameProtocol.AFA;
-    using Model.Factory.LogFactory;
     using Model.Helper;
     using Model.Interface;
     using Model.Object;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using DG.Tweening;
 using Model.Helper;
 using UnityEngine;
-using ViewCustom;
 
 namespace View
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Model;
 using Model.Object;
-using Model.Bundle;
 using Model.Helper;
 using Controller;
 using DG.Tweening;

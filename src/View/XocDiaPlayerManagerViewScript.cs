@@ -60,7 +60,7 @@ namespace View
 
         public void SetPlayerObjectPosition( BettingSlotViewScript.ScreenType screen_type )
         {
-            if( screen_type == BettingSlotViewScript.ScreenType.BIG ) {
+            if( screen_type == BettingSlotViewScript.ScreenType.FourThird ) {
                 for( int i = 1; i < this.ListPlayer.Count; i++ ) {
                     if( i != 6 ) {
                         var trans = this.ListPlayer[ i ].transform;

@@ -15,6 +15,7 @@ namespace Model.Broadcast
 		ChangeLanguage,
 		ChangeScene,
 		CheckUpdate,
-		RequestUpdate
+		RequestUpdate,
+		Push
 	}
 }
