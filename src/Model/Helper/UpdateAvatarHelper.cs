@@ -2,7 +2,8 @@
  * Avatars and other pictures loaded from a URL into a UITexture. Every player's avatar is at
  * linkPrefix + username on the avatar host (the host serves the uploaded photo, or the default
  * avatar of a player who has none); the prefix is the setting AVATAR_URL_PREFIX, by default the
- * avatar host on this machine. The UpdateAvatar coroutines download the picture with WWW and put
+ * web side of the game server (DNSHelper's host, the next port: http://127.0.0.1:5056/avatar/ for
+ * the default server). The UpdateAvatar coroutines download the picture with WWW and put
  * it into the texture; on an error, or when the texture is gone meanwhile, the texture is left as
  * it was. They run as coroutines of the caller: StartCoroutine(UpdateAvatar(texture, url)).
  */
@@ -24,8 +25,6 @@ namespace Model.Helper
         /// </summary>
         public const string SETTING = "AVATAR_URL_PREFIX";
 
-        private const string DEFAULT_LINK_PREFIX = "http://127.0.0.1/avatar/";
-
         /// <summary>
         /// URL of the avatars without the username.
         /// </summary>
@@ -34,7 +33,11 @@ namespace Model.Helper
             get
             {
                 string setting = Environment.GetEnvironmentVariable(SETTING);
-                return string.IsNullOrWhiteSpace(setting) ? DEFAULT_LINK_PREFIX : setting.Trim();
+                if (string.IsNullOrWhiteSpace(setting))
+                {
+                    return "http://" + DNSHelper.HOST + ":" + (DNSHelper.PORT + 1) + "/avatar/";
+                }
+                return setting.Trim();
             }
         }
 
