@@ -8,7 +8,6 @@ using Model.Helper;
 using Model.Listener;
 using GameProtocol.LGI;
 using Network;
-using Model.Helper.Network;
 using System.Reflection;
 using System;
 using System.Linq;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using Model;
-using Model.Bundle;
 using Model.Object;
 using Model.Helper;
 using DG.Tweening;
