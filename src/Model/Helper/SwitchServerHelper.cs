@@ -63,7 +63,7 @@ namespace Model.Helper
         /// <summary>
         /// Records that NetworkConnector now connects to this server.
         /// </summary>
-        public void OnServerHostSet(string host, int port, string serverName)
+        internal void OnServerHostSet(string host, int port, string serverName)
         {
             this.host = host;
             this.port = port;
