@@ -9,9 +9,6 @@ using GameProtocol.XOD;
 using Model.Object;
 using Model.Interface;
 using View;
-using Common;
-using Lobby;
-using Lobby.Model.Ext;
 using Network;
 
 namespace Controller

@@ -9,7 +9,7 @@ namespace Model.Interface
 	public interface IController
 	{
 		void StartController(IView view);
-		void OnHandleEvent(string Function, Dictionary<string, object> Params);
+		void OnHandleEvent(string Function, Dictionary<string, object> Params = null);
 	}
 
 	public interface IView
