@@ -35,19 +35,6 @@ public class UIButton : MonoBehaviour
             }
             return false;
         }
-        set
-        {
-            Collider[] colliders = GetComponents<Collider>();
-            if (colliders.Length == 0)
-            {
-                enabled = value;
-                return;
-            }
-            foreach (Collider c in colliders)
-            {
-                c.enabled = value;
-            }
-        }
     }
 
     /// <summary>The sprite shown at rest; set onto the UISprite of the object.</summary>

@@ -25,12 +25,6 @@ public class UIPanel : UIRect
         get { return clipRegion.width; }
     }
 
-    /// <summary>The clipping rectangle's height.</summary>
-    public float height
-    {
-        get { return clipRegion.height; }
-    }
-
     /// <summary>Sets the clipping rectangle (centre x, y and size).</summary>
     public void SetRect(float x, float y, float width, float height)
     {
