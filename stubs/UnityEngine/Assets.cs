@@ -35,6 +35,18 @@ namespace UnityEngine
 
         public void Apply() { }
 
+        public Color[] GetPixels() => (Color[])pixels.Clone();
+
+        public void SetPixels(Color[] colors) => Array.Copy(colors, pixels, Math.Min(colors.Length, pixels.Length));
+
+        public bool Resize(int width, int height)
+        {
+            this.width = Math.Max(width, 1);
+            this.height = Math.Max(height, 1);
+            store = null;
+            return true;
+        }
+
         // A PNG of the pixels (8-bit RGBA, rows top first; Unity's row 0 is the bottom).
         public byte[] EncodeToPNG()
         {
