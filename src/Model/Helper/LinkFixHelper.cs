@@ -28,5 +28,11 @@ namespace Model.Helper
         /// PRX110: the categories of prizes that silver can be exchanged for.
         /// </summary>
         public static readonly string linkPRX110 = "http://localhost/services/ingame/exchange_cate.php";
+
+        /// <summary>
+        /// PRX112: the categories of the exchange history (cards, items), each with the URL of its
+        /// list of requests (PRX113).
+        /// </summary>
+        public static readonly string linkPRX112 = "http://localhost/services/ingame/exchange_history_cate.php";
     }
 }
