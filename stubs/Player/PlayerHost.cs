@@ -100,9 +100,12 @@ namespace Player
                     string[] parts = rest.Split(' ', 2);
                     GameObject field = Active(parts[0]);
                     if (field == null) break;
+                    string text = parts.Length > 1 ? parts[1] : "";
                     UIInput input = field.GetComponents<UIInput>().FirstOrDefault();
-                    if (input == null) Debug.LogError(parts[0] + " has no UIInput");
-                    else input.value = parts.Length > 1 ? parts[1] : "";
+                    InputLabelClickListener labelInput = field.GetComponents<InputLabelClickListener>().FirstOrDefault();
+                    if (input != null) input.value = text;
+                    else if (labelInput != null) labelInput.setText(text);
+                    else Debug.LogError(parts[0] + " has no UIInput");
                     break;
                 case "call":
                     Call(rest);

@@ -1,6 +1,7 @@
 // The player's scene table: which script each scene of the game has at its root (by type name, looked up in the
 // Game assembly, since some scripts are not in the build yet), plus the scripts a scene wires on objects of its own
-// (each on a placeholder child of the scene root named after the type). Later work adds scene-wired scripts here.
+// (each on a placeholder child of the scene root named after the type), and the length of the inspector arrays whose
+// length the code relies on. Later work adds scene-wired scripts here.
 using System;
 using UnityEngine;
 
@@ -10,8 +11,8 @@ namespace Player
     {
         static readonly (string Scene, string RootScript, string[] SceneScripts)[] Scenes =
         {
-            ("SplashScene", "View.SplashScript", new string[0]),
-            ("HomeScene", "View.HomeScript", new string[0]),
+            ("SplashScene", "View.SplashScript", new[] { "View.PopupInitializer" }),
+            ("HomeScene", "View.HomeScript", new[] { "View.PopupInitializer", "View.EffectLoadSceneViewScript", "KeyboardScript", "View.LanguageSelectorScript" }),
             ("MainGame", "View.LobbyViewScript", new string[0]),
             ("XocDia", "View.BettingViewScript", new string[0]),
             // Games whose root script is not in this code.
@@ -21,8 +22,15 @@ namespace Player
             ("Dummy", null, new string[0]),
         };
 
+        // How many elements the scenes give the inspector arrays and lists whose length the code relies on.
+        static readonly (string Field, int Count)[] Counts =
+        {
+            ("KeyboardScript.rowParent", 4),
+        };
+
         public static void Register()
         {
+            foreach (var count in Counts) Engine.PlaceholderCounts[count.Field] = count.Count;
             foreach (var entry in Scenes)
                 Engine.RegisterScene(entry.Scene, root => Populate(root, entry.Scene, entry.RootScript, entry.SceneScripts));
         }

@@ -30,6 +30,12 @@ namespace UnityEngine
             set { lock (outputLock) output = value ?? Console.Out; }
         }
 
+        /// <summary>
+        /// How many placeholder elements an inspector array or list gets, by "Type.field" (the scene's count, where the
+        /// code relies on it); the player's scene table sets them. Others stay empty.
+        /// </summary>
+        public static readonly Dictionary<string, int> PlaceholderCounts = new Dictionary<string, int>();
+
         /// <summary>True once Application.Quit was called.</summary>
         public static bool QuitRequested { get; internal set; }
 

@@ -3,7 +3,9 @@
 // [SerializeField], not readonly, not [NonSerialized], not [HideInInspector]. A null GameObject (or Object) field
 // gets a blank placeholder child named after the field; a null field of a concrete Component type (not the bare
 // Component/Behaviour/MonoBehaviour) a placeholder child with that component (filled the same way, skipping types
-// already being filled up the chain, to a depth of 6); arrays become empty, lists empty, strings "".
+// already being filled up the chain, to a depth of 6); strings become "". An array or list (also one its field
+// initializer left empty) gets as many placeholder elements, named field_0, field_1..., as Engine.PlaceholderCounts
+// gives for "Type.field" — the scene's count, for arrays whose length the code relies on — and none otherwise.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -25,7 +27,8 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in InspectorFields(c.GetType()))
                 {
-                    if (f.GetValue(c) is not null) continue;
+                    object current = f.GetValue(c);
+                    if (current is not null && !(current is IList list && list.Count == 0 && Count(f) > 0)) continue;
                     try
                     {
                         object value = Make(f, c);
@@ -43,17 +46,34 @@ namespace UnityEngine
             }
         }
 
+        static int Count(FieldInfo f) => Engine.PlaceholderCounts.TryGetValue(f.DeclaringType.Name + "." + f.Name, out int n) ? n : 0;
+
         static object Make(FieldInfo f, Component owner)
         {
             Type t = f.FieldType;
             if (t == typeof(string)) return "";
-            if (t.IsArray) return Array.CreateInstance(t.GetElementType(), 0);
-            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(t);
-            if (t == typeof(GameObject) || t == typeof(Object)) return Child(owner, f.Name);
-            if (t == typeof(Transform)) return Child(owner, f.Name).transform;
+            if (t.IsArray)
+            {
+                Array array = Array.CreateInstance(t.GetElementType(), Count(f));
+                for (int i = 0; i < array.Length; i++) array.SetValue(Element(t.GetElementType(), owner, f.Name + "_" + i), i);
+                return array;
+            }
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                IList list = (IList)Activator.CreateInstance(t);
+                for (int i = 0, n = Count(f); i < n; i++) list.Add(Element(t.GetGenericArguments()[0], owner, f.Name + "_" + i));
+                return list;
+            }
+            return Element(t, owner, f.Name);
+        }
+
+        static object Element(Type t, Component owner, string name)
+        {
+            if (t == typeof(GameObject) || t == typeof(Object)) return Child(owner, name);
+            if (t == typeof(Transform)) return Child(owner, name).transform;
             if (!typeof(Component).IsAssignableFrom(t) || t.IsAbstract || filling.Contains(t)
                 || t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour)) return null;
-            return Child(owner, f.Name).AddComponent(t);
+            return Child(owner, name).AddComponent(t);
         }
 
         static GameObject Child(Component owner, string name) => new GameObject(name, owner.transform, true, false);

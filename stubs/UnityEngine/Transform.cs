@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine's Transform: the hierarchy (parent, children, Find by name or a/b/c path) and local and
 // world position/rotation/scale. World values apply the parent chain simply: position = parent position + parent
 // scale * local position (rotation is not applied to positions). On a placeholder, Find/FindChild of a missing
-// child creates a placeholder child of that name.
+// child creates a placeholder child of that name, and GetChild past the last child creates blank ones up to it.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -94,7 +94,12 @@ namespace UnityEngine
 
         public int childCount => children.Count;
 
-        public Transform GetChild(int index) => children[index];
+        // On a placeholder a child past the last one is made blank (with those before it), as Find makes a missing one.
+        public Transform GetChild(int index)
+        {
+            while (go.placeholder && index >= children.Count && index >= 0) new GameObject("Child" + children.Count, this, true, false);
+            return children[index];
+        }
 
         public Transform Find(string name) => FindOrMake(name);
 
