@@ -13,7 +13,7 @@ namespace Player
         {
             ("SplashScene", "View.SplashScript", new[] { "View.PopupInitializer" }),
             ("HomeScene", "View.HomeScript", new[] { "View.PopupInitializer", "View.EffectLoadSceneViewScript", "KeyboardScript", "View.LanguageSelectorScript" }),
-            ("MainGame", "View.LobbyViewScript", new string[0]),
+            ("MainGame", "View.LobbyViewScript", new[] { "View.PopupInitializer", "View.EffectLoadSceneViewScript", "View.DropdownMenuView" }),
             ("XocDia", "View.BettingViewScript", new string[0]),
             // Games whose root script is not in this code.
             ("InGameTLMN", null, new string[0]),

@@ -4,8 +4,10 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
+using Model.Helper;
 using Player;
 using Server;
+using UnityEngine;
 
 namespace Game.Tests
 {
@@ -48,6 +50,53 @@ namespace Game.Tests
             Environment.SetEnvironmentVariable("GAME_SERVER", "127.0.0.1:" + server.Port);
             player = new PlayerHost(TextWriter.Synchronized(output));
             player.Start();
+        }
+
+        /// <summary>Runs one player command; returns what it printed.</summary>
+        public static string Run(string command)
+        {
+            return Player.Execute(command);
+        }
+
+        /// <summary>
+        /// Starts the game again from SplashScene, as a user opening the app (the engine and the
+        /// network of this process stay); with a saved login it logs in by itself, else it goes home.
+        /// </summary>
+        public static void Restart()
+        {
+            Engine.LoadScene("SplashScene");
+        }
+
+        /// <summary>Saves a login as the game does after logging in (or forgets it with null).</summary>
+        public static void SaveLogin(string username, string password)
+        {
+            Start();
+            if (username == null)
+            {
+                ClientHelper.UserInfo.ClearUserInfo();
+                return;
+            }
+            ClientHelper.UserInfo.SetUserInfo(username, username, password, "", ClientHelper.UserInfo.LoginType.NORMAL, 0, 0);
+        }
+
+        /// <summary>Runs frames until the scene is loaded and has had time to settle.</summary>
+        public static bool InScene(string scene, double seconds = 30)
+        {
+            bool loaded = RunUntil(() => Application.loadedLevelName == scene, seconds);
+            Player.RunFor(1.5);
+            return loaded && Application.loadedLevelName == scene;
+        }
+
+        /// <summary>An account on the server, logged in through the saved-login start, in MainGame.</summary>
+        public static void LoginToLobby(string username, string password = "secret01")
+        {
+            Server.CreateAccount(username, password);
+            SaveLogin(username, password);
+            Restart();
+            if (!InScene("MainGame"))
+            {
+                throw new InvalidOperationException("the start did not reach MainGame for " + username);
+            }
         }
 
         /// <summary>Runs frames until the condition holds; false after the timeout.</summary>
