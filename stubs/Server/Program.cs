@@ -1,6 +1,7 @@
 // The game server stand-in's start: `dotnet run --project stubs/Server [port]` listens on
 // 127.0.0.1 (default port 5055, the game's default; its web side is on the next port) until it
-// is stopped with Ctrl+C.
+// is stopped with Ctrl+C or `quit`. Typed commands: `drop` closes every client connection (the
+// clients' network drops), `expire` also forgets every login session first.
 using System;
 using System.Threading;
 
@@ -16,6 +17,25 @@ namespace Server
             Console.WriteLine("Game server stand-in on 127.0.0.1:" + server.Port + ", web on " + server.WebUrl);
             ManualResetEvent stop = new ManualResetEvent(false);
             Console.CancelKeyPress += (sender, e) => { e.Cancel = true; stop.Set(); };
+            new Thread(() =>
+            {
+                string line;
+                while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
+                {
+                    if (line.Trim() == "expire")
+                    {
+                        server.ExpireSessions();
+                    }
+                    if (line.Trim() == "drop" || line.Trim() == "expire")
+                    {
+                        server.DropConnections();
+                    }
+                }
+                if (line != null)
+                {
+                    stop.Set();
+                }
+            }) { IsBackground = true }.Start();
             stop.WaitOne();
             server.Stop();
         }

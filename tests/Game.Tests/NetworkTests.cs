@@ -26,28 +26,6 @@ namespace Game.Tests
             }
         }
 
-        private class SecondClient : IPhotonPeerListener
-        {
-            public bool Connected;
-
-            public void DebugReturn(DebugLevel level, string message)
-            {
-            }
-
-            public void OnOperationResponse(OperationResponse operationResponse)
-            {
-            }
-
-            public void OnStatusChanged(StatusCode statusCode)
-            {
-                Connected = statusCode == StatusCode.Connect;
-            }
-
-            public void OnEvent(EventData eventData)
-            {
-            }
-        }
-
         [Fact]
         public void ResponsesReachTheirListenersAndPushesTheControllersOfTheirPrefix()
         {
@@ -70,11 +48,7 @@ namespace Game.Tests
             PushProbe xod = new PushProbe();
             lgi.RegisterPushController("LGI", lgi);
             xod.RegisterPushController("XOD", xod);
-            SecondClient second = new SecondClient();
-            PhotonPeer peer = new PhotonPeer(second, ConnectionProtocol.Tcp);
-            peer.Connect("127.0.0.1:" + World.Server.Port, "Game");
-            Assert.True(World.RunUntil(() => { peer.Service(); return second.Connected; }));
-            peer.OpCustom(0, new LGI0_Request { Username = "nettest01", Password = "secret01", SenderId = 1 }.ToDictionary(), true);
+            PhotonPeer peer = World.LoginElsewhere("nettest01", "secret01");
             try
             {
                 Assert.True(World.RunUntil(() => lgi.Pushes.Count > 0));

@@ -4,6 +4,8 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
+using ExitGames.Client.Photon;
+using GameProtocol.LGI;
 using Model.Helper;
 using Player;
 using Server;
@@ -96,6 +98,45 @@ namespace Game.Tests
             if (!InScene("MainGame"))
             {
                 throw new InvalidOperationException("the start did not reach MainGame for " + username);
+            }
+        }
+
+        /// <summary>
+        /// Logs the account in from a second connection, as another device would; the caller
+        /// disconnects the returned peer.
+        /// </summary>
+        public static PhotonPeer LoginElsewhere(string username, string password)
+        {
+            SecondDevice device = new SecondDevice();
+            PhotonPeer peer = new PhotonPeer(device, ConnectionProtocol.Tcp);
+            peer.Connect("127.0.0.1:" + Server.Port, "Game");
+            if (!RunUntil(() => { peer.Service(); return device.Connected; }))
+            {
+                throw new InvalidOperationException("the second device did not connect");
+            }
+            peer.OpCustom(0, new LGI0_Request { Username = username, Password = password, SenderId = 1 }.ToDictionary(), true);
+            return peer;
+        }
+
+        private class SecondDevice : IPhotonPeerListener
+        {
+            public bool Connected;
+
+            public void DebugReturn(DebugLevel level, string message)
+            {
+            }
+
+            public void OnOperationResponse(OperationResponse operationResponse)
+            {
+            }
+
+            public void OnStatusChanged(StatusCode statusCode)
+            {
+                Connected = statusCode == StatusCode.Connect;
+            }
+
+            public void OnEvent(EventData eventData)
+            {
             }
         }
 

@@ -34,6 +34,21 @@ namespace Server
             }
         }
 
+        /// <summary>The captcha last drawn (the server prints it too).</summary>
+        public string LastCaptcha { get; private set; }
+
+        /// <summary>Forgets every login session: a re-login with LGI3 fails.</summary>
+        public void ExpireSessions()
+        {
+            lock (Lock)
+            {
+                foreach (Account account in Accounts.Values)
+                {
+                    account.SessionId = null;
+                }
+            }
+        }
+
         [Code("UDT0")]
         private MessageBase Udt0(Session session, Dictionary<byte, object> data)
         {
@@ -86,7 +101,7 @@ namespace Server
         [Code("LGI9")]
         private MessageBase Lgi9(Session session, Dictionary<byte, object> data)
         {
-            session.Captcha = random.Next(1000, 10000).ToString();
+            session.Captcha = LastCaptcha = random.Next(1000, 10000).ToString();
             Console.WriteLine("Server: captcha " + session.Captcha);
             return new LGI9_Response { CaptchaUrl = WebUrl + "captcha/" + Guid.NewGuid().ToString("N") + ".png" };
         }
