@@ -304,12 +304,13 @@ namespace View
                     DataDispatchHelper.SetData("GameId", gameid);
                     DataDispatchHelper.SetData("TableId", tableId);
                     EffectMain_LobbyViewScript.Instance.CloseMainGame();
-                    DataDispatchHelper.SetData("type", 1);
+                    DataDispatchHelper.SetData("jtype", 1);
 
                     string urlToDownLoad = "asset_bundle";
                     StartCoroutine(EffectLoadSceneViewScript.Instance.OpenEffect(urlToDownLoad, delegate {
                         EffectMain_LobbyViewScript.Instance.CloseMainGame();
                         StartCoroutine(this.EffectAndLoadScreen(gameid));
+                        is_ready_to_load = true;
                     }));        
                 }
                 break;

@@ -132,19 +132,29 @@ namespace Player
 
         static void Print(string text) => Debug.Log(text);
 
-        // An active object by name (anywhere) or by path a/b/c (a anywhere, then children by name).
+        // An active object by name (anywhere) or by path a/b/c (a anywhere, then children by name); a name may end in
+        // #N for the N-th (from 1) of that name, as rows made from one prefab share it.
         static GameObject Active(string path)
         {
             string[] names = path.Split('/', StringSplitOptions.RemoveEmptyEntries);
-            foreach (GameObject start in ActiveObjects().Where(g => names.Length > 0 && g.name == names[0]))
-            {
-                Transform t = start.transform;
-                for (int i = 1; i < names.Length && t != null; i++)
-                    t = Children(t).FirstOrDefault(c => c.gameObject.activeInHierarchy && c.name == names[i]);
-                if (t != null) return t.gameObject;
-            }
+            if (names.Length > 0)
+                foreach (GameObject start in Nth(ActiveObjects(), names[0]))
+                {
+                    Transform t = start.transform;
+                    for (int i = 1; i < names.Length && t != null; i++)
+                        t = Nth(Children(t).Where(c => c.gameObject.activeInHierarchy).Select(c => c.gameObject), names[i]).FirstOrDefault()?.transform;
+                    if (t != null) return t.gameObject;
+                }
             Debug.LogError("no active object " + path);
             return null;
+        }
+
+        static IEnumerable<GameObject> Nth(IEnumerable<GameObject> objects, string name)
+        {
+            int hash = name.LastIndexOf('#');
+            if (hash > 0 && int.TryParse(name.Substring(hash + 1), out int n))
+                return objects.Where(g => g.name == name.Substring(0, hash)).Skip(n - 1).Take(1);
+            return objects.Where(g => g.name == name);
         }
 
         static IEnumerable<Transform> Children(Transform t)

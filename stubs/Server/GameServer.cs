@@ -72,6 +72,7 @@ namespace Server
                 }
             }
             RegisterRecords();
+            SeedTables();
             listener = new TcpListener(IPAddress.Loopback, port);
         }
 
@@ -132,6 +133,7 @@ namespace Server
                     lock (Lock)
                     {
                         sessions.Add(session);
+                        OnSessionsChanged();
                     }
                     session.Start();
                 }
@@ -174,8 +176,12 @@ namespace Server
             lock (Lock)
             {
                 sessions.Remove(session);
+                OnSessionsChanged();
             }
         }
+
+        /// <summary>Called under the lock when a client has connected or gone.</summary>
+        partial void OnSessionsChanged();
 
         /// <summary>The sessions where the account is logged in.</summary>
         private IEnumerable<Session> SessionsOf(Account account)

@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine's GameObject: a named node holding a Transform and components, with activation,
 // component lookup and SendMessage. A *placeholder* (made by the engine for scene/prefab content that is not
-// written) gets a blank component from GetComponent when it has none, and its added components' inspector fields
-// are filled (see Placeholders).
+// written) gets a blank component from GetComponent (and GetComponentInChildren/InParent) when it has none, and its
+// added components' inspector fields are filled (see Placeholders).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -149,7 +149,7 @@ namespace UnityEngine
             for (Transform t = transform; t is not null; t = t.parentT)
                 foreach (Component c in t.go.components)
                     if (c is T found) return found;
-            return default;
+            return (T)(object)AddIfPlaceholder(typeof(T));
         }
 
         public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);

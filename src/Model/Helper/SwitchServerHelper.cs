@@ -1,10 +1,11 @@
 /*
  * Sends a stake level's table-list request (SBI1) to the game server that hosts the level: each
  * level names its server (host, port and server name, from SBI0.V2). When that server is the one
- * in use the request just goes; otherwise the connection moves there first (NetworkConnector
- * connects anew and logs in again with the session), and the request goes once it is up. The
- * server in use is the one set last: DNSHelper's at start, then each one switched to. A request
- * still waiting is dropped when a newer one comes, or when the view that asked is destroyed.
+ * in use, or none is named yet (no level was opened), the request just goes; otherwise the
+ * connection moves there first (NetworkConnector connects anew and logs in again with the
+ * session), and the request goes once it is up. The server in use is the one set last:
+ * DNSHelper's at start, then each one switched to. A request still waiting is dropped when a
+ * newer one comes, or when the view that asked is destroyed.
  */
 using System;
 using System.Collections;
@@ -76,7 +77,7 @@ namespace Model.Helper
         /// </summary>
         public void SendGameReqest(IView view, SBI1_Request msg, DataListener listener, string host, int port, string serverName)
         {
-            if (IsInUse(host, port, serverName))
+            if (string.IsNullOrEmpty(host) || IsInUse(host, port, serverName))
             {
                 if (!isWaiting)
                 {

@@ -1,8 +1,9 @@
 // Stand-in for the Java plug-in behind PushNotification (Android: Google Cloud Messaging registration, and the
 // notification the user opened the app from). No push service here: registration succeeds only when the setting
 // PUSH_REGISTRATION_ID gives the registration id (unset = the device cannot register); the notification the app
-// was opened from is the setting PUSH_NOTIFICATION (its JSON payload text), handed over once (unset = none, an
-// empty string). Registration answers at once, inside the call.
+// was opened from is the setting PUSH_NOTIFICATION (its JSON payload text), handed over once: taking it clears the
+// setting, as opening the app from a notification consumes it (unset = none, an empty string). Registration answers
+// at once, inside the call.
 using System;
 using UnityEngine;
 
@@ -10,8 +11,6 @@ namespace Plugins.Android
 {
     public static class PushNotificationPlugin
     {
-        private static bool notificationTaken;
-
         /// <summary>Registers with the push service; answers the registration id, or an empty string on failure.</summary>
         public static void Register(Action<string> onRegistered)
         {
@@ -23,15 +22,12 @@ namespace Plugins.Android
             }
         }
 
-        /// <summary>The payload of the notification the app was opened from, once; then an empty string.</summary>
+        /// <summary>The payload of the notification the app was opened from, once (the setting is cleared); then an empty string.</summary>
         public static string GetClickedNotification()
         {
-            if (notificationTaken)
-            {
-                return string.Empty;
-            }
-            notificationTaken = true;
-            return Environment.GetEnvironmentVariable("PUSH_NOTIFICATION") ?? string.Empty;
+            string payload = Environment.GetEnvironmentVariable("PUSH_NOTIFICATION") ?? string.Empty;
+            Environment.SetEnvironmentVariable("PUSH_NOTIFICATION", null);
+            return payload;
         }
 
         /// <summary>The Android API level of the device: 0, there is none.</summary>
