@@ -103,7 +103,14 @@ namespace Player
                     string text = parts.Length > 1 ? parts[1] : "";
                     UIInput input = field.GetComponents<UIInput>().FirstOrDefault();
                     InputLabelClickListener labelInput = field.GetComponents<InputLabelClickListener>().FirstOrDefault();
-                    if (input != null) input.value = text;
+                    if (input != null)
+                    {
+                        // Typing goes to the input the user tapped: it is the selected one.
+                        if (typed != null && typed != input) typed.isSelected = false;
+                        typed = input;
+                        input.isSelected = true;
+                        input.value = text;
+                    }
                     else if (labelInput != null) labelInput.setText(text);
                     else Debug.LogError(parts[0] + " has no UIInput");
                     break;
@@ -129,6 +136,9 @@ namespace Player
                     break;
             }
         }
+
+        // The input last typed into (selected until another is).
+        static UIInput typed;
 
         static void Print(string text) => Debug.Log(text);
 

@@ -20,7 +20,9 @@ namespace Player
             ("HomeScene", "View.HomeScript", new[] { "View.PopupInitializer", "View.EffectLoadSceneViewScript", "KeyboardScript", "View.LanguageSelectorScript" }),
             ("MainGame", "View.LobbyViewScript", new[] { "View.PopupInitializer", "View.EffectLoadSceneViewScript", "View.DropdownMenuView",
                 "View.EffectMain_LobbyViewScript", "View.FooterViewScript", "View.NotifyView", "EffectInitialize", "CreateIntialize", "SearchIdTable",
-                "IAPInitializer", "WebviewIntialize" }),
+                "IAPInitializer", "WebviewIntialize",
+                "FriendIntialize", "FriendInitializer", "TopInitializer", "View.ProfileViewScript",
+                "View.SettingView", "View.RequireInfomationViewScript" }),
             ("XocDia", "View.BettingViewScript", new string[0]),
             // Games whose root script is not in this code.
             ("InGameTLMN", null, new string[0]),
@@ -35,6 +37,9 @@ namespace Player
             ("KeyboardScript.rowParent", 4),
             ("CreateNewTableViewScript.lstSpr", 8),
             ("CreateNewTableViewScript.lstSprCountUser", 3),
+            ("ProfileViewScript.LstObj_Avatar", 6),
+            ("SettingView.ListPopup", 6),
+            ("ContainerTopScript.TopItems", 20),
         };
 
         public static void Register()

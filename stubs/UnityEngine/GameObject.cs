@@ -60,7 +60,9 @@ namespace UnityEngine
 
         public void SetActive(bool value)
         {
-            if (value == activeSelfFlag || destroyed) return;
+            // The scene root stands for the scene, which Unity has no object for: it stays active. (A placeholder's fields
+            // are its direct children, so code that walks up a prefab's deeper hierarchy can reach it.)
+            if (value == activeSelfFlag || destroyed || this == Engine.SceneRoot) return;
             bool was = activeInHierarchy;
             activeSelfFlag = value;
             if (activeInHierarchy != was) Engine.RefreshTree(this);

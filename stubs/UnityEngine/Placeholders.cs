@@ -3,7 +3,8 @@
 // [SerializeField], not readonly, not [NonSerialized], not [HideInInspector]. A null GameObject (or Object) field
 // gets a blank placeholder child named after the field; a null field of a concrete Component type (not the bare
 // Component/Behaviour/MonoBehaviour) a placeholder child with that component (filled the same way, skipping types
-// already being filled up the chain, to a depth of 6); strings become "". An array or list (also one its field
+// already being filled up the chain, to a depth of 6); a Texture or Texture2D field a blank texture (the art a scene
+// assigns); strings become "". An array or list (also one its field
 // initializer left empty) gets as many placeholder elements, named field_0, field_1..., as Engine.PlaceholderCounts
 // gives for "Type.field" — the scene's count, for arrays whose length the code relies on — and none otherwise.
 using System;
@@ -71,6 +72,7 @@ namespace UnityEngine
         {
             if (t == typeof(GameObject) || t == typeof(Object)) return Child(owner, name);
             if (t == typeof(Transform)) return Child(owner, name).transform;
+            if (t == typeof(Texture) || t == typeof(Texture2D)) return new Texture2D(2, 2);
             if (!typeof(Component).IsAssignableFrom(t) || t.IsAbstract || filling.Contains(t)
                 || t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour)) return null;
             return Child(owner, name).AddComponent(t);

@@ -28,7 +28,14 @@ public class UITexture : UIBasicSprite
 {
     private readonly UIGeometry mGeometry = new UIGeometry();
 
-    public Texture mainTexture { get; set; }
+    [SerializeField]
+    private Texture mTexture;
+
+    public Texture mainTexture
+    {
+        get { return mTexture; }
+        set { mTexture = value; }
+    }
 
     public Rect uvRect = new Rect(0f, 0f, 1f, 1f);
 
