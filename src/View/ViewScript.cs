@@ -74,8 +74,9 @@ namespace View
         }
 
         /// <summary>
-        /// Runs the routine as a coroutine of this view. A sequential one starts only after every
-        /// sequential one before it has called its OnIEnumeratorEnd.OnEnd.
+        /// Runs the routine as a coroutine of this view from the next frame on, after the caller's
+        /// own work (views destroy old rows after asking for new ones). A sequential one starts only
+        /// after every sequential one before it has called its OnIEnumeratorEnd.OnEnd.
         /// </summary>
         public void RunViewScript(IEnumeratorS ienumerator, bool sequential = false)
         {
@@ -85,7 +86,7 @@ namespace View
             }
             if (!sequential)
             {
-                StartCoroutine(ienumerator.Routine);
+                StartCoroutine(NextFrame(ienumerator.Routine));
                 return;
             }
             sequence.Enqueue(ienumerator);
@@ -94,6 +95,12 @@ namespace View
                 sequenceRunning = true;
                 StartCoroutine(RunSequence());
             }
+        }
+
+        private IEnumerator NextFrame(IEnumerator routine)
+        {
+            yield return null;
+            yield return routine;
         }
 
         private IEnumerator RunSequence()
