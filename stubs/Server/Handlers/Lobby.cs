@@ -1,9 +1,9 @@
 // Part of the game server stand-in: the lobby — the online count (CMN1, pushed to every client
 // when it changes), the invite bonus and atlas bundles (CMN2.V2), the game list (CMN3), the stake
-// levels of a game (SBI0.V2, all hosted by this server), the tables kept per level (SBI1), quick
-// play (GME6), creating a table (GME5), invitations to a table (GME7, pushed to the invited
-// account; GME4 declines and says whether more are welcome), and the balance pushes (ACC1, and
-// SBI6 away from a table).
+// levels of a game (SBI0.V2, hosted by this server unless moved to another), the tables kept per
+// level (SBI1), quick play (GME6), creating a table (GME5), invitations to a table (GME7, pushed
+// to the invited account; GME4 declines and says whether more are welcome), and the balance
+// pushes (ACC1, and SBI6 away from a table).
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
@@ -64,6 +64,17 @@ namespace Server
                 table.Seated++;
                 account.GameId = table.GameId;
                 account.TableId = table.Id;
+            }
+        }
+
+        /// <summary>Has another game server host the level (SBI0.V2 names it); null host: this server again.</summary>
+        public void MoveLevel(int number, string host, int port)
+        {
+            lock (Lock)
+            {
+                Level level = levels.First(l => l.Number == number);
+                level.Host = host;
+                level.Port = port;
             }
         }
 
@@ -157,8 +168,8 @@ namespace Server
                     Count = Tables.Where(t => t.Level == l.Number).Sum(t => t.Seated),
                     LevelType = l.Type,
                     BlindsCreateTable = l.Blinds,
-                    Host = Host,
-                    Port = Port,
+                    Host = l.Host ?? Host,
+                    Port = l.Host != null ? l.Port : Port,
                     ServerName = "Game"
                 }).ToArray()
             };
@@ -287,6 +298,10 @@ namespace Server
 
             /// <summary>The stakes a table of this level can be made with; the first is the level's own.</summary>
             public long[] Blinds;
+
+            /// <summary>The game server hosting the level when it is not this one.</summary>
+            public string Host;
+            public int Port;
         }
     }
 

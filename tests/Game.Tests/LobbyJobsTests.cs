@@ -1,0 +1,399 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using ExitGames.Client.Photon;
+using GameProtocol.GME;
+using GameProtocol.LGI;
+using GameProtocol.Protocol;
+using Model.Helper;
+using Server;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>Jobs B1-B10: the main menu and the lobby in MainGame, through the player and the server stand-in.</summary>
+    public class LobbyJobsTests
+    {
+        /// <summary>Another player's client: a bare connection to the server stand-in, logged in as an account of its own.</summary>
+        private sealed class OtherClient : IPhotonPeerListener, IDisposable
+        {
+            private readonly PhotonPeer peer;
+            private readonly List<Dictionary<byte, object>> responses = new List<Dictionary<byte, object>>();
+            private bool connected;
+
+            public OtherClient(string username)
+            {
+                World.Server.CreateAccount(username, "secret01");
+                peer = new PhotonPeer(this, ConnectionProtocol.Tcp);
+                peer.Connect("127.0.0.1:" + World.Server.Port, "Game");
+                Assert.True(World.RunUntil(() => { peer.Service(); return connected; }));
+                Assert.Equal(0, Send(new LGI0_Request { Username = username, Password = "secret01" }).ErrorCode);
+            }
+
+            /// <summary>Sends the request and waits for its response.</summary>
+            public ResponseBase Send(MessageBase request)
+            {
+                request.SenderId = responses.Count + 1;
+                int before = responses.Count;
+                peer.OpCustom(0, request.ToDictionary(), true);
+                Assert.True(World.RunUntil(() => { peer.Service(); return responses.Count > before; }));
+                return new ResponseBase(responses.Last());
+            }
+
+            public void Dispose()
+            {
+                peer.Disconnect();
+            }
+
+            public void DebugReturn(DebugLevel level, string message)
+            {
+            }
+
+            public void OnOperationResponse(OperationResponse operationResponse)
+            {
+                responses.Add(operationResponse.Parameters);
+            }
+
+            public void OnStatusChanged(StatusCode statusCode)
+            {
+                connected = statusCode == StatusCode.Connect;
+            }
+
+            public void OnEvent(EventData eventData)
+            {
+            }
+        }
+
+        private static string Show(string name)
+        {
+            return World.Run("show " + name);
+        }
+
+        private static bool Shows(string name, string text, double seconds = 15)
+        {
+            return World.RunUntil(() => Show(name).Contains(text), seconds);
+        }
+
+        /// <summary>Whether the object is shown (active).</summary>
+        private static bool Shown(string name)
+        {
+            return Show(name).StartsWith(name);
+        }
+
+        private static int Count(string code)
+        {
+            lock (World.Server.Lock)
+            {
+                return World.Server.Received.Count(c => c == code);
+            }
+        }
+
+        private static LobbyTable[] TablesOf(int level)
+        {
+            lock (World.Server.Lock)
+            {
+                return World.Server.Tables.Where(t => t.Level == level).ToArray();
+            }
+        }
+
+        /// <summary>Logs in to the lobby and waits until its stake levels and first table list have come and settled.</summary>
+        private static void EnterLobby(string username)
+        {
+            World.LoginToLobby(username);
+            Assert.True(Shows("ScrollServer_few", "VIP"));
+            Assert.True(Shows("ScrollTable_few", "ID \"" + TablesOf(0)[0].Id + "\""));
+            World.Player.RunFor(1.5);
+        }
+
+        /// <summary>Clicks the N-th stake level (from 1) and waits for its tables.</summary>
+        private static void OpenLevel(int n)
+        {
+            World.Run("click ScrollServer_few/prf_server_few(Clone)#" + n);
+            World.Player.RunFrame();
+            Assert.True(Shows("ScrollTable_few", "ID \"" + TablesOf(n - 1).Last().Id + "\""));
+            World.Player.RunFor(0.5);
+        }
+
+        /// <summary>The path of the clickable part of the listed table's row.</summary>
+        private static string Row(string tableId)
+        {
+            string[] rows = Show("ScrollTable_few").Split("prf_table_few(Clone)").Skip(1).ToArray();
+            int index = Array.FindIndex(rows, r => r.Contains("ID \"" + tableId + "\""));
+            Assert.True(index >= 0, "table " + tableId + " is not listed");
+            return "ScrollTable_few/prf_table_few(Clone)#" + (index + 1) + "/widget/background";
+        }
+
+        /// <summary>
+        /// Sets the invitation's "no more invitations" box: a click toggles its tick, a child that the unwritten
+        /// prefab hides and that the first look-up makes shown (ticked), so it is clicked until it shows as wanted.
+        /// </summary>
+        private static void TickNoMoreInvitations(bool tick)
+        {
+            World.Run("click spr_Select");
+            if (Shown("spr_Select/Select") != tick)
+            {
+                World.Run("click spr_Select");
+            }
+        }
+
+        [Fact]
+        public void B1_MainMenuShowsTheServersGameListAndTakesTheInviteBonus()
+        {
+            World.Server.CreateAccount("lobbyb1", "secret01");
+            World.SaveLogin("lobbyb1", "secret01");
+            int before = World.Server.Received.Count;
+            World.Restart();
+            Assert.True(Shows("GridListGame", "prf_itemGame(Clone) \"XÓC ĐĨA\"", 30));
+            Assert.True(World.InScene("MainGame"));
+            string[] sent = World.Server.Received.Skip(before).ToArray();
+            Assert.Contains("CMN3", sent);
+            Assert.Contains("CMN2.V2", sent);
+            Assert.Contains("SBI23", sent);
+            Assert.Equal(5000, CacheDataHelper.CASHINVITEFRIEND);
+            Assert.Equal("19000000", NotiContent.Hotline);
+        }
+
+        [Fact]
+        public void B2_XocDiaTileOpensItsStakeLevels()
+        {
+            int before = Count("SBI0.V2");
+            EnterLobby("lobbyb2");
+            Assert.True(Count("SBI0.V2") > before);
+            Assert.Contains("lbl_TitleGame_few \"Phòng XÓC ĐĨA\"", Show("lbl_TitleGame_few"));
+            string levels = Show("ScrollServer_few");
+            Assert.True(levels.IndexOf("\"Sơ cấp\"") < levels.IndexOf("\"Trung cấp\""));
+            Assert.True(levels.IndexOf("\"Cao cấp\"") < levels.IndexOf("\"VIP\""));
+        }
+
+        [Fact]
+        public void B3_StakeLevelListsItsTablesAndShowsChangesWhenOpenedAgain()
+        {
+            EnterLobby("lobbyb3");
+            OpenLevel(2);
+            string list = Show("ScrollTable_few");
+            LobbyTable[] tables = TablesOf(1);
+            Assert.Equal(tables.Length, list.Split("prf_table_few(Clone)").Length - 1);
+            Assert.Contains("blind \"1K\"\n    cashin \"20K\"\n    player \"3/9\"\n    ID \"" + tables[0].Id + "\"", list.Replace("\r", ""));
+
+            World.Server.CreateAccount("lobbyb3s", "secret01");
+            World.Server.SitAt("lobbyb3s", tables[0].Id);
+            int sent = Count("SBI1");
+            OpenLevel(2);
+            Assert.Equal(sent + 1, Count("SBI1"));
+            Assert.Contains("player \"4/9\"\n    ID \"" + tables[0].Id + "\"", Show("ScrollTable_few").Replace("\r", ""));
+        }
+
+        [Fact]
+        public void B4_LockedTableIsRefusedAndAPasswordTableIsJoinedWithItsPassword()
+        {
+            EnterLobby("lobbyb4");
+            OpenLevel(2);
+            LobbyTable[] tables = TablesOf(1);
+            World.Run("click " + Row(tables.First(t => t.IsLock).Id));
+            Assert.True(Shows("PopupPrefab(Clone)/Content", LangHelper.GetText("table_lock")));
+            World.Run("click PopupPrefab(Clone)/OKButton");
+
+            LobbyTable locked = tables.First(t => t.Password.Length > 0);
+            World.Run("click " + Row(locked.Id));
+            World.Run("type inputPassword " + locked.Password);
+            World.Run("call LobbyViewScript.Click_OkJoinTable");
+            Assert.True(World.InScene("XocDia"));
+            Assert.Equal(locked.Id, DataDispatchHelper.GetData("TableId"));
+            Assert.Equal(locked.Password, DataDispatchHelper.GetData("Password"));
+            Assert.Equal(0, DataDispatchHelper.GetData("jtype"));
+            World.LoginToLobby("lobbyb0");
+        }
+
+        [Fact]
+        public void B5_QuickPlayGoesToTheFullestTableWithRoom()
+        {
+            EnterLobby("lobbyb5");
+            int before = Count("GME6");
+            World.Run("call LobbyViewScript.Click_PlayNow");
+            Assert.True(World.InScene("XocDia"));
+            Assert.Equal(before + 1, Count("GME6"));
+            LobbyTable fullest = TablesOf(0).Where(t => !t.IsLock && t.Password.Length == 0 && t.Seated < t.Slots).OrderByDescending(t => t.Seated).First();
+            Assert.Equal(fullest.Id, DataDispatchHelper.GetData("TableId"));
+            Assert.Equal(2, DataDispatchHelper.GetData("jtype"));
+            World.LoginToLobby("lobbyb0");
+        }
+
+        [Fact]
+        public void B6_CreatedTableIsKeptButXocDiaStaysInTheLobby()
+        {
+            EnterLobby("lobbyb6");
+            OpenLevel(2);
+            World.Run("click btn_CreateTable_lobbyFew");
+            Assert.True(Shows("createTable/lstSpr_1", "\"2K\""));
+            World.Player.RunFor(1);
+            World.Run("click createTable/lstSpr_1");
+            World.Run("type createTable/inputPassword b6pass");
+            int before = Count("GME5");
+            World.Run("click createTable/btnCreate");
+            Assert.True(World.RunUntil(() => Count("GME5") > before));
+            World.Player.RunFor(1.5);
+            Assert.Equal("MainGame", Application.loadedLevelName);
+            LobbyTable made = TablesOf(1).Last();
+            Assert.Equal(2000, made.Blind);
+            Assert.Equal("b6pass", made.Password);
+            OpenLevel(2);
+            Assert.Contains("ID \"" + made.Id + "\"", Show("ScrollTable_few"));
+        }
+
+        [Fact]
+        public void B7_SearchingATableIdSendsNothingForXocDia()
+        {
+            EnterLobby("lobbyb7");
+            World.Run("call SearchIdTable.ViewSearchID");
+            World.Run("type inputTableId " + TablesOf(0)[0].Id);
+            int before = World.Server.Received.Count;
+            World.Run("call SearchIdTable.ClickSearch");
+            World.Player.RunFor(1.5);
+            Assert.Equal(before, World.Server.Received.Count);
+            Assert.Contains("inputTableId []", Show("inputTableId"));
+            Assert.Equal("MainGame", Application.loadedLevelName);
+        }
+
+        [Fact]
+        public void B8_InvitationIsShownThenDeclinedAndThenAccepted()
+        {
+            EnterLobby("lobbyb8");
+            string tableId = TablesOf(0)[1].Id;
+            using (OtherClient host = new OtherClient("lobbyb8h"))
+            {
+                World.Server.SitAt("lobbyb8h", tableId);
+                GME7_Request invite = new GME7_Request { Username = "lobbyb8", Position = 3 };
+                Assert.Equal(0, host.Send(invite).ErrorCode);
+                Assert.True(Shows("lbl_Content", "lobbyb8h invites you to table " + tableId));
+                int declined = Count("GME4");
+                TickNoMoreInvitations(false);
+                World.Run("click button_cancel");
+                Assert.True(World.RunUntil(() => Count("GME4") > declined && !Shown("bgHide")));
+                Assert.True(World.Server.Accounts["lobbyb8"].TakesInvitations);
+
+                Assert.Equal(0, host.Send(invite).ErrorCode);
+                Assert.True(World.RunUntil(() => Shown("bgHide")));
+                World.Run("click buttonOk");
+                Assert.True(World.InScene("XocDia"));
+                Assert.Equal(tableId, DataDispatchHelper.GetData("TableId"));
+                Assert.Equal(1, DataDispatchHelper.GetData("jtype"));
+            }
+            World.LoginToLobby("lobbyb0");
+        }
+
+        [Fact]
+        public void B9_FooterFollowsTheOnlineCountAndTheBalance()
+        {
+            EnterLobby("lobbyb9");
+            int online = int.Parse(Show("lbl_CCU_main").Split('"')[1]);
+            using (new OtherClient("lobbyb9o"))
+            {
+                Assert.True(Shows("lbl_CCU_main", "\"" + (online + 1) + "\""));
+                Assert.Contains("\"Trực tuyến: " + (online + 1) + "\"", Show("lbl_CCU_lobby_Much"));
+            }
+            Assert.True(Shows("lbl_CCU_main", "\"" + online + "\""));
+
+            World.Server.SetCash("lobbyb9", 70000, 777000, "Top-up");
+            Assert.True(Shows("lbl_Money_Gold", "\"70K VP\""));
+            Assert.True(Shows("lbl_Money_Silver", "\"777K\""));
+            Assert.Equal(777000, ClientHelper.UserInfo.CASH_SILVER);
+        }
+
+        [Fact]
+        public void B10_NotificationToJoinATableTakesTheAppToIt()
+        {
+            string tableId = TablesOf(0)[1].Id;
+            Environment.SetEnvironmentVariable("PUSH_NOTIFICATION", "[\"Join\",\"\",\"[\\\"2\\\",\\\"XOCDIA\\\",\\\"" + tableId + "\\\"]\"]");
+            try
+            {
+                World.LoginToLobby("lobbyb10");
+                Assert.True(World.InScene("XocDia"));
+                Assert.Equal(tableId, DataDispatchHelper.GetData("TableId"));
+                Assert.Equal(1, DataDispatchHelper.GetData("jtype"));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PUSH_NOTIFICATION", null);
+            }
+            World.LoginToLobby("lobbyb0");
+        }
+
+        [Fact]
+        public void PasswordIsCheckedOnTheClientAndAWrongOneStaysInTheLobby()
+        {
+            EnterLobby("lobbypass");
+            OpenLevel(1);
+            World.Run("click " + Row(TablesOf(0).First(t => t.Password.Length > 0).Id));
+            World.Run("type inputPassword wrong1");
+            int before = World.Server.Received.Count;
+            World.Run("call LobbyViewScript.Click_OkJoinTable");
+            Assert.True(Shows("PopupPrefab(Clone)/Content", LangHelper.GetText("lobby_errorpassword")));
+            World.Player.RunFor(1);
+            Assert.Equal(before, World.Server.Received.Count);
+            Assert.Equal("MainGame", Application.loadedLevelName);
+            World.Run("click PopupPrefab(Clone)/OKButton");
+            World.Run("call LobbyViewScript.Click_ClosePopupPassword");
+        }
+
+        [Fact]
+        public void TableListOfALevelOnAnotherServerIsAskedThereAndTheNextLevelComesBack()
+        {
+            GameServer other = new GameServer(0, FreePort());
+            other.Start();
+            other.CreateAccount("lobbyroute", "secret01");
+            World.Server.MoveLevel(3, "127.0.0.1", other.Port);
+            for (int level = 0; level < 3; level++)
+            {
+                other.MoveLevel(level, "127.0.0.1", World.Server.Port);
+            }
+            try
+            {
+                EnterLobby("lobbyroute");
+                World.Run("click ScrollServer_few/prf_server_few(Clone)#4");
+                Assert.True(World.RunUntil(() => { lock (other.Lock) return other.Received.Contains("SBI1"); }, 30));
+                Assert.True(Shows("ScrollTable_few", "ID \"" + TablesOf(3)[0].Id + "\""));
+                World.Player.RunFor(1.5);
+                int here = Count("SBI1");
+                World.Run("click ScrollServer_few/prf_server_few(Clone)#1");
+                Assert.True(World.RunUntil(() => Count("SBI1") > here, 30));
+                Assert.True(Shows("ScrollTable_few", "ID \"" + TablesOf(0)[0].Id + "\""));
+            }
+            finally
+            {
+                World.Server.MoveLevel(3, null, 0);
+                other.Stop();
+            }
+        }
+
+        [Fact]
+        public void DecliningWithNoMoreInvitationsTicksStopsThem()
+        {
+            EnterLobby("lobbyoptout");
+            using (OtherClient host = new OtherClient("lobbyopth"))
+            {
+                World.Server.SitAt("lobbyopth", TablesOf(0)[1].Id);
+                GME7_Request invite = new GME7_Request { Username = "lobbyoptout", Position = 2 };
+                Assert.Equal(0, host.Send(invite).ErrorCode);
+                Assert.True(World.RunUntil(() => Shown("bgHide")));
+                TickNoMoreInvitations(true);
+                World.Run("click button_cancel");
+                Assert.True(World.RunUntil(() => !World.Server.Accounts["lobbyoptout"].TakesInvitations));
+                Assert.False(SettingHelper.Instance.INVITE_PLAY);
+                Assert.NotEqual(0, host.Send(invite).ErrorCode);
+            }
+            SettingHelper.Instance.INVITE_PLAY = true;
+        }
+
+        private static int FreePort()
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
+        }
+    }
+}
