@@ -293,6 +293,7 @@ namespace Game.Tests
             rich.Silver = 900000000;
             Other("d6winner", "Winner Will");
             World.Server.RecordHand("d6winner", GameServer.XocDia, 0, 7000000);
+            World.Server.RecordHand("d6rich", GameServer.XocDia, 1, 9000000);
             World.LoginToLobby("d6user");
 
             World.Run("click BtnTop");
@@ -304,9 +305,9 @@ namespace Game.Tests
             Assert.True(Retry("click BtnSecondTab", () => Show("ContainerTopPrf(Clone)/TopItems_0/LblName").Contains("Winner Will")));
             Assert.Contains("\"Xóc Đĩa - Bạc\"", Show("PanelTopPrf(Clone)/LblSubTitle"));
             Assert.True(Retry("click BtnNext", () => Show("PanelTopPrf(Clone)/LblSubTitle").Contains("Xóc Đĩa - Vàng")));
-            Assert.True(Shows("PanelTopPrf(Clone)/LblNoData", "Chưa có dữ liệu xếp hạng."));
+            Assert.True(Shows("ContainerTopPrf(Clone)/TopItems_0/LblName", "Rich Rita"));
             Assert.True(Retry("click BtnPrev", () => Show("PanelTopPrf(Clone)/LblSubTitle").Contains("Xóc Đĩa - Bạc")));
-            Assert.True(World.RunUntil(() => !HasChild("PanelTopPrf(Clone)", "LblNoData")));
+            Assert.True(Shows("ContainerTopPrf(Clone)/TopItems_0/LblName", "Winner Will"));
 
             Assert.True(Retry("click ContainerTopPrf(Clone)/TopItems_0", () => Show("ProfileViewScript/lbl_UserName").Contains("Winner Will")));
         }
@@ -355,12 +356,13 @@ namespace Game.Tests
             World.Run("call DropdownMenuView.SettingItemClick");
             World.Run("click BtnChangePass");
             Assert.True(Shows("SettingView/HeaderText", "Đổi mật khẩu"));
+            int sent = Count("ACC2");
             World.Run("type InputOldPass wrongpass");
             World.Run("type InputNewPass newpass08");
             World.Run("type InputRetypePass newpass08");
             World.Run("click ChangePassSubmit");
             Assert.True(Shows("SettingView/PanelNotice", "Mật khẩu cũ không đúng."));
-            Assert.Equal(0, Count("ACC2"));
+            Assert.Equal(sent, Count("ACC2"));
             World.Run("type InputOldPass secret01");
             World.Run("type InputNewPass newpass08");
             World.Run("type InputRetypePass newpass08");
@@ -368,6 +370,20 @@ namespace Game.Tests
             Assert.True(World.RunUntil(() => account.Password == "newpass08"));
             Assert.True(Shows("SettingView/PanelNotice", "Cập nhật thành công!"));
             Assert.True(World.RunUntil(() => ClientHelper.UserInfo.PASSWORD == "newpass08"));
+
+            account.Password = "elsewhere8";
+            Assert.True(Shows("SettingView/HeaderText", "Cài đặt"));
+            World.Run("click BtnChangePass");
+            Assert.True(Shows("SettingView/HeaderText", "Đổi mật khẩu"));
+            World.Run("type InputOldPass newpass08");
+            World.Run("type InputNewPass newpass09");
+            World.Run("type InputRetypePass newpass09");
+            World.Run("click ChangePassSubmit");
+            Assert.True(Shows("SettingView/PanelNotice", "Your current password is wrong"));
+            Assert.Equal("elsewhere8", account.Password);
+            Assert.Equal("newpass08", ClientHelper.UserInfo.PASSWORD);
+            account.Password = "newpass08";
+            World.Run("click BtnBack");
 
             Assert.True(Shows("SettingView/HeaderText", "Cài đặt"));
             World.Run("click BtnChangeInfo");
@@ -558,14 +574,15 @@ namespace Game.Tests
             Other("board01");
             Other("board02");
             Other("board03");
-            World.Server.RecordHand("board01", GameServer.XocDia, 1, 300);
-            World.Server.RecordHand("board02", GameServer.XocDia, 1, 900);
-            World.Server.RecordHand("board03", GameServer.XocDia, 1, -400);
+            World.Server.RecordHand("board01", GameServer.XocDia, 0, 300);
+            World.Server.RecordHand("board02", GameServer.XocDia, 0, 600);
+            World.Server.RecordHand("board02", GameServer.XocDia, 0, 300);
+            World.Server.RecordHand("board03", GameServer.XocDia, 0, -400);
             using (Device device = new Device("board01"))
             {
                 PRX_TOPCATE_Response boards = device.Send(new PRX_TOPCATE_Request { Path = "http://localhost/services/ingame/top_winner.php" }, d => new PRX_TOPCATE_Response(d));
-                string gold = boards.TopCates.Single(c => c.GameName == "Xóc Đĩa - Vàng").Url;
-                PlayerTop[] tops = device.Send(new PRX_TOPINCATE_Requestt { Path = gold }, d => new PRX_TOPINCATE_Response(d)).PlayerTops;
+                string silver = boards.TopCates.Single(c => c.GameName == "Xóc Đĩa - Bạc").Url;
+                PlayerTop[] tops = device.Send(new PRX_TOPINCATE_Requestt { Path = silver }, d => new PRX_TOPINCATE_Response(d)).PlayerTops;
                 Assert.Equal(new[] { "board02", "board01" }, tops.Where(t => t.Username.StartsWith("board")).Select(t => t.Username));
                 Assert.Equal(900, tops.First(t => t.Username == "board02").WCash);
                 Assert.Equal(1, device.Send(new PRX_TOPINCATE_Requestt { Path = "http://localhost/top" }, d => new PRX_TOPINCATE_Response(d)).ErrorCode);
