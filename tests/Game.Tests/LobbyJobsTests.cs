@@ -83,12 +83,18 @@ namespace Game.Tests
             return Show(name).StartsWith(name);
         }
 
-        private static int Count(string code)
+        /// <summary>The codes the server received from the n-th on.</summary>
+        private static string[] ReceivedFrom(int n)
         {
             lock (World.Server.Lock)
             {
-                return World.Server.Received.Count(c => c == code);
+                return World.Server.Received.Skip(n).ToArray();
             }
+        }
+
+        private static int Count(string code)
+        {
+            return ReceivedFrom(0).Count(c => c == code);
         }
 
         private static LobbyTable[] TablesOf(int level)
@@ -126,6 +132,12 @@ namespace Game.Tests
             return "ScrollTable_few/prf_table_few(Clone)#" + (index + 1) + "/widget/background";
         }
 
+        /// <summary>Back to the lobby after a job that went to the table: the app opened again, with its saved login.</summary>
+        private static void BackToLobby()
+        {
+            World.LoginToLobby("lobbyback");
+        }
+
         /// <summary>
         /// Sets the invitation's "no more invitations" box: a click toggles its tick, a child that the unwritten
         /// prefab hides and that the first look-up makes shown (ticked), so it is clicked until it shows as wanted.
@@ -144,11 +156,11 @@ namespace Game.Tests
         {
             World.Server.CreateAccount("lobbyb1", "secret01");
             World.SaveLogin("lobbyb1", "secret01");
-            int before = World.Server.Received.Count;
+            int before = ReceivedFrom(0).Length;
             World.Restart();
             Assert.True(Shows("GridListGame", "prf_itemGame(Clone) \"XÓC ĐĨA\"", 30));
             Assert.True(World.InScene("MainGame"));
-            string[] sent = World.Server.Received.Skip(before).ToArray();
+            string[] sent = ReceivedFrom(before);
             Assert.Contains("CMN3", sent);
             Assert.Contains("CMN2.V2", sent);
             Assert.Contains("SBI23", sent);
@@ -176,14 +188,16 @@ namespace Game.Tests
             string list = Show("ScrollTable_few");
             LobbyTable[] tables = TablesOf(1);
             Assert.Equal(tables.Length, list.Split("prf_table_few(Clone)").Length - 1);
-            Assert.Contains("blind \"1K\"\n    cashin \"20K\"\n    player \"3/9\"\n    ID \"" + tables[0].Id + "\"", list.Replace("\r", ""));
+            string players = "player \"" + tables[0].Seated + "/" + tables[0].Slots + "\"";
+            Assert.Contains("blind \"1K\"\n    cashin \"20K\"\n    " + players + "\n    ID \"" + tables[0].Id + "\"", list.Replace("\r", ""));
 
             World.Server.CreateAccount("lobbyb3s", "secret01");
             World.Server.SitAt("lobbyb3s", tables[0].Id);
             int sent = Count("SBI1");
             OpenLevel(2);
             Assert.Equal(sent + 1, Count("SBI1"));
-            Assert.Contains("player \"4/9\"\n    ID \"" + tables[0].Id + "\"", Show("ScrollTable_few").Replace("\r", ""));
+            players = "player \"" + tables[0].Seated + "/" + tables[0].Slots + "\"";
+            Assert.Contains(players + "\n    ID \"" + tables[0].Id + "\"", Show("ScrollTable_few").Replace("\r", ""));
         }
 
         [Fact]
@@ -196,15 +210,15 @@ namespace Game.Tests
             Assert.True(Shows("PopupPrefab(Clone)/Content", LangHelper.GetText("table_lock")));
             World.Run("click PopupPrefab(Clone)/OKButton");
 
-            LobbyTable locked = tables.First(t => t.Password.Length > 0);
-            World.Run("click " + Row(locked.Id));
-            World.Run("type inputPassword " + locked.Password);
+            LobbyTable guarded = tables.First(t => t.Password.Length > 0);
+            World.Run("click " + Row(guarded.Id));
+            World.Run("type inputPassword " + guarded.Password);
             World.Run("call LobbyViewScript.Click_OkJoinTable");
             Assert.True(World.InScene("XocDia"));
-            Assert.Equal(locked.Id, DataDispatchHelper.GetData("TableId"));
-            Assert.Equal(locked.Password, DataDispatchHelper.GetData("Password"));
+            Assert.Equal(guarded.Id, DataDispatchHelper.GetData("TableId"));
+            Assert.Equal(guarded.Password, DataDispatchHelper.GetData("Password"));
             Assert.Equal(0, DataDispatchHelper.GetData("jtype"));
-            World.LoginToLobby("lobbyb0");
+            BackToLobby();
         }
 
         [Fact]
@@ -218,7 +232,7 @@ namespace Game.Tests
             LobbyTable fullest = TablesOf(0).Where(t => !t.IsLock && t.Password.Length == 0 && t.Seated < t.Slots).OrderByDescending(t => t.Seated).First();
             Assert.Equal(fullest.Id, DataDispatchHelper.GetData("TableId"));
             Assert.Equal(2, DataDispatchHelper.GetData("jtype"));
-            World.LoginToLobby("lobbyb0");
+            BackToLobby();
         }
 
         [Fact]
@@ -249,10 +263,10 @@ namespace Game.Tests
             EnterLobby("lobbyb7");
             World.Run("call SearchIdTable.ViewSearchID");
             World.Run("type inputTableId " + TablesOf(0)[0].Id);
-            int before = World.Server.Received.Count;
+            int before = ReceivedFrom(0).Length;
             World.Run("call SearchIdTable.ClickSearch");
             World.Player.RunFor(1.5);
-            Assert.Equal(before, World.Server.Received.Count);
+            Assert.Empty(ReceivedFrom(before));
             Assert.Contains("inputTableId []", Show("inputTableId"));
             Assert.Equal("MainGame", Application.loadedLevelName);
         }
@@ -262,11 +276,11 @@ namespace Game.Tests
         {
             EnterLobby("lobbyb8");
             string tableId = TablesOf(0)[1].Id;
-            using (OtherClient host = new OtherClient("lobbyb8h"))
+            using (OtherClient inviter = new OtherClient("lobbyb8h"))
             {
                 World.Server.SitAt("lobbyb8h", tableId);
                 GME7_Request invite = new GME7_Request { Username = "lobbyb8", Position = 3 };
-                Assert.Equal(0, host.Send(invite).ErrorCode);
+                Assert.Equal(0, inviter.Send(invite).ErrorCode);
                 Assert.True(Shows("lbl_Content", "lobbyb8h invites you to table " + tableId));
                 int declined = Count("GME4");
                 TickNoMoreInvitations(false);
@@ -274,14 +288,14 @@ namespace Game.Tests
                 Assert.True(World.RunUntil(() => Count("GME4") > declined && !Shown("bgHide")));
                 Assert.True(World.Server.Accounts["lobbyb8"].TakesInvitations);
 
-                Assert.Equal(0, host.Send(invite).ErrorCode);
+                Assert.Equal(0, inviter.Send(invite).ErrorCode);
                 Assert.True(World.RunUntil(() => Shown("bgHide")));
                 World.Run("click buttonOk");
                 Assert.True(World.InScene("XocDia"));
                 Assert.Equal(tableId, DataDispatchHelper.GetData("TableId"));
                 Assert.Equal(1, DataDispatchHelper.GetData("jtype"));
             }
-            World.LoginToLobby("lobbyb0");
+            BackToLobby();
         }
 
         [Fact]
@@ -318,7 +332,7 @@ namespace Game.Tests
             {
                 Environment.SetEnvironmentVariable("PUSH_NOTIFICATION", null);
             }
-            World.LoginToLobby("lobbyb0");
+            BackToLobby();
         }
 
         [Fact]
@@ -328,11 +342,11 @@ namespace Game.Tests
             OpenLevel(1);
             World.Run("click " + Row(TablesOf(0).First(t => t.Password.Length > 0).Id));
             World.Run("type inputPassword wrong1");
-            int before = World.Server.Received.Count;
+            int before = ReceivedFrom(0).Length;
             World.Run("call LobbyViewScript.Click_OkJoinTable");
             Assert.True(Shows("PopupPrefab(Clone)/Content", LangHelper.GetText("lobby_errorpassword")));
             World.Player.RunFor(1);
-            Assert.Equal(before, World.Server.Received.Count);
+            Assert.Empty(ReceivedFrom(before));
             Assert.Equal("MainGame", Application.loadedLevelName);
             World.Run("click PopupPrefab(Clone)/OKButton");
             World.Run("call LobbyViewScript.Click_ClosePopupPassword");
@@ -354,7 +368,7 @@ namespace Game.Tests
                 EnterLobby("lobbyroute");
                 World.Run("click ScrollServer_few/prf_server_few(Clone)#4");
                 Assert.True(World.RunUntil(() => { lock (other.Lock) return other.Received.Contains("SBI1"); }, 30));
-                Assert.True(Shows("ScrollTable_few", "ID \"" + TablesOf(3)[0].Id + "\""));
+                Assert.True(Shows("ScrollTable_few", "ID \"" + other.Tables.First(t => t.Level == 3).Id + "\""));
                 World.Player.RunFor(1.5);
                 int here = Count("SBI1");
                 World.Run("click ScrollServer_few/prf_server_few(Clone)#1");
@@ -372,17 +386,17 @@ namespace Game.Tests
         public void DecliningWithNoMoreInvitationsTicksStopsThem()
         {
             EnterLobby("lobbyoptout");
-            using (OtherClient host = new OtherClient("lobbyopth"))
+            using (OtherClient inviter = new OtherClient("lobbyopth"))
             {
                 World.Server.SitAt("lobbyopth", TablesOf(0)[1].Id);
                 GME7_Request invite = new GME7_Request { Username = "lobbyoptout", Position = 2 };
-                Assert.Equal(0, host.Send(invite).ErrorCode);
+                Assert.Equal(0, inviter.Send(invite).ErrorCode);
                 Assert.True(World.RunUntil(() => Shown("bgHide")));
                 TickNoMoreInvitations(true);
                 World.Run("click button_cancel");
                 Assert.True(World.RunUntil(() => !World.Server.Accounts["lobbyoptout"].TakesInvitations));
                 Assert.False(SettingHelper.Instance.INVITE_PLAY);
-                Assert.NotEqual(0, host.Send(invite).ErrorCode);
+                Assert.NotEqual(0, inviter.Send(invite).ErrorCode);
             }
             SettingHelper.Instance.INVITE_PLAY = true;
         }

@@ -22,7 +22,7 @@ namespace Plugins.Android
             }
         }
 
-        /// <summary>The payload of the notification the app was opened from, once (the setting is cleared); then an empty string.</summary>
+        /// <summary>The payload of the notification the app was opened from, once (taking it clears the setting).</summary>
         public static string GetClickedNotification()
         {
             string payload = Environment.GetEnvironmentVariable("PUSH_NOTIFICATION") ?? string.Empty;

@@ -34,6 +34,9 @@ namespace Server
 
         private int nextTableId = 1001;
 
+        /// <summary>The online count last pushed.</summary>
+        private int pushedCcu;
+
         /// <summary>The tables each level starts with: open ones, a full one, a locked one and one with a password.</summary>
         private void SeedTables()
         {
@@ -49,7 +52,10 @@ namespace Server
 
         private LobbyTable NewTable(Level level, long blind, int slots)
         {
-            LobbyTable table = new LobbyTable { Id = (nextTableId++).ToString(), GameId = XocDia, Level = level.Number, Type = level.Type, Blind = blind, Slots = slots };
+            LobbyTable table = new LobbyTable
+            {
+                Id = (nextTableId++).ToString(), GameId = XocDia, Level = level.Number, Type = level.Type, Blind = blind, Slots = slots
+            };
             Tables.Add(table);
             return table;
         }
@@ -78,7 +84,10 @@ namespace Server
             }
         }
 
-        /// <summary>Sets an account's balance and tells its clients (ACC1; SBI6 too when it is not at a table, where SBI6 means leaving it).</summary>
+        /// <summary>
+        /// Sets an account's balance and tells its clients: ACC1, and SBI6 too when it is not at a table (at a
+        /// table SBI6 means leaving it).
+        /// </summary>
         public void SetCash(string username, long gold, long silver, string reason)
         {
             lock (Lock)
@@ -86,10 +95,16 @@ namespace Server
                 Account account = Accounts[username];
                 account.Gold = gold;
                 account.Silver = silver;
-                PushTo(account, new ACC1_Push { UserName = account.Username, FullName = account.DisplayName, GoldCash = gold, SilverCash = silver, Email = "", Phone = "" });
+                PushTo(account, new ACC1_Push
+                {
+                    UserName = account.Username, FullName = account.DisplayName, GoldCash = gold, SilverCash = silver, Email = "", Phone = ""
+                });
                 if (account.TableId == null)
                 {
-                    PushTo(account, new SBI6_Push { TableId = "", Username = account.Username, Dealer = "", NextPlayer = "", Reason = 0, Msg = reason, CashGold = gold, CashSilver = silver });
+                    PushTo(account, new SBI6_Push
+                    {
+                        TableId = "", Username = account.Username, Dealer = "", NextPlayer = "", Reason = 0, Msg = reason, CashGold = gold, CashSilver = silver
+                    });
                 }
             }
         }
@@ -107,8 +122,6 @@ namespace Server
                 session.Push(new CMN1_Response { CCU = pushedCcu });
             }
         }
-
-        private int pushedCcu;
 
         [Code("CMN1")]
         private MessageBase Cmn1(Session session, Dictionary<byte, object> data)
