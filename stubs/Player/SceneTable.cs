@@ -18,12 +18,9 @@ namespace Player
         {
             ("SplashScene", "View.SplashScript", new[] { "View.PopupInitializer" }),
             ("HomeScene", "View.HomeScript", new[] { "View.PopupInitializer", "View.EffectLoadSceneViewScript", "KeyboardScript", "View.LanguageSelectorScript" }),
-            ("MainGame", "View.LobbyViewScript", new[]
-            {
-                "View.PopupInitializer", "View.EffectLoadSceneViewScript", "View.DropdownMenuView", "View.EffectMain_LobbyViewScript",
-                "View.FooterViewScript", "View.NotifyView", "EffectInitialize", "CreateIntialize", "SearchIdTable", "IAPInitializer",
-                "WebviewIntialize",
-            }),
+            ("MainGame", "View.LobbyViewScript", new[] { "View.PopupInitializer", "View.EffectLoadSceneViewScript", "View.DropdownMenuView",
+                "View.EffectMain_LobbyViewScript", "View.FooterViewScript", "View.NotifyView", "EffectInitialize", "CreateIntialize", "SearchIdTable",
+                "IAPInitializer", "WebviewIntialize" }),
             ("XocDia", "View.BettingViewScript", new string[0]),
             // Games whose root script is not in this code.
             ("InGameTLMN", null, new string[0]),
