@@ -41,6 +41,7 @@ namespace Network
 
         private static readonly PeerListener peerListener = new PeerListener();
         private static PhotonPeer peer;
+        private static string peerAddress;
         private static ClientState state = ClientState.INIT;
         private static bool stopped;
         private static bool everReady;
@@ -62,6 +63,10 @@ namespace Network
             serverAppName = appName;
         }
 
+        /// <summary>
+        /// Connects to the server; on a connection to that server that is up already it only tells
+        /// the messengers again that it is Ready (a scene that starts the network finds it started).
+        /// </summary>
         public static void StartNetwork()
         {
             stopped = false;
@@ -70,6 +75,11 @@ namespace Network
             {
                 serviceRunning = true;
                 MonoBehaviourHelper.Instance.ExecuteIEnumerator(Service());
+            }
+            if (IsNetworkConnected() && state == ClientState.READY && peerAddress == serverHost + ":" + serverPort)
+            {
+                Broadcast(MessageType.Ready, null);
+                return;
             }
             Connect();
         }
@@ -127,7 +137,8 @@ namespace Network
             state = ClientState.CONNECTING;
             Broadcast(MessageType.Connecting, null);
             peer = new PhotonPeer(peerListener, ConnectionProtocol.Tcp);
-            peer.Connect(serverHost + ":" + serverPort, serverAppName);
+            peerAddress = serverHost + ":" + serverPort;
+            peer.Connect(peerAddress, serverAppName);
         }
 
         private static IEnumerator Service()

@@ -66,7 +66,7 @@ namespace Game.Tests
 
         private static int Count(string code)
         {
-            return World.Server.Received.Count(c => c == code);
+            return World.ReceivedSince(0).Count(c => c == code);
         }
 
         /// <summary>An account that is not the player's, with its name.</summary>

@@ -83,18 +83,9 @@ namespace Game.Tests
             return Show(name).StartsWith(name);
         }
 
-        /// <summary>The codes the server received from the n-th on.</summary>
-        private static string[] ReceivedFrom(int n)
-        {
-            lock (World.Server.Lock)
-            {
-                return World.Server.Received.Skip(n).ToArray();
-            }
-        }
-
         private static int Count(string code)
         {
-            return ReceivedFrom(0).Count(c => c == code);
+            return World.ReceivedSince(0).Count(c => c == code);
         }
 
         private static LobbyTable[] TablesOf(int level)
@@ -156,11 +147,11 @@ namespace Game.Tests
         {
             World.Server.CreateAccount("lobbyb1", "secret01");
             World.SaveLogin("lobbyb1", "secret01");
-            int before = ReceivedFrom(0).Length;
+            int before = World.ReceivedSince(0).Length;
             World.Restart();
             Assert.True(Shows("GridListGame", "prf_itemGame(Clone) \"XÓC ĐĨA\"", 30));
             Assert.True(World.InScene("MainGame"));
-            string[] sent = ReceivedFrom(before);
+            string[] sent = World.ReceivedSince(before);
             Assert.Contains("CMN3", sent);
             Assert.Contains("CMN2.V2", sent);
             Assert.Contains("SBI23", sent);
@@ -263,10 +254,10 @@ namespace Game.Tests
             EnterLobby("lobbyb7");
             World.Run("call SearchIdTable.ViewSearchID");
             World.Run("type inputTableId " + TablesOf(0)[0].Id);
-            int before = ReceivedFrom(0).Length;
+            int before = World.ReceivedSince(0).Length;
             World.Run("call SearchIdTable.ClickSearch");
             World.Player.RunFor(1.5);
-            Assert.Empty(ReceivedFrom(before));
+            Assert.Empty(World.ReceivedSince(before));
             Assert.Contains("inputTableId []", Show("inputTableId"));
             Assert.Equal("MainGame", Application.loadedLevelName);
         }
@@ -342,11 +333,11 @@ namespace Game.Tests
             OpenLevel(1);
             World.Run("click " + Row(TablesOf(0).First(t => t.Password.Length > 0).Id));
             World.Run("type inputPassword wrong1");
-            int before = ReceivedFrom(0).Length;
+            int before = World.ReceivedSince(0).Length;
             World.Run("call LobbyViewScript.Click_OkJoinTable");
             Assert.True(Shows("PopupPrefab(Clone)/Content", LangHelper.GetText("lobby_errorpassword")));
             World.Player.RunFor(1);
-            Assert.Empty(ReceivedFrom(before));
+            Assert.Empty(World.ReceivedSince(before));
             Assert.Equal("MainGame", Application.loadedLevelName);
             World.Run("click PopupPrefab(Clone)/OKButton");
             World.Run("call LobbyViewScript.Click_ClosePopupPassword");

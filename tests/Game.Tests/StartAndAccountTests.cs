@@ -26,9 +26,9 @@ namespace Game.Tests
         /// <summary>The CodeRun of every operation the server receives while the action runs.</summary>
         private static string[] Sent(System.Action action)
         {
-            int before = World.Server.Received.Count;
+            int before = World.ReceivedCount;
             action();
-            return World.Server.Received.Skip(before).ToArray();
+            return World.ReceivedSince(before);
         }
 
         [Fact]
@@ -41,10 +41,10 @@ namespace Game.Tests
 
             World.Server.CreateAccount("starter01", "secret01");
             World.SaveLogin("starter01", "secret01");
-            int before = World.Server.Received.Count;
+            int before = World.ReceivedCount;
             World.Restart();
             Assert.True(World.InScene("MainGame"));
-            string[] sent = World.Server.Received.Skip(before).ToArray();
+            string[] sent = World.ReceivedSince(before);
             Assert.Contains("UDT0", sent);
             Assert.Contains("LGI0", sent);
             Assert.Equal("starter01", ClientHelper.UserInfo.UNAME);
@@ -81,16 +81,18 @@ namespace Game.Tests
         {
             World.Server.CreateAccount("taken003", "secret03");
             GoHome();
+            int before = World.ReceivedCount;
             World.Run("call HomeScript.ChangeStateRegister");
-            Assert.True(World.RunUntil(() => World.Server.Received.Last() == "LGI9"));
+            Assert.True(World.RunUntil(() => World.ReceivedSince(before).Contains("LGI9")));
             World.Run("type RegisterUsernameLbl taken003");
             World.Run("type RegisterPassLbl secret03");
             World.Run("type RegisterRepassLbl secret03");
             World.Run("type RegisterCapchaLbl " + World.Server.LastCaptcha);
             World.Run("call HomeScript.OnRegister");
             Assert.True(World.RunUntil(() => Popup().Contains("Username is taken")));
+            before = World.ReceivedCount;
             World.Run("click OKButton");
-            Assert.True(World.RunUntil(() => World.Server.Received.Last() == "LGI9"));
+            Assert.True(World.RunUntil(() => World.ReceivedSince(before).Contains("LGI9")));
 
             World.Run("type RegisterUsernameLbl newuser03");
             World.Run("type RegisterPassLbl secret03");
@@ -181,8 +183,9 @@ namespace Game.Tests
             World.LoginToLobby("reconn09");
             string[] resumed = Sent(() =>
             {
+                int before = World.ReceivedCount;
                 World.Server.DropConnections();
-                Assert.True(World.RunUntil(() => World.Output.EndsWith("NetworkConnector Reconnected\n") || World.Server.Received.Last() == "LGI3"));
+                Assert.True(World.RunUntil(() => World.ReceivedSince(before).Contains("LGI3")));
                 World.Player.RunFor(3);
             });
             Assert.Equal(new[] { "LGI3" }, resumed);
@@ -190,9 +193,10 @@ namespace Game.Tests
 
             string[] relogged = Sent(() =>
             {
+                int before = World.ReceivedCount;
                 World.Server.ExpireSessions();
                 World.Server.DropConnections();
-                Assert.True(World.RunUntil(() => World.Server.Received.Last() == "LGI0"));
+                Assert.True(World.RunUntil(() => World.ReceivedSince(before).Contains("LGI0")));
                 World.Player.RunFor(3);
             });
             Assert.Equal(new[] { "LGI3", "LGI0" }, relogged.Where(c => c.StartsWith("LGI")));

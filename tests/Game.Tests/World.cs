@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -50,8 +51,24 @@ namespace Game.Tests
             server = new GameServer(0, FreePort());
             server.Start();
             Environment.SetEnvironmentVariable("GAME_SERVER", "127.0.0.1:" + server.Port);
+            Environment.SetEnvironmentVariable("AVATAR_URL_PREFIX", server.WebUrl + "avatar/");
             player = new PlayerHost(TextWriter.Synchronized(output));
             player.Start();
+        }
+
+        /// <summary>The CodeRun of every operation the server received after the first count ones.</summary>
+        public static string[] ReceivedSince(int count)
+        {
+            lock (Server.Lock)
+            {
+                return Server.Received.Skip(count).ToArray();
+            }
+        }
+
+        /// <summary>How many operations the server has received.</summary>
+        public static int ReceivedCount
+        {
+            get { lock (Server.Lock) return Server.Received.Count; }
         }
 
         /// <summary>Runs one player command; returns what it printed.</summary>
