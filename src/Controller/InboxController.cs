@@ -88,6 +88,9 @@ namespace Controller
             Uname_sendMail = push.Username;
             DisplayName_sendMail = push.DisplayName;
 
+            // The personal list kept is older than this mail: the next one is asked for.
+            AnnsUser = null;
+
             Dictionary<string, object> param = new Dictionary<string, object>();
             param.Add("username", push.Username);
             param.Add("displayname", push.DisplayName);

@@ -32,9 +32,9 @@ namespace View
             list_event.Add("e_ms", ButtonMission);
             list_event.Add("e_ev", InboxButton);
             list_event.Add("e_khmm", KhmmButton);
-            list_event.Add("e_7d", KhmmButton);
+            list_event.Add("e_7d", Button7Days);
             list_event.Add("e_km", KmButton);
-            list_event.Add("e_fc", KmButton);
+            list_event.Add("e_fc", ButtonFreeCoin);
             Controller = new EventButtonController();
             Controller.StartController(this);
             RegisterUpdater(UpdateItem);

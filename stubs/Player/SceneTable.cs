@@ -22,7 +22,10 @@ namespace Player
                 "View.EffectMain_LobbyViewScript", "View.FooterViewScript", "View.NotifyView", "EffectInitialize", "CreateIntialize", "SearchIdTable",
                 "IAPInitializer", "WebviewIntialize",
                 "FriendIntialize", "FriendInitializer", "TopInitializer", "View.ProfileViewScript",
-                "View.SettingView", "View.RequireInfomationViewScript" }),
+                "View.SettingView", "View.RequireInfomationViewScript",
+                "NotiContent", "ReplyInitializer", "EventNewsEffectInitialize", "View.HelpView", "View.MSGMinus1ShorMessageViewScript",
+                "View.EVN1EventViewScript", "View.EvenButtonViewScript", "LuckyDayInitializer", "MissionInitializer", "SevenDayInitializer",
+                "FreeCoinInitializer" }),
             ("XocDia", "View.BettingViewScript", new string[0]),
             // Games whose root script is not in this code.
             ("InGameTLMN", null, new string[0]),
@@ -40,6 +43,9 @@ namespace Player
             ("ProfileViewScript.LstObj_Avatar", 6),
             ("SettingView.ListPopup", 6),
             ("ContainerTopScript.TopItems", 20),
+            ("HelpView.ListTab", 3),
+            ("HelpView.ListContentContainer", 3),
+            ("HelpView.ListSubtab", 1),
         };
 
         public static void Register()

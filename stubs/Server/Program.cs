@@ -1,7 +1,9 @@
 // The game server stand-in's start: `dotnet run --project stubs/Server [port]` listens on
 // 127.0.0.1 (default port 5055, the game's default; its web side is on the next port) until it
 // is stopped with Ctrl+C or `quit`. Typed commands: `drop` closes every client connection (the
-// clients' network drops), `expire` also forgets every login session first.
+// clients' network drops), `expire` also forgets every login session first; `say TEXT` sends a short
+// message (MSG-1) to every logged-in client, `announce TEXT` adds a system announcement to the inbox,
+// `news km|khmm TEXT` adds a news item to the promotions or lucky-players list.
 using System;
 using System.Threading;
 
@@ -29,6 +31,21 @@ namespace Server
                     if (line.Trim() == "drop" || line.Trim() == "expire")
                     {
                         server.DropConnections();
+                    }
+                    string[] words = line.Trim().Split(' ', 2);
+                    string text = words.Length > 1 ? words[1].Trim() : "";
+                    if (words[0] == "say" && text.Length > 0)
+                    {
+                        server.SendShortMessage(null, text);
+                    }
+                    if (words[0] == "announce" && text.Length > 0)
+                    {
+                        Console.WriteLine("Server: announcement " + server.Announce(text));
+                    }
+                    string[] item = text.Split(' ', 2);
+                    if (words[0] == "news" && item.Length == 2 && (item[0] == GameServer.Promotions || item[0] == GameServer.LuckyPlayers))
+                    {
+                        Console.WriteLine("Server: news " + server.AddNews(item[0], item[1].Trim()));
                     }
                 }
                 if (line != null)
