@@ -131,6 +131,7 @@ namespace View
             transform.GetComponent<UIPanel>().alpha = 1;
             (ReplyInitializer.Instance).CallShowBgHideSpam(0.35f);
             isReply = false;
+            isInbox = false;
             obj_createMail.SetActive(true);
             transform.transform.FindChild("bg_hide").gameObject.SetActive(true);
             DialogHelper.PopupEffect(transform.FindChild("background").gameObject, Vector3.one, false, null);

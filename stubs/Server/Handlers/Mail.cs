@@ -3,13 +3,14 @@
 // which the client has read, so its Total is all of them), the personal one holds, per account,
 // mail threads with other players (Type 2: both players' lines, titled with the last line), notices
 // to the player (Type 0: the support's acknowledgements) and the friend requests waiting for the
-// account (Type 3, from its friend state); its Total is what is unread (a thread or notice whose
-// content was not fetched since its last line, a request not answered). PRX106 lists a category,
-// PRX105 gives a thread's or notice's lines and marks it read, PRX117 deletes one row
-// ("delete_inbox": a request row declines it) or every personal row ("delete_all_inbox"), PRX109
-// sends a line to one or more players (it joins the thread in each receiver's inbox, unread, and
-// in the sender's, read) and pushes it to a receiver that is online. Dated titles (announcements
-// and notices) start with the date as the client cuts it off: 22 characters, "[e6cb7a]dd/MM/yyyy[-] ".
+// account (Type 3, from its friend state); its Total is what is unread (a notice or a thread whose
+// lines were not fetched since another player's last line in it, a request not answered). PRX106
+// lists a category, PRX105 gives a thread's or notice's lines and marks it read, PRX117 deletes one
+// row ("delete_inbox": a request row declines it) or every personal row ("delete_all_inbox"),
+// PRX109 sends a line to one or more players (it joins the thread in each receiver's inbox, unread,
+// and in the sender's, read) and pushes it to a receiver that is online. Dated titles
+// (announcements and notices) start with the date as the client cuts it off: 22 characters,
+// "[e6cb7a]dd/MM/yyyy[-] ".
 using System;
 using System.Collections.Generic;
 using System.Globalization;
