@@ -65,7 +65,7 @@ namespace GameProtocol.XOD
         public long Tip { get; set; }
 
         [CustomMember(Name = "SlotsRates")]
-        public SlotsRate SlotsRates;
+        public SlotsRate SlotsRates { get; set; }
         public class SlotsRate
         {
             public SlotsRate() {}

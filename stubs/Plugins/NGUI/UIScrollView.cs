@@ -9,7 +9,7 @@ public class UIScrollView : MonoBehaviour
     /// <summary>Set by the game's own code; nothing drags here.</summary>
     public bool isPress;
 
-    public UIProgressBar verticalScrollBar { get; set; }
+    public UIProgressBar verticalScrollBar;
 
     public bool isDragging
     {
