@@ -10,6 +10,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using GameProtocol.Protocol;
 using GameProtocol.SBI;
 using GameProtocol.XOD;
@@ -88,6 +89,10 @@ namespace Server
                 return new SBI5_XOD_Response { ErrorCode = 2, ErrorMsg = "No such table" };
             }
             XodTable table = TableOf(lobby);
+            foreach (Account absent in table.Members.Where(m => !SessionsOf(m).Any()).ToList())
+            {
+                Leave(table, absent);
+            }
             if (account.TableId != null && account.TableId != table.Id && XodTables.ContainsKey(account.TableId))
             {
                 Leave(XodTables[account.TableId], account);
@@ -476,6 +481,7 @@ namespace Server
                 });
             }
             PushViewerCounts(table);
+            Monitor.PulseAll(Lock);
         }
 
         /// <summary>
@@ -517,6 +523,7 @@ namespace Server
             account.GameId = null;
             account.TableId = null;
             PushViewerCounts(table);
+            Monitor.PulseAll(Lock);
         }
 
         private void PushViewerCounts(XodTable table)

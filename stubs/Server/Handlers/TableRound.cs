@@ -36,7 +36,7 @@ namespace Server
             {
                 try
                 {
-                    Wait(table, TableTimes.Free);
+                    Wait(table, TableTimes.Free, () => !HasPlayers(table));
                     while (HasPlayers(table))
                     {
                         PlayRound(table);
@@ -50,6 +50,10 @@ namespace Server
                 {
                     table.Running = false;
                     table.State = XodTable.Waiting;
+                    if (table.Banker != null && table.Banker.TableId != table.Id)
+                    {
+                        ServerBanks(table);
+                    }
                 }
             }
         }
@@ -69,11 +73,16 @@ namespace Server
 
             table.State = XodTable.Playing;
             PushAll(table, new XOD0_Push { Message = "Round " + table.Round + ": " + BankerName(table) + " shakes the bowl" });
-            Wait(table, TableTimes.Deal);
+            Wait(table, TableTimes.Deal, () => Deserted(table));
 
             table.State = XodTable.Betting;
             PushAll(table, new XOD1_Push { Message = "Place your bets" });
-            Wait(table, TableTimes.TurnBet);
+            Wait(table, TableTimes.TurnBet, () => Deserted(table));
+            if (Deserted(table))
+            {
+                table.State = XodTable.Waiting;
+                return;
+            }
 
             table.State = XodTable.Selling;
             PushAll(table, new XOD30_Push { Message = BankerName(table) + " may sell a door" });
@@ -138,7 +147,13 @@ namespace Server
             {
                 HandOverBanker(table);
             }
-            Wait(table, TableTimes.Summary + TableTimes.Free);
+            Wait(table, TableTimes.Summary + TableTimes.Free, () => !HasPlayers(table));
+        }
+
+        /// <summary>Nobody plays at the table and nobody has bet: the round stops.</summary>
+        private static bool Deserted(XodTable table)
+        {
+            return !HasPlayers(table) && table.Bets.Values.All(b => b.Sum() == 0);
         }
 
         private string BankerName(XodTable table)
