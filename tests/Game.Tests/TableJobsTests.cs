@@ -71,7 +71,9 @@ namespace Game.Tests
             /// <summary>Runs frames until a push of that CodeRun (beyond the ones counted before) arrives; returns it.</summary>
             public Dictionary<byte, object> Await(string code, int seen = 0, double seconds = 60)
             {
-                Assert.True(World.RunUntil(() => Pushes(code).Count > seen, seconds), Name + " got no " + code);
+                bool ok = World.RunUntil(() => Pushes(code).Count > seen, seconds);
+                if (!ok) { System.IO.File.WriteAllText("/tmp/tt/fail-await-" + code + ".txt", World.Run("show") + "\n=====\n" + World.Output); }
+                Assert.True(ok, Name + " got no " + code);
                 return Pushes(code)[seen];
             }
 
@@ -128,7 +130,9 @@ namespace Game.Tests
 
         private static bool Shows(string name, string text, double seconds = 30)
         {
-            return World.RunUntil(() => Show(name).Contains(text), seconds);
+            bool ok = World.RunUntil(() => Show(name).Contains(text), seconds);
+            if (!ok) { System.IO.File.WriteAllText("/tmp/tt/fail-" + name.Replace('/', '_') + ".txt", World.Run("show") + "\n=====\n" + World.Output); }
+            return ok;
         }
 
         private static int Count(string code)
@@ -154,6 +158,24 @@ namespace Game.Tests
                 XodTable table;
                 return World.Server.XodTables.TryGetValue(tableId, out table) ? table.State : -1;
             }
+        }
+
+        /// <summary>
+        /// Runs frames until the table's round (that round or a later one) is in the state with 3 s of it left at least,
+        /// and a second more for the clients.
+        /// </summary>
+        private static void AwaitState(string tableId, int state, int round = 0, double seconds = 90)
+        {
+            Assert.True(World.RunUntil(() =>
+            {
+                lock (World.Server.Lock)
+                {
+                    XodTable table;
+                    return World.Server.XodTables.TryGetValue(tableId, out table) && table.State == state && table.Round >= round
+                        && (table.PhaseEnds - DateTime.UtcNow).TotalSeconds > 3;
+                }
+            }, seconds), "table " + tableId + " did not reach state " + state);
+            World.Player.RunFor(1);
         }
 
         private static Account AccountOf(string username)
@@ -347,6 +369,378 @@ namespace Game.Tests
                 Assert.Equal("Betting is closed", rival.Send<XOD2_Response>(new XOD2_Request { SlotId = "S_ODD", Bet = 1000 }).ErrorMsg);
                 LeaveTable();
             }
+        }
+
+        [Fact]
+        public void C7_BetsAreCancelledDoubledAndRepeatedFromTheLastRound()
+        {
+            Phases(turnBet: 12);
+            World.Server.NextDice = new[] { 0, 0, 0, 1 };
+            EnterTable("tablec7", "1007");
+            SitAt("tablec7", "1007", 5);
+            AwaitState("1007", XodTable.Betting, 1);
+            World.Run("click XocDiaButtonViewScript/BettingLevel_1");
+            World.Run("click Slots_0");
+            Assert.True(Shows("UserTotalBettingCashLabel", "\"10K\""));
+            World.Run("click ActionButton_2");
+            Assert.True(Shows("UserTotalBettingCashLabel", "\"20K\""));
+            Assert.True(Shows("UserCashLabel", "\"480K\""));
+            Assert.Equal(20000, Table("1007").BetsOf(AccountOf("tablec7"))[0]);
+            int cancels = Count("XOD3");
+            World.Run("click ActionButton_0");
+            Assert.True(Shows("UserCashLabel", "\"500K\""));
+            Assert.Contains("\"0\"", Show("UserTotalBettingCashLabel"));
+            Assert.Equal(cancels + 1, Count("XOD3"));
+            Assert.Equal(0, Table("1007").BetsOf(AccountOf("tablec7")).Sum());
+            World.Run("click Slots_1");
+            Assert.True(Shows("UserCashLabel", "\"490K\""));
+
+            Assert.True(Shows("UserCashLabel", "\"510K\"", 60));
+            AwaitState("1007", XodTable.Betting, 2);
+            World.Run("click ActionButton_1");
+            Assert.True(Shows("UserTotalBettingCashLabel", "\"10K\""));
+            Assert.True(Shows("UserCashLabel", "\"500K\""));
+            Assert.Equal(new long[] { 0, 10000, 0, 0, 0, 0 }, Table("1007").BetsOf(AccountOf("tablec7")));
+            LeaveTable();
+        }
+
+        [Fact]
+        public void C8_APlayerAsksToBankAndTakesTheBankersSeatAfterTheRound()
+        {
+            Phases();
+            using (Rival rival = new Rival("tablec8r"))
+            {
+                rival.Join("1016", 4);
+                EnterTable("tablec8", "1016");
+                AwaitState("1016", XodTable.Betting);
+                World.Run("click BtnRegisterMaster");
+                Assert.True(Shows("NotificationCenterLabel", "You will be the banker from the next round"));
+                XOD9_Push asked = new XOD9_Push(rival.Await("XOD9"));
+                Assert.Equal("tablec8", asked.PlayerName);
+                XOD90_Push banker = new XOD90_Push(rival.Await("XOD90"));
+                Assert.Equal("tablec8", banker.Banker.UserName);
+                Assert.True(Shows("Master/DisplayNameLabel", "tablec8"));
+                Assert.Contains("\"50K\"", Show("UserCashLabelMasterView"));
+                Assert.Equal("tablec8", Table("1016").Banker.Username);
+                LeaveTable();
+                XOD90_Push server = new XOD90_Push(rival.Await("XOD90", 1));
+                Assert.Equal(XodTable.ServerBanker, server.Banker.UserName);
+                Assert.Null(Table("1016").Banker);
+            }
+        }
+
+        [Fact]
+        public void C9_TheBankerSellsADoorNobodyBuysThenKeepsAllDoors()
+        {
+            Phases(userBanks: true, turnBet: 4);
+            World.Server.TableTimes.TurnDealer = 8;
+            EnterTable("tablec9", "1017");
+            World.Run("click BtnRegisterMaster");
+            Assert.True(Shows("Master/DisplayNameLabel", "tablec9"));
+            using (Rival rival = new Rival("tablec9r"))
+            {
+                rival.Join("1017", 2);
+                AwaitState("1017", XodTable.Betting, 1);
+                Assert.Equal(0, rival.Send<XOD2_Response>(new XOD2_Request { SlotId = "S_EVEN", Bet = 1000 }).ErrorCode);
+                Assert.Equal(0, rival.Send<XOD2_Response>(new XOD2_Request { SlotId = "S_ODD", Bet = 2000 }).ErrorCode);
+                AwaitState("1017", XodTable.Selling, 1);
+                World.Run("click ActionButton_3");
+                Assert.True(Shows("PopupPrefab(Clone)/Content", "Bạn có chắc muốn bán cửa này?"));
+                World.Run("click PopupPrefab(Clone)/OKButton");
+                Assert.True(Shows("TextOnSoldSlotLabels_0/TextOnSlot", "Đã bán"));
+                Assert.Equal("S_EVEN", new XOD5_Push(rival.Await("XOD5")).SlotId);
+                XOD7_Push over = new XOD7_Push(rival.Await("XOD7"));
+                Assert.Equal(1000, over.Refund.Wlcash);
+                Assert.Equal("S_EVEN", over.SellSlots.Single().SlotId);
+                Assert.Equal(48000, over.Refund.Cash);
+
+                AwaitState("1017", XodTable.Betting, 2);
+                Assert.Equal(0, rival.Send<XOD2_Response>(new XOD2_Request { SlotId = "S_EVEN", Bet = 1000 }).ErrorCode);
+                AwaitState("1017", XodTable.Selling, 2);
+                int kept = Count("XOD4");
+                World.Run("click ActionButton_5");
+                Assert.Equal("tablec9", new XOD4_Push(rival.Await("XOD4")).PlayerName);
+                Assert.Equal(kept + 1, Count("XOD4"));
+                Assert.Empty(new XOD7_Push(rival.Await("XOD7", 1)).SellSlots);
+                LeaveTable();
+            }
+        }
+
+        [Fact]
+        public void C10_APlayerBuysTheDoorTheBankerSellsAndBanksIt()
+        {
+            Phases(turnBet: 4);
+            World.Server.TableTimes.TurnDealer = 8;
+            World.Server.NextDice = new[] { 0, 1, 1, 1 };
+            using (Rival banker = new Rival("tablec10b"))
+            using (Rival bettor = new Rival("tablec10p"))
+            {
+                lock (World.Server.Lock)
+                {
+                    AccountOf("tablec10b").Silver = 5000000;
+                }
+                banker.Join("1011", -1);
+                Assert.Equal("You are the banker", banker.Send<XOD9_Response>(new XOD9_Request()).ErrorMsg);
+                bettor.Join("1011", 3);
+                EnterTable("tablec10", "1011");
+                Assert.True(Shows("Master/DisplayNameLabel", "tablec10b"));
+                SitAt("tablec10", "1011", 5);
+                AwaitState("1011", XodTable.Betting, 1);
+                Assert.Equal(0, bettor.Send<XOD2_Response>(new XOD2_Request { SlotId = "S_EVEN", Bet = 10000 }).ErrorCode);
+                AwaitState("1011", XodTable.Selling, 1);
+                Assert.Equal("S_EVEN", banker.Send<XOD5_Response>(new XOD5_Request { SlotId = "S_EVEN" }).SlotId);
+                Assert.True(World.RunUntil(() => Show("XocDiaButtonViewScript").Contains("BuySlotButtons_0")));
+                World.Run("click BuySlotButtons_0");
+                Assert.True(Shows("EvenSlotBuyer/DisplayNameLabel", "tablec10"));
+                Assert.Equal("tablec10", new XOD6_Push(banker.Await("XOD6")).PlayerName);
+                Assert.Equal("S_EVEN", new XOD6_Push(bettor.Await("XOD6")).SlotId);
+                Assert.True(Shows("TextOnSoldSlotLabels_0/TextOnSlot", "tablec10", 30));
+                Assert.True(Shows("UserCashLabel", "\"510K\"", 60));
+                Assert.Equal(510000, AccountOf("tablec10").Silver);
+                Assert.Equal(490000, AccountOf("tablec10p").Silver);
+                LeaveTable();
+            }
+        }
+
+        [Fact]
+        public void C11_TheBankerShakesTheBowlAndOpensIt()
+        {
+            Phases(userBanks: true);
+            World.Server.TableTimes.Deal = 7;
+            World.Server.TableTimes.Open = 8;
+            World.Server.NextDice = new[] { 0, 1, 0, 1 };
+            using (Rival viewer = new Rival("tablec11v"))
+            {
+                viewer.Join("1012", -1);
+                EnterTable("tablec11", "1012", 5000000);
+                World.Run("click BtnRegisterMaster");
+                Assert.True(Shows("Master/DisplayNameLabel", "tablec11"));
+                Assert.True(Shows("NotificationCenterLabel", "Lắc điện thoại hoặc bấm Tự xóc để xóc đĩa"));
+                int sent = World.Server.Received.Count;
+                World.Run("click BtnAutoShake");
+                Assert.True(World.RunUntil(() => GameObject.Find("XocDia/BowlToShake") != null && GameObject.Find("XocDia/BowlToShake").GetComponent<SkeletonAnimation>().AnimationName == "Lac"));
+                Assert.Equal(sent, World.Server.Received.Count);
+
+                Assert.True(World.RunUntil(() => Show("XocDia").Contains("OpenBowlGuide"), 40));
+                Assert.Contains("tablec11 opens the bowl", Show("NotificationCenterLabel"));
+                World.Run("click PlateFake");
+                XOD71_Push open = new XOD71_Push(viewer.Await("XOD71"));
+                Assert.Equal("tablec11", open.UserName);
+                Assert.Equal(new[] { 0, 1, 0, 1 }, open.Dices);
+                Assert.True(World.RunUntil(() => GameObject.Find("XocDia/nodes_1").GetComponent<UISprite>().spriteName == "white_node"));
+                Assert.Equal("red_node", GameObject.Find("XocDia/nodes_0").GetComponent<UISprite>().spriteName);
+                LeaveTable();
+            }
+        }
+
+        [Fact]
+        public void C12_ARoundPaysTheWinnersAndTheCashLabelsFollow()
+        {
+            Phases();
+            World.Server.NextDice = new[] { 0, 0, 1, 1 };
+            using (Rival rival = new Rival("tablec12r"))
+            {
+                rival.Join("1002", 9);
+                EnterTable("tablec12", "1002");
+                SitAt("tablec12", "1002", 4);
+                int even = int.Parse(Show("FooterHistoryEvenNumberLabel").Split('"')[1]);
+                AwaitState("1002", XodTable.Betting, 1);
+                World.Run("click XocDiaButtonViewScript/BettingLevel_3");
+                World.Run("click Slots_0");
+                Assert.True(Shows("UserCashLabel", "\"490K\""));
+                Assert.Equal(0, rival.Send<XOD2_Response>(new XOD2_Request { SlotId = "S_ODD", Bet = 1000 }).ErrorCode);
+                Assert.True(Shows("ListPlayer_11/MoneyLabel", "\"499K\""));
+                XOD8_Push result = new XOD8_Push(rival.Await("XOD8"));
+                Assert.Equal(new[] { "S_EVEN" }, result.WinSlots);
+                Assert.True(Shows("UserCashLabel", "\"510K\"", 30));
+                Assert.Contains("\"499K\"", Show("ListPlayer_11/MoneyLabel"));
+                Assert.True(Shows("FooterHistoryEvenNumberLabel", "\"" + (even + 1) + "\""));
+                Assert.Equal(510000, AccountOf("tablec12").Silver);
+                Assert.Equal(499000, AccountOf("tablec12r").Silver);
+                LeaveTable();
+            }
+        }
+
+        [Fact]
+        public void C13_ViewersAreCountedByTheirSideAndTheHistoryListsTheUsersRounds()
+        {
+            Phases();
+            World.Server.NextDice = new[] { 1, 1, 0, 0 };
+            using (Rival seated = new Rival("tablec13s"))
+            using (Rival watcher = new Rival("tablec13w"))
+            {
+                seated.Join("1001", 1);
+                EnterTable("tablec13", "1001");
+                watcher.Join("1001", -1);
+                Assert.True(Shows("LeftStandingPlayer", "\"1\""));
+                Assert.True(Shows("RightStandingPlayer", "\"1\""));
+                int lists = Count("SBI30_XOD");
+                World.Run("click XocDiaListStandingPlayerViewScript/OpenViewerButton");
+                Assert.True(World.RunUntil(() => Count("SBI30_XOD") == lists + 1));
+                SBI30_XOD_Response left = watcher.Send<SBI30_XOD_Response>(new SBI30_XOD_Request { ViewSlotId = "view_slot_1" });
+                Assert.Equal("tablec13", left.Players.Single().UserName);
+
+                AwaitState("1001", XodTable.Betting, 1);
+                World.Run("click XocDiaButtonViewScript/BettingLevel_2");
+                World.Run("click Slots_0");
+                Assert.Equal("view_slot_1", new XOD2_Push(seated.Await("XOD2")).PlayerName);
+                Assert.True(Shows("UserCashLabel", "\"501K\"", 60));
+                World.Run("click XocDiaHistoryViewScript/HistoryButton");
+                Assert.True(Shows("HistoryItemPreafb(Clone)/id", "\"1001\""));
+                Assert.Contains("\"+1K\"", Show("HistoryItemPreafb(Clone)/total"));
+                Assert.Contains("\"1K\"", Show("HistoryItemPreafb(Clone)/BetList_0"));
+                LeaveTable();
+            }
+        }
+
+        [Fact]
+        public void C14_AnEmptySeatInvitesAnOnlinePlayer()
+        {
+            Phases(free: 60);
+            using (Rival friend = new Rival("tablec14f"))
+            {
+                EnterTable("tablec14", "1002");
+                SitAt("tablec14", "1002", 3);
+                int lists = Count("GME3");
+                World.Run("click ListPlayer_2");
+                Assert.True(World.RunUntil(() => Count("GME3") == lists + 1));
+                Assert.True(Shows("panelInvite(Clone)", "\"tablec14f\""));
+                string[] rows = Show("panelInvite(Clone)").Split("prf_Friend(Clone)").Skip(1).ToArray();
+                int row = Array.FindIndex(rows, r => r.Contains("\"tablec14f\"")) + 1;
+                // The blank placeholder row has its tick on at first: the first click takes it off, the second selects.
+                World.Run("click panelInvite(Clone)/ScrollViewCommunication/prf_Friend(Clone)#" + row + "/Select");
+                World.Run("click panelInvite(Clone)/ScrollViewCommunication/prf_Friend(Clone)#" + row + "/Select");
+                Assert.Contains("Sprite", Show("panelInvite(Clone)/ScrollViewCommunication/prf_Friend(Clone)#" + row + "/Select"));
+                World.Run("click panelInvite(Clone)/button_invite");
+                GameProtocol.MSG.GME7_Push invite = new GameProtocol.MSG.GME7_Push(friend.Await("GME7"));
+                Assert.Equal("tablec14", invite.Username);
+                Assert.Equal("1002", invite.TableId);
+                Assert.Equal(10, invite.Position);
+                LeaveTable();
+            }
+        }
+
+        [Fact]
+        public void C15_ChatAndEmoticonsReachTheOthersAndShowAtTheirSeat()
+        {
+            Phases(free: 60);
+            using (Rival rival = new Rival("tablec15r"))
+            {
+                rival.Join("1001", 9);
+                EnterTable("tablec15", "1001");
+                SitAt("tablec15", "1001", 3);
+                World.Run("click buttonChat");
+                World.Run("type inputChat Hello table");
+                World.Run("call ChatInGameViewScript.SendChat_Click");
+                GameProtocol.GME.GME0_Push said = new GameProtocol.GME.GME0_Push(rival.Await("GME0"));
+                Assert.Equal("tablec15", said.Username);
+                Assert.Equal("Hello table", said.ChatMsg);
+
+                Assert.Equal(0, rival.Send<GameProtocol.GME.GME0_Response>(new GameProtocol.GME.GME0_Request { ChatMsg = "Hi there" }).ErrorCode);
+                Assert.True(Shows("ScrollChat", "tablec15r:[-] Hi there"));
+                Assert.True(Shows("ListItemChat_1", "\"Hi there\""));
+                Assert.Equal(0, rival.Send<GameProtocol.GME.GME0_Response>(new GameProtocol.GME.GME0_Request { ChatMsg = ":)" }).ErrorCode);
+                Assert.True(Shows("ListItemEmotion_1", "ListEmotion_0(Clone)"));
+
+                World.Run("click buttonChat");
+                World.Run("type inputChat :D");
+                World.Run("call ChatInGameViewScript.SendChat_Click");
+                Assert.Equal(":D", new GameProtocol.GME.GME0_Push(rival.Await("GME0", 1)).ChatMsg);
+                LeaveTable();
+            }
+        }
+
+        [Fact]
+        public void C16_AProfileAtTheTableGivesAFriendRequestAGiftAndPowerUps()
+        {
+            Phases(free: 60);
+            using (Rival rival = new Rival("tablec16r"))
+            {
+                rival.Join("1002", 3);
+                EnterTable("tablec16", "1002");
+                SitAt("tablec16", "1002", 6);
+                World.Player.RunFor(1.5);
+                World.Run("click ListPlayer_3/Avatar");
+                Assert.True(Shows("lbl_Silver", "\"500.000\""));
+                Assert.True(Shows("lbl_UserName", "\"tablec16r\""));
+                Assert.True(Shows("lbl_TLwin", "\"0 (0%)\""));
+
+                World.Run("click button_AddFriend");
+                Assert.True(Shows("PopupPrefab(Clone)/Content", "Friend request sent to tablec16r"));
+                World.Run("click PopupPrefab(Clone)/OKButton");
+                Assert.Equal("tablec16", new GameProtocol.FRI.FRI1_Push(rival.Await("FRI1")).Uname);
+
+                World.Run("click btnICon_2");
+                GameProtocol.GME.GME10_Push gift = new GameProtocol.GME.GME10_Push(rival.Await("GME10"));
+                Assert.Equal("btnICon_2", gift.ItemUrl);
+                Assert.Equal("tablec16r", gift.PlayerTo);
+                Assert.Equal("tablec16", gift.PlayerFrom.Username);
+
+                World.Player.RunFor(1);
+                World.Run("click ListPlayer_6/Avatar");
+                Assert.True(Shows("tableMagic", "lblMoney \"20K\""));
+                World.Run("call MagicGiftView.OnClickItem prf_magicItem(Clone)");
+                Assert.True(Shows("PopupPrefab(Clone)/Content", "Double experience for a day"));
+                World.Run("click PopupPrefab(Clone)/OKButton");
+                Assert.True(Shows("PopupPrefab(Clone)/Content", "You bought: Double experience for a day"));
+                Assert.Contains("x2exp", AccountOf("tablec16").PowerUps);
+                Assert.Equal(495000, AccountOf("tablec16").Silver);
+                World.Run("click PopupPrefab(Clone)/OKButton");
+                LeaveTable();
+            }
+        }
+
+        [Fact]
+        public void C17_TheTreasureOpensAfterPlayingAndPaysItsBonus()
+        {
+            Phases(free: 60);
+            World.Server.TreasureSeconds = 2;
+            try
+            {
+                EnterTable("tablec17", "1001");
+                SitAt("tablec17", "1001", 5);
+                World.Player.RunFor(2.5);
+                World.Run("click BtnTreasure");
+                Assert.True(Shows("ECountDown/LblTime", "Nhận ngay"));
+                World.Run("click ECountDown/Button");
+                Assert.True(Shows("MessageLabel", "The treasure gives you 2000"));
+                Assert.True(Shows("UserCashLabel", "\"502K\""));
+                Assert.Equal(502000, AccountOf("tablec17").Silver);
+                LeaveTable();
+            }
+            finally
+            {
+                World.Server.TreasureSeconds = 300;
+            }
+        }
+
+        [Fact]
+        public void C18_FourRedsWinTheJackpotAndTheRoundsExperienceALevel()
+        {
+            Phases();
+            World.Server.NextDice = new[] { 0, 0, 0, 0 };
+            long jackpot;
+            lock (World.Server.Lock)
+            {
+                jackpot = World.Server.Jackpot;
+            }
+            EnterTable("tablec18", "1006");
+            lock (World.Server.Lock)
+            {
+                AccountOf("tablec18").Exp = 90;
+            }
+            SitAt("tablec18", "1006", 4);
+            AwaitState("1006", XodTable.Betting, 0);
+            World.Run("click XocDiaButtonViewScript/BettingLevel_0");
+            World.Run("click Slots_2");
+            Assert.True(Shows("UserCashLabel", "\"499K\""));
+            Assert.True(Shows("lbl_levelUp", "\"2\"", 60));
+            Assert.True(Shows("MessageLabel", "Level 2! A bonus of 2000", 30));
+            Assert.True(Shows("MessageLabel", "tablec18 wins the jackpot: ", 30));
+            long win = long.Parse(Show("MessageLabel").Split("jackpot: ")[1].Split('"')[0]);
+            Assert.True(win >= jackpot / 10);
+            Assert.Equal(512000 + 2000 + win, AccountOf("tablec18").Silver);
+            LeaveTable();
         }
     }
 }

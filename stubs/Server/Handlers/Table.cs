@@ -147,7 +147,7 @@ namespace Server
             }
             if (table.Banker == account)
             {
-                if (table.Running)
+                if (table.State != XodTable.Waiting)
                 {
                     return Fail(new SBI7_XOD_Response(), "The banker cannot stand up during a round");
                 }
@@ -348,7 +348,7 @@ namespace Server
                 return new XOD9_Response { ErrorCode = 3, ErrorMsg = "The banker needs " + table.BankerCash };
             }
             table.NextBanker = account;
-            if (!table.Running)
+            if (table.State == XodTable.Waiting)
             {
                 HandOverBanker(table);
                 StartRounds(table);
@@ -516,7 +516,7 @@ namespace Server
             {
                 PushTo(other, left);
             }
-            if (table.Banker == account && !table.Running)
+            if (table.Banker == account && table.State == XodTable.Waiting)
             {
                 ServerBanks(table);
             }
