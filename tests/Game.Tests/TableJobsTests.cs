@@ -71,9 +71,7 @@ namespace Game.Tests
             /// <summary>Runs frames until a push of that CodeRun (beyond the ones counted before) arrives; returns it.</summary>
             public Dictionary<byte, object> Await(string code, int seen = 0, double seconds = 60)
             {
-                bool ok = World.RunUntil(() => Pushes(code).Count > seen, seconds);
-                if (!ok) { System.IO.File.WriteAllText("/tmp/tt/fail-await-" + code + ".txt", World.Run("show") + "\n=====\n" + World.Output); }
-                Assert.True(ok, Name + " got no " + code);
+                Assert.True(World.RunUntil(() => Pushes(code).Count > seen, seconds), Name + " got no " + code);
                 return Pushes(code)[seen];
             }
 
@@ -114,11 +112,11 @@ namespace Game.Tests
                 times.Deal = userBanks ? 3 : 11;
                 times.TurnBet = turnBet;
                 times.TurnDealer = 4;
-                times.Open = 3;
-                times.ShowDice = 5;
+                times.Open = 2;
+                times.ShowDice = 2;
                 times.ShowWinSlots = 0;
                 times.PhaseEnd = 0;
-                times.Summary = 5;
+                times.Summary = 3;
                 times.Free = free;
             }
         }
@@ -130,9 +128,7 @@ namespace Game.Tests
 
         private static bool Shows(string name, string text, double seconds = 30)
         {
-            bool ok = World.RunUntil(() => Show(name).Contains(text), seconds);
-            if (!ok) { System.IO.File.WriteAllText("/tmp/tt/fail-" + name.Replace('/', '_') + ".txt", World.Run("show") + "\n=====\n" + World.Output); }
-            return ok;
+            return World.RunUntil(() => Show(name).Contains(text), seconds);
         }
 
         private static int Count(string code)
