@@ -1,9 +1,9 @@
 // Part of the game server stand-in: the lobby — the online count (CMN1, pushed to every client
 // when it changes), the invite bonus and atlas bundles (CMN2.V2), the game list (CMN3), the stake
-// levels of a game (SBI0.V2, all hosted by this server), the tables kept per level (SBI1), quick
-// play (GME6), creating a table (GME5), invitations to a table (GME7, pushed to the invited
-// account; GME4 declines and says whether more are welcome), and the balance pushes (ACC1, and
-// SBI6 away from a table).
+// levels of a game (SBI0.V2, hosted by this server unless moved to another), the tables kept per
+// level (SBI1), quick play (GME6), creating a table (GME5), invitations to a table (GME7, pushed
+// to the invited account; GME4 declines and says whether more are welcome), and the balance
+// pushes (ACC1, and SBI6 away from a table).
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
@@ -34,6 +34,9 @@ namespace Server
 
         private int nextTableId = 1001;
 
+        /// <summary>The online count last pushed.</summary>
+        private int pushedCcu;
+
         /// <summary>The tables each level starts with: open ones, a full one, a locked one and one with a password.</summary>
         private void SeedTables()
         {
@@ -49,7 +52,10 @@ namespace Server
 
         private LobbyTable NewTable(Level level, long blind, int slots)
         {
-            LobbyTable table = new LobbyTable { Id = (nextTableId++).ToString(), GameId = XocDia, Level = level.Number, Type = level.Type, Blind = blind, Slots = slots };
+            LobbyTable table = new LobbyTable
+            {
+                Id = (nextTableId++).ToString(), GameId = XocDia, Level = level.Number, Type = level.Type, Blind = blind, Slots = slots
+            };
             Tables.Add(table);
             return table;
         }
@@ -67,7 +73,21 @@ namespace Server
             }
         }
 
-        /// <summary>Sets an account's balance and tells its clients (ACC1; SBI6 too when it is not at a table, where SBI6 means leaving it).</summary>
+        /// <summary>Has another game server host the level (SBI0.V2 names it); null host: this server again.</summary>
+        public void MoveLevel(int number, string host, int port)
+        {
+            lock (Lock)
+            {
+                Level level = levels.First(l => l.Number == number);
+                level.Host = host;
+                level.Port = port;
+            }
+        }
+
+        /// <summary>
+        /// Sets an account's balance and tells its clients: ACC1, and SBI6 too when it is not at a table (at a
+        /// table SBI6 means leaving it).
+        /// </summary>
         public void SetCash(string username, long gold, long silver, string reason)
         {
             lock (Lock)
@@ -75,10 +95,16 @@ namespace Server
                 Account account = Accounts[username];
                 account.Gold = gold;
                 account.Silver = silver;
-                PushTo(account, new ACC1_Push { UserName = account.Username, FullName = account.DisplayName, GoldCash = gold, SilverCash = silver, Email = "", Phone = "" });
+                PushTo(account, new ACC1_Push
+                {
+                    UserName = account.Username, FullName = account.DisplayName, GoldCash = gold, SilverCash = silver, Email = "", Phone = ""
+                });
                 if (account.TableId == null)
                 {
-                    PushTo(account, new SBI6_Push { TableId = "", Username = account.Username, Dealer = "", NextPlayer = "", Reason = 0, Msg = reason, CashGold = gold, CashSilver = silver });
+                    PushTo(account, new SBI6_Push
+                    {
+                        TableId = "", Username = account.Username, Dealer = "", NextPlayer = "", Reason = 0, Msg = reason, CashGold = gold, CashSilver = silver
+                    });
                 }
             }
         }
@@ -96,8 +122,6 @@ namespace Server
                 session.Push(new CMN1_Response { CCU = pushedCcu });
             }
         }
-
-        private int pushedCcu;
 
         [Code("CMN1")]
         private MessageBase Cmn1(Session session, Dictionary<byte, object> data)
@@ -157,8 +181,8 @@ namespace Server
                     Count = Tables.Where(t => t.Level == l.Number).Sum(t => t.Seated),
                     LevelType = l.Type,
                     BlindsCreateTable = l.Blinds,
-                    Host = Host,
-                    Port = Port,
+                    Host = l.Host ?? Host,
+                    Port = l.Host != null ? l.Port : Port,
                     ServerName = "Game"
                 }).ToArray()
             };
@@ -287,6 +311,10 @@ namespace Server
 
             /// <summary>The stakes a table of this level can be made with; the first is the level's own.</summary>
             public long[] Blinds;
+
+            /// <summary>The game server hosting the level when it is not this one.</summary>
+            public string Host;
+            public int Port;
         }
     }
 
