@@ -333,6 +333,7 @@ namespace Game.Tests
         public void C6_BetsGoOnADoorOnlyWhileBettingAndOnlyWithTheCashThereIs()
         {
             Phases();
+            World.Server.NextDice = new[] { 0, 0, 0, 1 };
             using (Rival rival = new Rival("tablec6r"))
             {
                 rival.Join("1006", 9);
@@ -363,7 +364,14 @@ namespace Game.Tests
                 World.Player.RunFor(0.5);
                 Assert.Equal(bets, Count("XOD2"));
                 Assert.Equal("Betting is closed", rival.Send<XOD2_Response>(new XOD2_Request { SlotId = "S_ODD", Bet = 1000 }).ErrorMsg);
-                LeaveTable();
+
+                // The even door loses: out of money, the user is offered to buy cash or to leave, and leaves.
+                Assert.True(Shows("PopupPrefab(Clone)/Content", "You are out of money", 40));
+                int leaves = Count("SBI_XOD6");
+                World.Run("click PopupPrefab(Clone)/CancelButton");
+                Assert.True(World.InScene("MainGame"));
+                Assert.Equal(leaves + 1, Count("SBI_XOD6"));
+                Assert.Equal(0, AccountOf("tablec6").Silver);
             }
         }
 
@@ -501,8 +509,9 @@ namespace Game.Tests
         [Fact]
         public void C11_TheBankerShakesTheBowlAndOpensIt()
         {
-            Phases(userBanks: true);
+            Phases(userBanks: true, turnBet: 2);
             World.Server.TableTimes.Deal = 7;
+            World.Server.TableTimes.TurnDealer = 1;
             World.Server.TableTimes.Open = 8;
             World.Server.NextDice = new[] { 0, 1, 0, 1 };
             using (Rival viewer = new Rival("tablec11v"))

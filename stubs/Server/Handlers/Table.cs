@@ -89,10 +89,7 @@ namespace Server
                 return new SBI5_XOD_Response { ErrorCode = 2, ErrorMsg = "No such table" };
             }
             XodTable table = TableOf(lobby);
-            foreach (Account absent in table.Members.Where(m => !SessionsOf(m).Any()).ToList())
-            {
-                Leave(table, absent);
-            }
+            LeaveAbsent(table);
             if (account.TableId != null && account.TableId != table.Id && XodTables.ContainsKey(account.TableId))
             {
                 Leave(XodTables[account.TableId], account);

@@ -4,7 +4,8 @@
 // keeps them all at once, XOD4), XOD7 (selling over: the bets on doors sold to nobody are given
 // back), XOD70 (the player with the biggest bet may open the bowl), XOD71 (the dice), XOD8 (the
 // pay-out), then the banker changes hands if one asked (XOD90) and players out of money are told
-// (SBI70_XOD). Rounds go on while someone sits at the table or banks.
+// (SBI70_XOD). Rounds go on while someone sits at the table or banks; before and after each round the
+// players whose connection is gone leave the table.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -37,8 +38,13 @@ namespace Server
                 try
                 {
                     Wait(table, TableTimes.Free, () => !HasPlayers(table));
-                    while (HasPlayers(table))
+                    while (true)
                     {
+                        LeaveAbsent(table);
+                        if (!HasPlayers(table))
+                        {
+                            break;
+                        }
                         PlayRound(table);
                     }
                 }
@@ -135,10 +141,7 @@ namespace Server
             {
                 PushTo(member, new SBI70_XOD_Push { PlayerName = member.Username, TableId = table.Id, Message = "You are out of money" });
             }
-            foreach (Account absent in table.Members.Where(m => !SessionsOf(m).Any()).ToList())
-            {
-                Leave(table, absent);
-            }
+            LeaveAbsent(table);
             if (table.Banker != null && (table.Banker.TableId != table.Id || table.CashOf(table.Banker) < table.BankerCash))
             {
                 ServerBanks(table);
@@ -148,6 +151,15 @@ namespace Server
                 HandOverBanker(table);
             }
             Wait(table, TableTimes.Summary + TableTimes.Free, () => !HasPlayers(table));
+        }
+
+        /// <summary>The members whose connections are gone leave the table.</summary>
+        private void LeaveAbsent(XodTable table)
+        {
+            foreach (Account absent in table.Members.Where(m => !SessionsOf(m).Any()).ToList())
+            {
+                Leave(table, absent);
+            }
         }
 
         /// <summary>Nobody plays at the table and nobody has bet: the round stops.</summary>
