@@ -49,9 +49,10 @@ namespace Server
 
         /// <summary>
         /// Records one hand the account played (a table settles it): its achievements (PRX107) and
-        /// its winnings on the board of that game and cash type (PRX102). won is the net result.
+        /// its winnings on the board of that game and cash type (PRX102). won is the net result;
+        /// an experience power-up multiplies the experience by times.
         /// </summary>
-        public void RecordHand(string username, string gameId, int cashType, long won)
+        public void RecordHand(string username, string gameId, int cashType, long won, int times = 1)
         {
             lock (Lock)
             {
@@ -69,7 +70,7 @@ namespace Server
                 account.MLCash = Math.Max(account.MLCash, -won);
                 string board = gameId + "." + cashType;
                 account.Won[board] = (account.Won.TryGetValue(board, out long before) ? before : 0) + won;
-                account.Exp += won > 0 ? 20 : 10;
+                account.Exp += (won > 0 ? 20 : 10) * times;
                 while (account.Exp >= account.MExp)
                 {
                     account.Exp -= account.MExp;
