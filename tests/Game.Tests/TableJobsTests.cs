@@ -198,11 +198,10 @@ namespace Game.Tests
             }
             Assert.True(Shows("ScrollServer_few", "VIP"));
             Assert.True(Shows("ScrollTable_few", "ID \""));
+            // The first lobby entry may ask for the table list more than once and draw it twice; picking the
+            // stake level asks once more and draws it alone.
             World.Player.RunFor(1.5);
-            if (table.Level > 0)
-            {
-                World.Run("click ScrollServer_few/prf_server_few(Clone)#" + (table.Level + 1));
-            }
+            World.Run("click ScrollServer_few/prf_server_few(Clone)#" + (table.Level + 1));
             Assert.True(Shows("ScrollTable_few", "ID \"" + tableId + "\""));
             World.Player.RunFor(1.5);
             string[] rows = Show("ScrollTable_few").Split("prf_table_few(Clone)").Skip(1).ToArray();
