@@ -16,7 +16,7 @@ namespace View
         private const float MOVE_DURATION = 0.25f;
         private const float ALPHA_DURATION = 0.25f;
         private const float SCALE_DURATION = 0.25f;
-        private const string PROVIDER_PREFIX = "http://203.0.113.10:2558/GetCardPhoto/";
+        private static string PROVIDER_PREFIX { get { return DNSHelper.CardPhotoPrefix; } }
         private IEnumerator ienu;
         private IEnumeratorS ienus;
 

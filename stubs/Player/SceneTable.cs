@@ -1,8 +1,9 @@
 // The player's scene table: which script each scene of the game has at its root (by type name, looked up in the
 // Game assembly, since some scripts are not in the build yet), plus the scripts a scene wires on objects of its own
 // (each on a placeholder child of the scene root named after the type; a field of such a type anywhere in the scene
-// points at it; an entry Owner.field=Script puts Script on the object that field of the Owner script points at), and the
-// length of the inspector arrays whose length the code relies on. Later work adds scene-wired scripts here.
+// points at it; an entry Owner.field=Script puts Script on the object that field of the Owner script points at), the
+// length of the inspector arrays whose length the code relies on, and the names of the prefabs whose name it relies on.
+// Later work adds scene-wired scripts here.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -25,7 +26,7 @@ namespace Player
                 "View.SettingView", "View.RequireInfomationViewScript",
                 "NotiContent", "ReplyInitializer", "EventNewsEffectInitialize", "View.HelpView", "View.MSGMinus1ShorMessageViewScript",
                 "View.EVN1EventViewScript", "View.EvenButtonViewScript", "LuckyDayInitializer", "MissionInitializer", "SevenDayInitializer",
-                "FreeCoinInitializer" }),
+                "FreeCoinInitializer", "ExChangeIntialize" }),
             ("XocDia", "View.BettingViewScript", new[] { "View.PopupInitializer", "View.EffectLoadSceneViewScript",
                 "View.BettingSlotViewScript", "View.XocDiaButtonViewScript", "View.XocDiaPlayerManagerViewScript",
                 "View.XocDiaNotificationViewScript", "View.AnimationViewScript", "View.ChipObjectPool", "View.XocDiaHistoryViewScript",
@@ -53,6 +54,8 @@ namespace Player
             ("HelpView.ListTab", 3),
             ("HelpView.ListContentContainer", 3),
             ("HelpView.ListSubtab", 1),
+            ("LSDoiThuongView.ListTab", 2),
+            ("LSDoiThuongView.ListColName", 3),
             // The Xoc Dia table: 11 seats and the banker's (0), the standing players on either side (-1, -2), six doors
             // (even, odd, 4-0, 0-4, 3-1, 1-3) of which the banker sells the first two, four chips, six action buttons
             // (cancel, repeat, double; sell even, sell odd, keep all), four dice, a chat bubble and an emoticon per seat.
@@ -82,9 +85,16 @@ namespace Player
             ("JackpotViewScript.sub_number", 2),
         };
 
+        // The names of the prefabs whose own name the code relies on.
+        static readonly (string Field, string Name)[] Names =
+        {
+            ("LSDoiThuongView.LSRecordPrefab", "LSDoiThuong-Record"),
+        };
+
         public static void Register()
         {
             foreach (var count in Counts) Engine.PlaceholderCounts[count.Field] = count.Count;
+            foreach (var name in Names) Engine.PlaceholderNames[name.Field] = name.Name;
             foreach (var entry in Scenes)
                 Engine.RegisterScene(entry.Scene, root => Populate(root, entry.Scene, entry.RootScript, entry.SceneScripts));
         }

@@ -3,7 +3,8 @@
 // is stopped with Ctrl+C or `quit`. Typed commands: `drop` closes every client connection (the
 // clients' network drops), `expire` also forgets every login session first; `say TEXT` sends a short
 // message (MSG-1) to every logged-in client, `announce TEXT` adds a system announcement to the inbox,
-// `news km|khmm TEXT` adds a news item to the promotions or lucky-players list.
+// `news km|khmm TEXT` adds a news item to the promotions or lucky-players list, `deliver [USERNAME]`
+// hands out the waiting prize redemptions (a card prize becomes a card in the redemption history).
 using System;
 using System.Threading;
 
@@ -41,6 +42,10 @@ namespace Server
                     if (words[0] == "announce" && text.Length > 0)
                     {
                         Console.WriteLine("Server: announcement " + server.Announce(text));
+                    }
+                    if (words[0] == "deliver")
+                    {
+                        Console.WriteLine("Server: delivered " + server.Deliver(text.Length > 0 ? text : null));
                     }
                     string[] item = text.Split(' ', 2);
                     if (words[0] == "news" && item.Length == 2 && (item[0] == GameServer.Promotions || item[0] == GameServer.LuckyPlayers))

@@ -36,6 +36,12 @@ namespace UnityEngine
         /// </summary>
         public static readonly Dictionary<string, int> PlaceholderCounts = new Dictionary<string, int>();
 
+        /// <summary>
+        /// The name of the placeholder an inspector field gets, by "Type.field" (the prefab's own name, where the code
+        /// relies on it); the player's scene table sets them. Others are named after the field.
+        /// </summary>
+        public static readonly Dictionary<string, string> PlaceholderNames = new Dictionary<string, string>();
+
         /// <summary>True once Application.Quit was called.</summary>
         public static bool QuitRequested { get; internal set; }
 

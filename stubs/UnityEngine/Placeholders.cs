@@ -4,7 +4,8 @@
 // gets a blank placeholder child named after the field; a null field of a concrete Component type (not the bare
 // Component/Behaviour/MonoBehaviour) a placeholder child with that component (filled the same way, skipping types
 // already being filled up the chain, to a depth of 6); a Texture or Texture2D field a blank texture (the art a scene
-// assigns); strings become "". An array or list (also one its field
+// assigns); strings become "". Engine.PlaceholderNames may give a field's placeholder another name (the prefab's own,
+// where the code relies on it), by "Type.field". An array or list (also one its field
 // initializer left empty) gets as many placeholder elements, named field_0, field_1..., as Engine.PlaceholderCounts
 // gives for "Type.field" — the scene's count, for arrays whose length the code relies on — and none otherwise.
 using System;
@@ -65,7 +66,7 @@ namespace UnityEngine
                 for (int i = 0, n = Count(f); i < n; i++) list.Add(Element(t.GetGenericArguments()[0], owner, f.Name + "_" + i));
                 return list;
             }
-            return Element(t, owner, f.Name);
+            return Element(t, owner, Engine.PlaceholderNames.TryGetValue(f.DeclaringType.Name + "." + f.Name, out string name) ? name : f.Name);
         }
 
         static object Element(Type t, Component owner, string name)

@@ -2,7 +2,9 @@
  * The address of the game server the client starts with. InitHelper reads it from the setting
  * GAME_SERVER ("host:port"; unset: 127.0.0.1:5055, the server on this machine) and hands it to
  * NetworkConnector before the network starts; SwitchServerHelper takes it as the server in use.
- * A setting that cannot be read is logged and the default is used.
+ * A setting that cannot be read is logged and the default is used. The card providers' logos are
+ * at CardPhotoPrefix + name: the setting CARD_PHOTO_URL_PREFIX, by default the game server's web
+ * side (the next port).
  */
 using System;
 using Network;
@@ -22,6 +24,11 @@ namespace Model.Helper
         /// </summary>
         public const string SETTING = "GAME_SERVER";
 
+        /// <summary>
+        /// The environment variable that holds the URL prefix of the card providers' logos.
+        /// </summary>
+        public const string CARD_PHOTO_SETTING = "CARD_PHOTO_URL_PREFIX";
+
         private const string DEFAULT_HOST = "127.0.0.1";
         private const int DEFAULT_PORT = 5055;
 
@@ -35,6 +42,18 @@ namespace Model.Helper
         /// </summary>
         public static string HOST { get; private set; }
         public static int PORT { get; private set; }
+
+        /// <summary>
+        /// URL that a card provider's name is appended to for its logo.
+        /// </summary>
+        public static string CardPhotoPrefix
+        {
+            get
+            {
+                string setting = Environment.GetEnvironmentVariable(CARD_PHOTO_SETTING);
+                return string.IsNullOrWhiteSpace(setting) ? "http://" + HOST + ":" + (PORT + 1) + "/GetCardPhoto/" : setting.Trim();
+            }
+        }
 
         static DNSHelper()
         {
