@@ -590,7 +590,7 @@ namespace Game.Tests
         }
 
         /// <summary>A second device: its own connection, logged in as another account; it keeps the pushes it gets.</summary>
-        private sealed class Device : IPhotonPeerListener, IDisposable
+        internal sealed class Device : IPhotonPeerListener, IDisposable
         {
             private readonly PhotonPeer peer;
             private readonly Dictionary<int, Dictionary<byte, object>> responses = new Dictionary<int, Dictionary<byte, object>>();

@@ -1,17 +1,13 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
-using ExitGames.Client.Photon;
 using GameProtocol.COU;
-using GameProtocol.LGI;
 using GameProtocol.PAY;
 using GameProtocol.PRX;
-using GameProtocol.Protocol;
 using Plugins.Android;
 using Server;
 using UnityEngine;
 using Xunit;
-using ParameterCode = GameProtocol.Protocol.ParameterCode;
+using Device = Game.Tests.FriendsProfileSettingsTests.Device;
 
 namespace Game.Tests
 {
@@ -175,10 +171,10 @@ namespace Game.Tests
         public void F7_HistoryCancelsARequestAndTopsUpWithTheReceivedCard()
         {
             World.Server.CreateAccount("f7user", "secret01");
-            using (Client client = new Client("f7user"))
+            using (Device device = new Device("f7user"))
             {
-                client.Send(new COU0_Request { ItemId = "Viettel.10000", Paycoin = 120000 }, d => new COU0_Response(d));
-                client.Send(new COU0_Request { ItemId = "Mobifone.10000", Paycoin = 120000 }, d => new COU0_Response(d));
+                device.Send(new COU0_Request { ItemId = "Viettel.10000", Paycoin = 120000 }, d => new COU0_Response(d));
+                device.Send(new COU0_Request { ItemId = "Mobifone.10000", Paycoin = 120000 }, d => new COU0_Response(d));
             }
             World.LoginToLobby("f7user");
             OpenPrizeMenu("btnHistory");
@@ -225,12 +221,12 @@ namespace Game.Tests
                 BillingPlugin.AnswerPurchase = unpaid;
             }
             World.Server.CreateAccount("f2other", "secret01");
-            using (Client client = new Client("f2other"))
+            using (Device device = new Device("f2other"))
             {
                 PAY6_Request again = new PAY6_Request { SignedData = signedData, Signature = World.Server.SignPurchase(signedData) };
-                Assert.Equal("This purchase has been credited already", client.Send(again, d => new PAY6_Response(d)).ErrorMsg);
+                Assert.Equal("This purchase has been credited already", device.Send(again, d => new PAY6_Response(d)).ErrorMsg);
                 string forged = signedData.Replace("f2-1", "f2-2");
-                Assert.Equal("The purchase could not be verified", client.Send(new PAY6_Request { SignedData = forged, Signature = again.Signature }, d => new PAY6_Response(d)).ErrorMsg);
+                Assert.Equal("The purchase could not be verified", device.Send(new PAY6_Request { SignedData = forged, Signature = again.Signature }, d => new PAY6_Response(d)).ErrorMsg);
                 Assert.Equal(1600000, World.Server.Accounts["f2paid"].Silver);
             }
         }
@@ -256,11 +252,11 @@ namespace Game.Tests
         public void ServerTakesACardWithItsSerialOnceAndInTheCashTypePicked()
         {
             World.Server.CreateAccount("f3rules", "secret01");
-            using (Client client = new Client("f3rules"))
+            using (Device device = new Device("f3rules"))
             {
                 (string code, string seri) = Card(3, "00000000007");
                 Func<string, string, int, string, PAY4_Response> pay = (c, s, type, method) =>
-                    client.Send(new PAY4_Request { MethodId = method, CardNumber = c, Seri = s, CashType = type }, d => new PAY4_Response(d));
+                    device.Send(new PAY4_Request { MethodId = method, CardNumber = c, Seri = s, CashType = type }, d => new PAY4_Response(d));
                 Assert.Equal("Wrong serial for this card", pay(code, Card(3, "00000000007", false).Seri, 1, "Viettel").ErrorMsg);
                 Assert.Equal("Invalid card code", pay("9" + code.Substring(1), seri, 1, "Viettel").ErrorMsg);
                 Assert.Equal("No such card provider", pay(code, seri, 1, "Nowhere").ErrorMsg);
@@ -281,10 +277,10 @@ namespace Game.Tests
             Popup("Bạn không đủ Vàng để đổi.");
             Assert.DoesNotContain("PAY11", Sent(from));
             World.Server.CreateAccount("f4other", "secret01");
-            using (Client client = new Client("f4other"))
+            using (Device device = new Device("f4other"))
             {
-                Assert.Equal("Not enough gold: you have 50,000", client.Send(new PAY11_Request { CashGold = 60000 }, d => new PAY11_Response(d)).ErrorMsg);
-                Assert.Equal("Exchange an amount above zero", client.Send(new PAY11_Request { CashGold = 0 }, d => new PAY11_Response(d)).ErrorMsg);
+                Assert.Equal("Not enough gold: you have 50,000", device.Send(new PAY11_Request { CashGold = 60000 }, d => new PAY11_Response(d)).ErrorMsg);
+                Assert.Equal("Exchange an amount above zero", device.Send(new PAY11_Request { CashGold = 0 }, d => new PAY11_Response(d)).ErrorMsg);
             }
             Assert.Equal((50000, 500000), (World.Server.Accounts["f4other"].Gold, World.Server.Accounts["f4other"].Silver));
         }
@@ -306,63 +302,15 @@ namespace Game.Tests
         public void RequestCancelsOnceAndOnlyAReceivedCardIsMarkedToppedUp()
         {
             World.Server.CreateAccount("f7rules", "secret01");
-            using (Client client = new Client("f7rules"))
+            using (Device device = new Device("f7rules"))
             {
-                Assert.Equal(380000, client.Send(new COU0_Request { ItemId = "Vinaphone.10000", Paycoin = 1 }, d => new COU0_Response(d)).Cash);
-                int id = client.Send(new PRX_CashoutHistory_Request { Path = World.Server.WebUrl + "exhistory/card" }, d => new PRX_CashoutHistory_Response(d)).ExItemHistorys.Single().RequestId;
-                Assert.Equal("No received card of that request", client.Send(new COU4_Request { RequestId = id }, d => new COU4_Response(d)).ErrorMsg);
-                Assert.Equal(500000, client.Send(new COU1_Request { RequestId = id }, d => new COU1_Response(d)).Cash);
-                COU1_Response second = client.Send(new COU1_Request { RequestId = id }, d => new COU1_Response(d));
+                Assert.Equal(380000, device.Send(new COU0_Request { ItemId = "Vinaphone.10000", Paycoin = 1 }, d => new COU0_Response(d)).Cash);
+                int id = device.Send(new PRX_CashoutHistory_Request { Path = World.Server.WebUrl + "exhistory/card" }, d => new PRX_CashoutHistory_Response(d)).ExItemHistorys.Single().RequestId;
+                Assert.Equal("No received card of that request", device.Send(new COU4_Request { RequestId = id }, d => new COU4_Response(d)).ErrorMsg);
+                Assert.Equal(500000, device.Send(new COU1_Request { RequestId = id }, d => new COU1_Response(d)).Cash);
+                COU1_Response second = device.Send(new COU1_Request { RequestId = id }, d => new COU1_Response(d));
                 Assert.Equal(("This request can no longer be cancelled", 500000L), (second.ErrorMsg, second.Cash));
                 Assert.Equal(0, World.Server.Deliver("f7rules"));
-            }
-        }
-
-        /// <summary>Another connection to the server stand-in, logged in as the account (the player is not).</summary>
-        private sealed class Client : IPhotonPeerListener, IDisposable
-        {
-            private readonly PhotonPeer peer;
-            private readonly Dictionary<int, Dictionary<byte, object>> responses = new Dictionary<int, Dictionary<byte, object>>();
-            private bool connected;
-            private int nextId = 1;
-
-            public Client(string username)
-            {
-                peer = new PhotonPeer(this, ConnectionProtocol.Tcp);
-                peer.Connect("127.0.0.1:" + World.Server.Port, "Game");
-                Assert.True(World.RunUntil(() => { peer.Service(); return connected; }));
-                Assert.Equal(0, Send(new LGI0_Request { Username = username, Password = "secret01" }, d => new LGI0_Response(d)).ErrorCode);
-            }
-
-            public T Send<T>(MessageBase request, Func<Dictionary<byte, object>, T> read)
-            {
-                int id = request.SenderId = nextId++;
-                peer.OpCustom(0, request.ToDictionary(), true);
-                Assert.True(World.RunUntil(() => { peer.Service(); return responses.ContainsKey(id); }));
-                return read(responses[id]);
-            }
-
-            public void Dispose()
-            {
-                peer.Disconnect();
-            }
-
-            public void DebugReturn(DebugLevel level, string message)
-            {
-            }
-
-            public void OnOperationResponse(OperationResponse operationResponse)
-            {
-                responses[Convert.ToInt32(operationResponse.Parameters[(byte)ParameterCode.SenderId])] = operationResponse.Parameters;
-            }
-
-            public void OnStatusChanged(StatusCode statusCode)
-            {
-                connected = statusCode == StatusCode.Connect;
-            }
-
-            public void OnEvent(EventData eventData)
-            {
             }
         }
     }
