@@ -55,7 +55,6 @@ namespace Player
             ("HelpView.ListContentContainer", 3),
             ("HelpView.ListSubtab", 1),
             ("LSDoiThuongView.ListTab", 2),
-            ("LSDoiThuongView.ListColName", 3),
             // The Xoc Dia table: 11 seats and the banker's (0), the standing players on either side (-1, -2), six doors
             // (even, odd, 4-0, 0-4, 3-1, 1-3) of which the banker sells the first two, four chips, six action buttons
             // (cancel, repeat, double; sell even, sell odd, keep all), four dice, a chat bubble and an emoticon per seat.
