@@ -345,7 +345,7 @@ namespace Game.Tests
                 World.Run("click XocDiaButtonViewScript/BettingLevel_3");
                 World.Run("click Slots_0");
                 Assert.True(Shows("UserTotalBettingCashLabel", "\"21K\""));
-                Assert.Contains("\"0\"", Show("UserCashLabel"));
+                Assert.True(Shows("UserCashLabel", "\"0\""));
                 Assert.Equal(21000, Table("1006").BetsOf(AccountOf("tablec6"))[0]);
                 World.Run("click Slots_1");
                 Assert.True(Shows("NotificationCenterLabel", "Bạn không đủ tiền để đặt cược"));
