@@ -136,7 +136,7 @@ namespace Game.Tests
 
             World.Run("click TabGrid/TabPrf(Clone)#3");
             Assert.True(Shows("HistoryScrollView", "LblType \"Đổi vàng\""));
-            Assert.Contains("LblPrice \"1,000 vàng\"\n    LblCash \"10000\"", Show("HistoryScrollView").Replace("\r", ""));
+            Assert.Contains("LblPrice \"1.000 vàng\"\n    LblCash \"10000\"", Show("HistoryScrollView").Replace("\r", ""));
         }
 
         [Fact]

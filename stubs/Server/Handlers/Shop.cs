@@ -297,7 +297,7 @@ namespace Server
                 return Fail(new PAY11_Response { CashGold = account.Gold, CashSilver = account.Silver }, "Not enough gold: you have " + Amount(account.Gold));
             }
             account.Gold -= request.CashGold;
-            Credit(account, "Đổi vàng", "", Amount(request.CashGold) + " vàng", 0, request.CashGold * ConversionRate);
+            Credit(account, "Đổi vàng", "", Amount(request.CashGold).Replace(',', '.') + " vàng", 0, request.CashGold * ConversionRate);
             return new PAY11_Response
             {
                 CashGold = account.Gold, CashSilver = account.Silver,
