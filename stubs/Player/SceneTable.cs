@@ -25,7 +25,7 @@ namespace Player
                 "View.SettingView", "View.RequireInfomationViewScript",
                 "NotiContent", "ReplyInitializer", "EventNewsEffectInitialize", "View.HelpView", "View.MSGMinus1ShorMessageViewScript",
                 "View.EVN1EventViewScript", "View.EvenButtonViewScript", "LuckyDayInitializer", "MissionInitializer", "SevenDayInitializer",
-                "FreeCoinInitializer" }),
+                "FreeCoinInitializer", "InviteFriendInitializer", "View.AnimationViewScript" }),
             ("XocDia", "View.BettingViewScript", new[] { "View.PopupInitializer", "View.EffectLoadSceneViewScript",
                 "View.BettingSlotViewScript", "View.XocDiaButtonViewScript", "View.XocDiaPlayerManagerViewScript",
                 "View.XocDiaNotificationViewScript", "View.AnimationViewScript", "View.ChipObjectPool", "View.XocDiaHistoryViewScript",
@@ -53,6 +53,9 @@ namespace Player
             ("HelpView.ListTab", 3),
             ("HelpView.ListContentContainer", 3),
             ("HelpView.ListSubtab", 1),
+            // The lucky wheel's twelve prize labels (children of the wheel) and the seven days of the seven-day reward.
+            ("LuckyDayViewScript.SpinWheel", 12),
+            ("SevenDayViewScript.ListItems", 7),
             // The Xoc Dia table: 11 seats and the banker's (0), the standing players on either side (-1, -2), six doors
             // (even, odd, 4-0, 0-4, 3-1, 1-3) of which the banker sells the first two, four chips, six action buttons
             // (cancel, repeat, double; sell even, sell odd, keep all), four dice, a chat bubble and an emoticon per seat.

@@ -3,7 +3,8 @@
 // is stopped with Ctrl+C or `quit`. Typed commands: `drop` closes every client connection (the
 // clients' network drops), `expire` also forgets every login session first; `say TEXT` sends a short
 // message (MSG-1) to every logged-in client, `announce TEXT` adds a system announcement to the inbox,
-// `news km|khmm TEXT` adds a news item to the promotions or lucky-players list.
+// `news km|khmm TEXT` adds a news item to the promotions or lucky-players list, `popups off|on` stops or
+// starts the event popup (EVN0 push) after each login, which is on.
 using System;
 using System.Threading;
 
@@ -15,6 +16,7 @@ namespace Server
         {
             int port = args.Length > 0 ? int.Parse(args[0]) : 5055;
             GameServer server = new GameServer(port, port + 1);
+            server.LoginPopups = true;
             server.Start();
             Console.WriteLine("Game server stand-in on 127.0.0.1:" + server.Port + ", web on " + server.WebUrl);
             ManualResetEvent stop = new ManualResetEvent(false);
@@ -41,6 +43,10 @@ namespace Server
                     if (words[0] == "announce" && text.Length > 0)
                     {
                         Console.WriteLine("Server: announcement " + server.Announce(text));
+                    }
+                    if (words[0] == "popups" && (text == "on" || text == "off"))
+                    {
+                        server.LoginPopups = text == "on";
                     }
                     string[] item = text.Split(' ', 2);
                     if (words[0] == "news" && item.Length == 2 && (item[0] == GameServer.Promotions || item[0] == GameServer.LuckyPlayers))

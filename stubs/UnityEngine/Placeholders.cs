@@ -6,7 +6,8 @@
 // already being filled up the chain, to a depth of 6); a Texture or Texture2D field a blank texture (the art a scene
 // assigns); strings become "". An array or list (also one its field
 // initializer left empty) gets as many placeholder elements, named field_0, field_1..., as Engine.PlaceholderCounts
-// gives for "Type.field" — the scene's count, for arrays whose length the code relies on — and none otherwise.
+// gives for "Type.field" — the scene's count, for arrays whose length the code relies on — and none otherwise; for
+// a field of one object, a count there is how many blank children (Child0, Child1...) the scene gives that object.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -65,7 +66,10 @@ namespace UnityEngine
                 for (int i = 0, n = Count(f); i < n; i++) list.Add(Element(t.GetGenericArguments()[0], owner, f.Name + "_" + i));
                 return list;
             }
-            return Element(t, owner, f.Name);
+            object one = Element(t, owner, f.Name);
+            Transform parent = (one as Component)?.transform ?? (one as GameObject)?.transform;
+            for (int i = 0, n = Count(f); parent is not null && i < n; i++) parent.GetChild(i);
+            return one;
         }
 
         static object Element(Type t, Component owner, string name)

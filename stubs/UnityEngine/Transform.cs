@@ -23,11 +23,14 @@ namespace UnityEngine
             set { lr = value; le = value.eulerAngles; }
         }
 
+        // Read back in [0, 360), as Unity gives them.
         public Vector3 localEulerAngles
         {
-            get { return le; }
+            get { return new Vector3(Angle(le.x), Angle(le.y), Angle(le.z)); }
             set { le = value; lr = Quaternion.Euler(value); }
         }
+
+        static float Angle(float a) => (a % 360 + 360) % 360;
 
         public Vector3 lossyScale => parentT is null ? ls : Vector3.Scale(parentT.lossyScale, ls);
 

@@ -1,6 +1,7 @@
 // Stand-in for the Facebook SDK 6.x (FB, FBResult, Facebook.HttpMethod): the sign-in service is not rebuilt; one local
 // user taken from the setting FB_USER ("id|name", default "100000000000001|Local Player") logs in, and Graph queries
-// about that user are answered from the setting. Callbacks run at once, inside the call.
+// about that user are answered from the setting; the friends the user can invite come from the setting FB_FRIENDS
+// ("id|name,id|name...", default none). Callbacks run at once, inside the call.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -98,7 +99,7 @@ public static class FB
 
     /// <summary>
     /// Graph query about the local user: "me" (the fields asked for), "me/permissions" (the login scope; DELETE
-    /// revokes it), "me/friends" and "me/invitable_friends" (nobody: an empty data list).
+    /// revokes it), "me/friends" (nobody: an empty data list) and "me/invitable_friends" (FB_FRIENDS).
     /// </summary>
     public static void API(string query, Facebook.HttpMethod method, FacebookDelegate callback = null, Dictionary<string, string> formData = null)
     {
@@ -140,9 +141,19 @@ public static class FB
             }
             Answer(callback, new JObject { ["data"] = data });
         }
-        else if (path == "me/friends" || path == "me/invitable_friends")
+        else if (path == "me/friends")
         {
             Answer(callback, new JObject { ["data"] = new JArray() });
+        }
+        else if (path == "me/invitable_friends")
+        {
+            JArray data = new JArray();
+            foreach (string friend in (Environment.GetEnvironmentVariable("FB_FRIENDS") ?? string.Empty).Split(',', StringSplitOptions.RemoveEmptyEntries))
+            {
+                string[] idName = friend.Split('|', 2);
+                data.Add(new JObject { ["id"] = idName[0].Trim(), ["name"] = idName.Length > 1 ? idName[1].Trim() : idName[0].Trim() });
+            }
+            Answer(callback, new JObject { ["data"] = data });
         }
         else
         {

@@ -134,7 +134,7 @@ namespace Server
         {
             return new CMN2_V2_Response
             {
-                CashInviteFriend = 5000,
+                CashInviteFriend = InviteBonus,
                 Conversion = 100,
                 GoldInviteFriend = 50,
                 CoinInviteFriendInGame = 1000,
@@ -142,7 +142,7 @@ namespace Server
                 UrlAtlasExChange = WebUrl + "atlas/exchange.unity3d",
                 UrlAtlasMission = WebUrl + "atlas/mission.unity3d",
                 UrlAtlasIAP = WebUrl + "atlas/iap.unity3d",
-                MaxInviteFriendNumber = 50
+                MaxInviteFriendNumber = MaxInvites
             };
         }
 

@@ -164,6 +164,7 @@ namespace Server
                 items.Add(new EVN1_Push.EventPush { EventId = item.Id, Name = "Xem", Extra = { Desc = item.Title, Url = WebUrl + "news/" + item.Id + ".png|" + WebUrl + "news/" + item.Id } });
             }
             session.Push(new EVN1_Push { Events = items.ToArray() });
+            PopupAfterLogin(session);
         }
 
         /// <summary>GET /news/&lt;id&gt;: the page of an announcement or news item; /news/&lt;id&gt;.png: its image.</summary>
