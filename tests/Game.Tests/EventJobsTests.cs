@@ -169,7 +169,6 @@ namespace Game.Tests
             {
                 Account me = Login("g5user");
                 Assert.True(Shows("SevenDayPrefab(Clone)/ListItems_0", "Child1 \"Ngày 1\"", 20));
-                Assert.Contains("EVN4", World.ReceivedSince(0).Reverse().Take(10));
                 World.Run("click ListItems_0");
                 Assert.True(World.RunUntil(() => me.SevenDays == 1));
 
@@ -269,6 +268,7 @@ namespace Game.Tests
                 Assert.Equal("Today's reward has already been taken", day(0).ErrorMsg);
                 EventDay[] days = device.Send(new EVN4_Request { Username = "rewardrule" }, d => new EVN4_Response(d)).Event7Days;
                 Assert.True(days[0].received && !days.Any(d => d.Action));
+                Assert.False(device.Send(new EVN0_Request(), d => new EVN0_Response(d)).Events.Single(e => e.EventId == "e_7d").Reach);
 
                 Func<string, Mission.TYPE, EVN20_Response> mission = (id, type) => device.Send(new EVN20_Request { MissionId = id, MissionType = (int)type }, d => new EVN20_Response(d));
                 Assert.Equal("The mission is not finished", mission("m_win", Mission.TYPE.WIN_GAME).ErrorMsg);

@@ -102,7 +102,7 @@ namespace Server
             account.Gold += prize.Type == 2 ? prize.Value : 0;
             if (account.Spins == 0)
             {
-                account.EventTaken["e_lk"] = DateTime.Today;
+                TakeEvent(account.Username, "e_lk");
             }
             return new EVN12_Response { SilverCash = account.Silver, GoldCash = account.Gold, NumSpin = account.Spins, Result = slot + 1, ResultType = prize.Type };
         }
@@ -173,7 +173,7 @@ namespace Server
             account.SevenDays = request.Date + 1;
             account.SevenDayLast = DateTime.Today;
             account.Silver += earn;
-            account.EventTaken["e_7d"] = DateTime.Today;
+            TakeEvent(account.Username, "e_7d");
             return new EVN40_Response { CashSilver = account.Silver, Earn = earn, ErrorMsg = "Ngày " + (request.Date + 1) + ": bạn nhận được" };
         }
 
@@ -233,7 +233,7 @@ namespace Server
             }
             account.MissionsTaken.Add(mission.Id);
             account.Silver += mission.Silver;
-            account.EventTaken["e_ms"] = DateTime.Today;
+            TakeEvent(account.Username, "e_ms");
             return new EVN20_Response { SilverCash = account.Silver, GoldCash = account.Gold, ErrorMsg = "Nhiệm vụ \"" + mission.Title + "\": +" + mission.Silver + " bạc" };
         }
 
@@ -315,7 +315,7 @@ namespace Server
             }
             account.FreeCoinsTaken[task.Id] = DateTime.Today;
             account.Silver += task.Silver;
-            account.EventTaken["e_fc"] = DateTime.Today;
+            TakeEvent(account.Username, "e_fc");
             return new EVN50_Response { SilverCash = account.Silver, GoldCash = account.Gold, ErrorMsg = task.Title + ": +" + task.Silver + " bạc" };
         }
 
