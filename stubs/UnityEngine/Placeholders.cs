@@ -7,7 +7,8 @@
 // assigns); strings become "". Engine.PlaceholderNames may give a field's placeholder another name (the prefab's own,
 // where the code relies on it), by "Type.field". An array or list (also one its field
 // initializer left empty) gets as many placeholder elements, named field_0, field_1..., as Engine.PlaceholderCounts
-// gives for "Type.field" — the scene's count, for arrays whose length the code relies on — and none otherwise.
+// gives for "Type.field" — the scene's count, for arrays whose length the code relies on — and none otherwise; for
+// a field of one object, a count there is how many blank children (Child0, Child1...) the scene gives that object.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -66,7 +67,10 @@ namespace UnityEngine
                 for (int i = 0, n = Count(f); i < n; i++) list.Add(Element(t.GetGenericArguments()[0], owner, f.Name + "_" + i));
                 return list;
             }
-            return Element(t, owner, Engine.PlaceholderNames.TryGetValue(f.DeclaringType.Name + "." + f.Name, out string name) ? name : f.Name);
+            object one = Element(t, owner, Engine.PlaceholderNames.TryGetValue(f.DeclaringType.Name + "." + f.Name, out string name) ? name : f.Name);
+            Transform parent = (one as Component)?.transform ?? (one as GameObject)?.transform;
+            for (int i = 0, n = Count(f); parent is not null && i < n; i++) parent.GetChild(i);
+            return one;
         }
 
         static object Element(Type t, Component owner, string name)
