@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ExitGames.Client.Photon;
 using GameProtocol.EVN;
 using GameProtocol.FRI;
 using GameProtocol.LGI;
@@ -320,54 +319,6 @@ namespace Game.Tests
                 Assert.Equal(spins + 1, invite(1, 80).TotalAfterBonus);
                 Assert.Equal("Today's spin for inviting friends has already been taken", invite(1, 80).ErrorMsg);
                 Assert.False(open(1).ConditionBonusFriendFB);
-            }
-        }
-
-        /// <summary>A second device: its own connection, logged in as the account.</summary>
-        private sealed class Device : IPhotonPeerListener, IDisposable
-        {
-            private readonly PhotonPeer peer;
-            private readonly Dictionary<int, Dictionary<byte, object>> responses = new Dictionary<int, Dictionary<byte, object>>();
-            private bool connected;
-            private int nextId = 1;
-
-            public Device(string username)
-            {
-                peer = new PhotonPeer(this, ConnectionProtocol.Tcp);
-                peer.Connect("127.0.0.1:" + World.Server.Port, "Game");
-                Assert.True(World.RunUntil(() => { peer.Service(); return connected; }));
-                Assert.Equal(0, Send(new LGI0_Request { Username = username, Password = "secret01" }, d => new LGI0_Response(d)).ErrorCode);
-            }
-
-            public T Send<T>(MessageBase request, Func<Dictionary<byte, object>, T> read)
-            {
-                int id = request.SenderId = nextId++;
-                peer.OpCustom(0, request.ToDictionary(), true);
-                Assert.True(World.RunUntil(() => { peer.Service(); return responses.ContainsKey(id); }));
-                return read(responses[id]);
-            }
-
-            public void Dispose()
-            {
-                peer.Disconnect();
-            }
-
-            public void DebugReturn(DebugLevel level, string message)
-            {
-            }
-
-            public void OnOperationResponse(OperationResponse operationResponse)
-            {
-                responses[Convert.ToInt32(operationResponse.Parameters[(byte)ParameterCode.SenderId])] = operationResponse.Parameters;
-            }
-
-            public void OnStatusChanged(StatusCode statusCode)
-            {
-                connected = statusCode == StatusCode.Connect;
-            }
-
-            public void OnEvent(EventData eventData)
-            {
             }
         }
     }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
-using ExitGames.Client.Photon;
 using GameProtocol.ACC;
 using GameProtocol.FRI;
 using GameProtocol.LGI;
@@ -586,65 +585,6 @@ namespace Game.Tests
                 Assert.Equal(new[] { "board02", "board01" }, tops.Where(t => t.Username.StartsWith("board")).Select(t => t.Username));
                 Assert.Equal(900, tops.First(t => t.Username == "board02").WCash);
                 Assert.Equal(1, device.Send(new PRX_TOPINCATE_Requestt { Path = "http://localhost/top" }, d => new PRX_TOPINCATE_Response(d)).ErrorCode);
-            }
-        }
-
-        /// <summary>A second device: its own connection, logged in as another account; it keeps the pushes it gets.</summary>
-        internal sealed class Device : IPhotonPeerListener, IDisposable
-        {
-            private readonly PhotonPeer peer;
-            private readonly Dictionary<int, Dictionary<byte, object>> responses = new Dictionary<int, Dictionary<byte, object>>();
-            private bool connected;
-            private int nextId = 1;
-
-            public readonly List<Dictionary<byte, object>> Events = new List<Dictionary<byte, object>>();
-
-            public Device(string username, string password = "secret01")
-            {
-                peer = new PhotonPeer(this, ConnectionProtocol.Tcp);
-                peer.Connect("127.0.0.1:" + World.Server.Port, "Game");
-                Assert.True(World.RunUntil(() => { peer.Service(); return connected; }));
-                Assert.Equal(0, Send(new LGI0_Request { Username = username, Password = password }, d => new LGI0_Response(d)).ErrorCode);
-            }
-
-            public T Send<T>(MessageBase request, Func<Dictionary<byte, object>, T> read)
-            {
-                int id = request.SenderId = nextId++;
-                peer.OpCustom(0, request.ToDictionary(), true);
-                Assert.True(World.RunUntil(() => { peer.Service(); return responses.ContainsKey(id); }));
-                return read(responses[id]);
-            }
-
-            /// <summary>The first push of that code (waiting for it).</summary>
-            public Dictionary<byte, object> WaitEvent(string code)
-            {
-                Func<Dictionary<byte, object>> find = () => Events.FirstOrDefault(e => (string)e[(byte)ParameterCode.CodeRun] == code);
-                Assert.True(World.RunUntil(() => { peer.Service(); return find() != null; }));
-                return find();
-            }
-
-            public void Dispose()
-            {
-                peer.Disconnect();
-            }
-
-            public void DebugReturn(DebugLevel level, string message)
-            {
-            }
-
-            public void OnOperationResponse(OperationResponse operationResponse)
-            {
-                responses[Convert.ToInt32(operationResponse.Parameters[(byte)ParameterCode.SenderId])] = operationResponse.Parameters;
-            }
-
-            public void OnStatusChanged(StatusCode statusCode)
-            {
-                connected = statusCode == StatusCode.Connect;
-            }
-
-            public void OnEvent(EventData eventData)
-            {
-                Events.Add(eventData.Parameters);
             }
         }
     }

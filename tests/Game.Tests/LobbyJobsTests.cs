@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using ExitGames.Client.Photon;
 using GameProtocol.GME;
 using GameProtocol.LGI;
 using GameProtocol.Protocol;
@@ -17,56 +16,6 @@ namespace Game.Tests
     /// <summary>Jobs B1-B10: the main menu and the lobby in MainGame, through the player and the server stand-in.</summary>
     public class LobbyJobsTests
     {
-        /// <summary>Another player's client: a bare connection to the server stand-in, logged in as an account of its own.</summary>
-        private sealed class OtherClient : IPhotonPeerListener, IDisposable
-        {
-            private readonly PhotonPeer peer;
-            private readonly List<Dictionary<byte, object>> responses = new List<Dictionary<byte, object>>();
-            private bool connected;
-
-            public OtherClient(string username)
-            {
-                World.Server.CreateAccount(username, "secret01");
-                peer = new PhotonPeer(this, ConnectionProtocol.Tcp);
-                peer.Connect("127.0.0.1:" + World.Server.Port, "Game");
-                Assert.True(World.RunUntil(() => { peer.Service(); return connected; }));
-                Assert.Equal(0, Send(new LGI0_Request { Username = username, Password = "secret01" }).ErrorCode);
-            }
-
-            /// <summary>Sends the request and waits for its response.</summary>
-            public ResponseBase Send(MessageBase request)
-            {
-                request.SenderId = responses.Count + 1;
-                int before = responses.Count;
-                peer.OpCustom(0, request.ToDictionary(), true);
-                Assert.True(World.RunUntil(() => { peer.Service(); return responses.Count > before; }));
-                return new ResponseBase(responses.Last());
-            }
-
-            public void Dispose()
-            {
-                peer.Disconnect();
-            }
-
-            public void DebugReturn(DebugLevel level, string message)
-            {
-            }
-
-            public void OnOperationResponse(OperationResponse operationResponse)
-            {
-                responses.Add(operationResponse.Parameters);
-            }
-
-            public void OnStatusChanged(StatusCode statusCode)
-            {
-                connected = statusCode == StatusCode.Connect;
-            }
-
-            public void OnEvent(EventData eventData)
-            {
-            }
-        }
-
         private static string Show(string name)
         {
             return World.Run("show " + name);
@@ -267,11 +216,12 @@ namespace Game.Tests
         {
             EnterLobby("lobbyb8");
             string tableId = TablesOf(0)[1].Id;
-            using (OtherClient inviter = new OtherClient("lobbyb8h"))
+            World.Server.CreateAccount("lobbyb8h", "secret01");
+            using (Device inviter = new Device("lobbyb8h"))
             {
                 World.Server.SitAt("lobbyb8h", tableId);
                 GME7_Request invite = new GME7_Request { Username = "lobbyb8", Position = 3 };
-                Assert.Equal(0, inviter.Send(invite).ErrorCode);
+                Assert.Equal(0, inviter.Send(invite, d => new ResponseBase(d)).ErrorCode);
                 Assert.True(Shows("lbl_Content", "lobbyb8h invites you to table " + tableId));
                 int declined = Count("GME4");
                 TickNoMoreInvitations(false);
@@ -279,7 +229,7 @@ namespace Game.Tests
                 Assert.True(World.RunUntil(() => Count("GME4") > declined && !Shown("bgHide")));
                 Assert.True(World.Server.Accounts["lobbyb8"].TakesInvitations);
 
-                Assert.Equal(0, inviter.Send(invite).ErrorCode);
+                Assert.Equal(0, inviter.Send(invite, d => new ResponseBase(d)).ErrorCode);
                 Assert.True(World.RunUntil(() => Shown("bgHide")));
                 World.Run("click buttonOk");
                 Assert.True(World.InScene("XocDia"));
@@ -294,7 +244,8 @@ namespace Game.Tests
         {
             EnterLobby("lobbyb9");
             int online = int.Parse(Show("lbl_CCU_main").Split('"')[1]);
-            using (new OtherClient("lobbyb9o"))
+            World.Server.CreateAccount("lobbyb9o", "secret01");
+            using (new Device("lobbyb9o"))
             {
                 Assert.True(Shows("lbl_CCU_main", "\"" + (online + 1) + "\""));
                 Assert.Contains("\"Trực tuyến: " + (online + 1) + "\"", Show("lbl_CCU_lobby_Much"));
@@ -377,17 +328,18 @@ namespace Game.Tests
         public void DecliningWithNoMoreInvitationsTicksStopsThem()
         {
             EnterLobby("lobbyoptout");
-            using (OtherClient inviter = new OtherClient("lobbyopth"))
+            World.Server.CreateAccount("lobbyopth", "secret01");
+            using (Device inviter = new Device("lobbyopth"))
             {
                 World.Server.SitAt("lobbyopth", TablesOf(0)[1].Id);
                 GME7_Request invite = new GME7_Request { Username = "lobbyoptout", Position = 2 };
-                Assert.Equal(0, inviter.Send(invite).ErrorCode);
+                Assert.Equal(0, inviter.Send(invite, d => new ResponseBase(d)).ErrorCode);
                 Assert.True(World.RunUntil(() => Shown("bgHide")));
                 TickNoMoreInvitations(true);
                 World.Run("click button_cancel");
                 Assert.True(World.RunUntil(() => !World.Server.Accounts["lobbyoptout"].TakesInvitations));
                 Assert.False(SettingHelper.Instance.INVITE_PLAY);
-                Assert.NotEqual(0, inviter.Send(invite).ErrorCode);
+                Assert.NotEqual(0, inviter.Send(invite, d => new ResponseBase(d)).ErrorCode);
             }
             SettingHelper.Instance.INVITE_PLAY = true;
         }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ExitGames.Client.Photon;
 using GameProtocol.EVN;
 using GameProtocol.FRI;
 using GameProtocol.LGI;
@@ -116,7 +115,7 @@ namespace Game.Tests
             using (Device al = new Device("e1al"))
             {
                 Assert.Equal(0, fay.Send(new PRX109_Request { Path = "", Function = "send_inbox", Username = new[] { "e1user" }, Title = "", Content = "Chào Ena, chơi một ván không?" }, d => new PRX109_Response(d)).ErrorCode);
-                al.Send(new FRI1_Request(), "e1user");
+                Assert.Equal(0, al.Send(new FRI1_Request { Uname = "e1user" }, d => new FRI1_Response(d)).ErrorCode);
                 Account me = Login("e1user", "Ena");
                 OpenInbox();
                 Assert.True(Shows(Rows, "Chào mừng bạn đến với Xóc Đĩa!"));
@@ -463,7 +462,7 @@ namespace Game.Tests
             using (Device asker = new Device("delasker"))
             using (Device other = new Device("delother"))
             {
-                asker.Send(new FRI1_Request(), "delowner");
+                Assert.Equal(0, asker.Send(new FRI1_Request { Uname = "delowner" }, d => new FRI1_Response(d)).ErrorCode);
                 Func<Device, string, string, string, PRX117_Response> delete = (d, function, user, id) =>
                     d.Send(new PRX117_Request { Function = function, Username = user, CId = id }, r => new PRX117_Response(r));
                 Annoucement[] rows = device.Send(new PRX_ANNSINCATE_Request { Path = "", Function = "get_list_announce", Username = "delowner", CId = GameServer.PersonalCate, Number = 20 }, d => new PRX_ANNSINCATE_Response(d)).Anns;
@@ -478,7 +477,7 @@ namespace Game.Tests
                 Assert.Empty(owner.FriendRequests);
                 Assert.Empty(owner.Friends);
 
-                asker.Send(new FRI1_Request(), "delowner");
+                Assert.Equal(0, asker.Send(new FRI1_Request { Uname = "delowner" }, d => new FRI1_Response(d)).ErrorCode);
                 Assert.Equal("Only personal messages can be deleted", delete(device, "delete_all_inbox", "delowner", GameServer.SystemCate).ErrorMsg);
                 Assert.Equal(0, delete(device, "delete_all_inbox", "delowner", GameServer.PersonalCate).ErrorCode);
                 Assert.Empty(owner.Mails);
@@ -583,79 +582,6 @@ namespace Game.Tests
             string title = GameServer.Dated(new DateTime(2024, 3, 9), "Bảo trì");
             Assert.Equal("[e6cb7a]09/03/2024[-] Bảo trì", title);
             Assert.Equal("Bảo trì", title.Substring(22));
-        }
-
-        /// <summary>A second device: its own connection, logged in as another account; it keeps the pushes it gets.</summary>
-        private sealed class Device : IPhotonPeerListener, IDisposable
-        {
-            private readonly PhotonPeer peer;
-            private readonly Dictionary<int, Dictionary<byte, object>> responses = new Dictionary<int, Dictionary<byte, object>>();
-            private bool connected;
-            private int nextId = 1;
-
-            public readonly List<Dictionary<byte, object>> Events = new List<Dictionary<byte, object>>();
-
-            public Device(string username, string password = "secret01")
-            {
-                peer = new PhotonPeer(this, ConnectionProtocol.Tcp);
-                peer.Connect("127.0.0.1:" + World.Server.Port, "Game");
-                Assert.True(World.RunUntil(() => { peer.Service(); return connected; }));
-                Assert.Equal(0, Send(new LGI0_Request { Username = username, Password = password }, d => new LGI0_Response(d)).ErrorCode);
-            }
-
-            public T Send<T>(MessageBase request, Func<Dictionary<byte, object>, T> read)
-            {
-                int id = request.SenderId = nextId++;
-                peer.OpCustom(0, request.ToDictionary(), true);
-                Assert.True(World.RunUntil(() => { peer.Service(); return responses.ContainsKey(id); }));
-                return read(responses[id]);
-            }
-
-            /// <summary>Asks that account to be friends.</summary>
-            public void Send(FRI1_Request request, string username)
-            {
-                request.Uname = username;
-                Assert.Equal(0, Send(request, d => new FRI1_Response(d)).ErrorCode);
-            }
-
-            /// <summary>How many pushes of that code came so far.</summary>
-            public int Pushes(string code)
-            {
-                peer.Service();
-                return Events.Count(e => (string)e[(byte)ParameterCode.CodeRun] == code);
-            }
-
-            /// <summary>The first push of that code (waiting for it).</summary>
-            public Dictionary<byte, object> WaitEvent(string code)
-            {
-                Func<Dictionary<byte, object>> find = () => Events.FirstOrDefault(e => (string)e[(byte)ParameterCode.CodeRun] == code);
-                Assert.True(World.RunUntil(() => { peer.Service(); return find() != null; }));
-                return find();
-            }
-
-            public void Dispose()
-            {
-                peer.Disconnect();
-            }
-
-            public void DebugReturn(DebugLevel level, string message)
-            {
-            }
-
-            public void OnOperationResponse(OperationResponse operationResponse)
-            {
-                responses[Convert.ToInt32(operationResponse.Parameters[(byte)ParameterCode.SenderId])] = operationResponse.Parameters;
-            }
-
-            public void OnStatusChanged(StatusCode statusCode)
-            {
-                connected = statusCode == StatusCode.Connect;
-            }
-
-            public void OnEvent(EventData eventData)
-            {
-                Events.Add(eventData.Parameters);
-            }
         }
     }
 }

@@ -9,7 +9,6 @@ using Plugins.Android;
 using Server;
 using UnityEngine;
 using Xunit;
-using Device = Game.Tests.FriendsProfileSettingsTests.Device;
 
 namespace Game.Tests
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ExitGames.Client.Photon;
 using GameProtocol.LGI;
 using GameProtocol.Protocol;
 using GameProtocol.XOD;
@@ -18,13 +17,10 @@ namespace Game.Tests
     /// </summary>
     public class TableJobsTests
     {
-        /// <summary>Another player: a bare connection logged in as an account of its own, which keeps the pushes it gets.</summary>
-        private sealed class Rival : IPhotonPeerListener, IDisposable
+        /// <summary>Another player: a second device logged in as an account of its own, which keeps the pushes it gets.</summary>
+        private sealed class Rival : IDisposable
         {
-            private readonly PhotonPeer peer;
-            private readonly List<Dictionary<byte, object>> responses = new List<Dictionary<byte, object>>();
-            private readonly List<Dictionary<byte, object>> pushes = new List<Dictionary<byte, object>>();
-            private bool connected;
+            private readonly Device device;
 
             public readonly string Name;
 
@@ -32,20 +28,13 @@ namespace Game.Tests
             {
                 Name = username;
                 World.Server.CreateAccount(username, "secret01");
-                peer = new PhotonPeer(this, ConnectionProtocol.Tcp);
-                peer.Connect("127.0.0.1:" + World.Server.Port, "Game");
-                Assert.True(World.RunUntil(() => { peer.Service(); return connected; }));
-                Assert.Equal(0, Send<LGI0_Response>(new LGI0_Request { Username = username, Password = "secret01" }).ErrorCode);
+                device = new Device(username);
             }
 
             /// <summary>Sends the request and waits for its response.</summary>
             public T Send<T>(MessageBase request) where T : ResponseBase
             {
-                request.SenderId = responses.Count + 1;
-                int before = responses.Count;
-                peer.OpCustom(0, request.ToDictionary(), true);
-                Assert.True(World.RunUntil(() => { peer.Service(); return responses.Count > before; }));
-                return (T)Activator.CreateInstance(typeof(T), responses[before]);
+                return device.Send(request, d => (T)Activator.CreateInstance(typeof(T), d));
             }
 
             /// <summary>Joins the table (as the lobby's client does: config, then the table) and sits at the seat (-1: stands by it).</summary>
@@ -64,8 +53,8 @@ namespace Game.Tests
             /// <summary>The pushes of that CodeRun received so far.</summary>
             public List<Dictionary<byte, object>> Pushes(string code)
             {
-                peer.Service();
-                return pushes.Where(p => (string)p[(byte)GameProtocol.Protocol.ParameterCode.CodeRun] == code).ToList();
+                device.Pushes(code);
+                return device.Events.Where(p => (string)p[(byte)GameProtocol.Protocol.ParameterCode.CodeRun] == code).ToList();
             }
 
             /// <summary>Runs frames until a push of that CodeRun (beyond the ones counted before) arrives; returns it.</summary>
@@ -77,26 +66,7 @@ namespace Game.Tests
 
             public void Dispose()
             {
-                peer.Disconnect();
-            }
-
-            public void DebugReturn(DebugLevel level, string message)
-            {
-            }
-
-            public void OnOperationResponse(OperationResponse operationResponse)
-            {
-                responses.Add(operationResponse.Parameters);
-            }
-
-            public void OnStatusChanged(StatusCode statusCode)
-            {
-                connected = statusCode == StatusCode.Connect;
-            }
-
-            public void OnEvent(EventData eventData)
-            {
-                pushes.Add(eventData.Parameters);
+                device.Dispose();
             }
         }
 
