@@ -1,8 +1,8 @@
-// Stand-in for UnityEngine's asset types: Texture, Texture2D (pixels kept in memory; EncodeToPNG writes a real
-// PNG), TextureFormat, Material, AudioClip and AnimationCurve. Art and sounds are blank.
+// Stand-in for UnityEngine's asset types: Texture, Texture2D (pixels kept in memory; a loaded image's pixels
+// decoded and EncodeToPNG's PNG written with SkiaSharp), TextureFormat, Material, AudioClip and AnimationCurve.
+// Art and sounds are blank.
 using System;
-using System.IO;
-using System.IO.Compression;
+using SkiaSharp;
 
 namespace UnityEngine
 {
@@ -28,6 +28,23 @@ namespace UnityEngine
             this.height = Math.Max(height, 1);
         }
 
+        // The pixels of an image file (PNG, JPEG...) decoded with SkiaSharp; bytes that are no image give a blank 8x8.
+        internal Texture2D(byte[] image) : this(8, 8)
+        {
+            using SKData data = SKData.CreateCopy(image);
+            using SKCodec codec = SKCodec.Create(data);
+            using SKBitmap bitmap = codec == null ? null : SKBitmap.Decode(codec);
+            if (bitmap == null) return;
+            width = bitmap.Width;
+            height = bitmap.Height;
+            SKColor[] colors = bitmap.Pixels;
+            for (int i = 0; i < colors.Length; i++)
+            {
+                SKColor c = colors[i];
+                pixels[Row(i)] = new Color(c.Red / 255f, c.Green / 255f, c.Blue / 255f, c.Alpha / 255f);
+            }
+        }
+
         public void SetPixel(int x, int y, Color color)
         {
             if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = color;
@@ -47,56 +64,25 @@ namespace UnityEngine
             return true;
         }
 
-        // A PNG of the pixels (8-bit RGBA, rows top first; Unity's row 0 is the bottom).
+        // A PNG of the pixels, encoded with SkiaSharp (8-bit RGBA, rows top first; Unity's row 0 is the bottom).
         public byte[] EncodeToPNG()
         {
-            var raw = new MemoryStream();
-            using (var z = new ZLibStream(raw, CompressionLevel.Fastest, true))
-                for (int y = height - 1; y >= 0; y--)
-                {
-                    z.WriteByte(0);
-                    for (int x = 0; x < width; x++)
-                    {
-                        Color c = pixels[y * width + x];
-                        foreach (float v in new[] { c.r, c.g, c.b, c.a }) z.WriteByte((byte)Math.Round(Math.Clamp(v, 0, 1) * 255));
-                    }
-                }
-            var png = new MemoryStream();
-            png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
-            var header = new byte[13];
-            BigEndian(header, 0, (uint)width);
-            BigEndian(header, 4, (uint)height);
-            header[8] = 8;   // bit depth
-            header[9] = 6;   // RGBA
-            Chunk(png, "IHDR", header);
-            Chunk(png, "IDAT", raw.ToArray());
-            Chunk(png, "IEND", Array.Empty<byte>());
+            using SKBitmap bitmap = new SKBitmap(width, height, SKColorType.Rgba8888, SKAlphaType.Unpremul);
+            var colors = new SKColor[width * height];
+            for (int i = 0; i < colors.Length; i++)
+            {
+                Color c = pixels[Row(i)];
+                colors[i] = new SKColor(Byte(c.r), Byte(c.g), Byte(c.b), Byte(c.a));
+            }
+            bitmap.Pixels = colors;
+            using SKData png = bitmap.Encode(SKEncodedImageFormat.Png, 100);
             return png.ToArray();
         }
 
-        static void Chunk(Stream s, string type, byte[] data)
-        {
-            var buf = new byte[12 + data.Length];
-            BigEndian(buf, 0, (uint)data.Length);
-            for (int i = 0; i < 4; i++) buf[4 + i] = (byte)type[i];
-            data.CopyTo(buf, 8);
-            uint crc = 0xFFFFFFFF;
-            for (int i = 4; i < 8 + data.Length; i++)
-            {
-                crc ^= buf[i];
-                for (int k = 0; k < 8; k++) crc = (crc >> 1) ^ (0xEDB88320 & (uint)-(int)(crc & 1));
-            }
-            BigEndian(buf, 8 + data.Length, ~crc);
-            s.Write(buf);
-        }
+        // The index in Unity's rows (bottom first) of the i-th pixel of an image's rows (top first), and back.
+        int Row(int i) => (height - 1 - i / width) * width + i % width;
 
-        static void BigEndian(byte[] b, int at, uint v)
-        {
-            b[at] = (byte)(v >> 24);
-            b[at + 1] = (byte)(v >> 16);
-            b[at + 2] = (byte)(v >> 8);
-            b[at + 3] = (byte)v;
-        }
+        static byte Byte(float v) => (byte)Math.Round(Math.Clamp(v, 0, 1) * 255);
     }
 
     public class Material : Object

@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine's WWW: a real HTTP GET (or POST with a body and headers) through one shared
 // HttpClient, run in the background; file:// URLs read the file. isDone turns true when the answer is in; error
-// is null on success. texture is a blank Texture2D (sized from a PNG header when the bytes are a PNG), assetBundle
-// a bundle whose main asset is a placeholder.
+// is null on success. texture is a Texture2D of the image's pixels (a blank 8x8 when the bytes are no image),
+// assetBundle a bundle whose main asset is a placeholder.
 using System;
 using System.Collections;
 using System.IO;
@@ -67,18 +67,7 @@ namespace UnityEngine
         public byte[] bytes => done ? data : Array.Empty<byte>();
         public string text => Encoding.UTF8.GetString(bytes);
 
-        public Texture2D texture
-        {
-            get
-            {
-                if (tex != null) return tex;
-                byte[] b = bytes;
-                bool png = b.Length >= 24 && b[1] == 'P' && b[2] == 'N' && b[3] == 'G';
-                return tex = png ? new Texture2D(BigEndian(b, 16), BigEndian(b, 20)) : new Texture2D(8, 8);
-            }
-        }
-
-        static int BigEndian(byte[] b, int at) => b[at] << 24 | b[at + 1] << 16 | b[at + 2] << 8 | b[at + 3];
+        public Texture2D texture => tex ??= new Texture2D(bytes);
 
         public AssetBundle assetBundle => bundle ??= new AssetBundle { name = url };
 

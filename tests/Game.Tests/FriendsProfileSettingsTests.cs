@@ -11,6 +11,7 @@ using GameProtocol.Protocol;
 using Model.Helper;
 using ParameterCode = GameProtocol.Protocol.ParameterCode;
 using Server;
+using SkiaSharp;
 using UnityEngine;
 using View;
 using Xunit;
@@ -169,7 +170,12 @@ namespace Game.Tests
             Assert.True(World.RunUntil(() => PlayerPrefs.GetInt("d3user", 0) == 2));
 
             string picked = Path.Combine(Path.GetTempPath(), "d3-" + Guid.NewGuid().ToString("N") + ".png");
-            File.WriteAllBytes(picked, WebServer.BlankPng);
+            using (SKBitmap image = new SKBitmap(1, 2))
+            {
+                image.SetPixel(0, 0, SKColors.Red);
+                image.SetPixel(0, 1, SKColors.Blue);
+                File.WriteAllBytes(picked, image.Encode(SKEncodedImageFormat.Png, 100).ToArray());
+            }
             Environment.SetEnvironmentVariable("PICK_IMAGE", picked);
             try
             {
@@ -193,7 +199,10 @@ namespace Game.Tests
             {
                 byte[] served = http.GetByteArrayAsync(account.Avatar).Result;
                 Assert.Equal(served, http.GetByteArrayAsync(World.Server.WebUrl + "avatar/d3user").Result);
-                Assert.Equal(0x89, served[0]);
+                using SKBitmap stored = SKBitmap.Decode(served);
+                Assert.Equal((150, 150), (stored.Width, stored.Height));
+                Assert.Equal(SKColors.Red, stored.GetPixel(0, 0));
+                Assert.Equal(SKColors.Blue, stored.GetPixel(149, 149));
             }
         }
 
