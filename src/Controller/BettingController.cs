@@ -1905,6 +1905,7 @@ namespace Controller
             GameProtocol.LGI.LGI_1_Push rp = new GameProtocol.LGI.LGI_1_Push(data);
             if (ClientHelper.UserInfo.UNAME == rp.uname)
             {
+                ClientHelper.UserInfo.ClearUserInfo();
                 Dictionary<string, object> showPopup = new Dictionary<string, object>();
                 showPopup.Add("message", rp.Message);
                 View.OnUpdateUI("ShowLoginOnDiffrentDeviceDialog", showPopup);

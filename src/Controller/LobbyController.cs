@@ -664,6 +664,19 @@ namespace Controller
                     Network.NetworkConnector.SendOperation(requestLieng, listener);
                     break;
 
+                case "XOCDIA":
+                    GameProtocol.XOD.SBI2_XOD_Request requestXocDia = new GameProtocol.XOD.SBI2_XOD_Request()
+                    {
+                        TableId = (string)param["TableId"],
+                        Password = password,
+                        JoinType = 0,
+                        GameId = gameId,
+                        SenderId = listener.GetHashCode(),
+                    };
+
+                    Network.NetworkConnector.SendOperation(requestXocDia, listener);
+                    break;
+
                 default:
                     break;
             }
@@ -674,6 +687,21 @@ namespace Controller
             Debug.LogError("CODE RUN IS: " + coderun);
             switch (coderun)
             {
+                case "SBI_XOD2":
+                    GameProtocol.XOD.SBI2_XOD_Response response = new GameProtocol.XOD.SBI2_XOD_Response(data);
+                    Dictionary<string, object> login = new Dictionary<string, object>();
+                    if (response.ErrorCode != 0)
+                    {
+                        login.Add("errorcode", response.ErrorCode);
+                        login.Add("errormsg", response.ErrorMsg);
+                        View.OnUpdateUI("ShowPopUpInputPasswordSearch", login);
+                    }
+                    else
+                    {
+                        View.OnUpdateUI("JoinGameSeachOK", login);
+                    }
+                    break;
+
                 default:
                     break;
             }

@@ -6,6 +6,7 @@ using Model.Helper;
 using Model.Interface;
 using Model.Listener;
 using Utilities;
+using View;
 
 namespace Controller
 {
@@ -108,6 +109,7 @@ namespace Controller
             if (!isdestroyed)
             {
                 ClientHelper.UserInfo.DISPLAY_NAME = fullName;
+                FooterViewScript.Instance.UpdateUserInfo();
             }
             yield return null;
         }

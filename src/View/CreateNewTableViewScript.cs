@@ -482,6 +482,7 @@ namespace View
                         LobbyViewScript.Instance.LoadScene("Poker");
                         break;
                     case "XOCDIA":
+                        LobbyViewScript.Instance.LoadScene("XocDia");
                         break;
 
                     case "MAUBINH":

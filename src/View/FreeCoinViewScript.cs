@@ -47,6 +47,17 @@ namespace View
             RegisterUpdater(ShowOrHideLoading);
         }
 
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+            Chartboost.didFailToLoadRewardedVideo -= didFailToLoadRewardedVideo;
+            Chartboost.didDismissRewardedVideo -= didDismissRewardedVideo;
+            Chartboost.didCloseRewardedVideo -= didCloseRewardedVideo;
+            Chartboost.didClickRewardedVideo -= didClickRewardedVideo;
+            Chartboost.didCacheRewardedVideo -= didCacheRewardedVideo;
+            Chartboost.didCompleteRewardedVideo -= didCompleteRewardedVideo;
+        }
+
         void Start()
         {
             

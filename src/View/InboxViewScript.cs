@@ -852,7 +852,7 @@ namespace View
             if (status == 0)
             {
                 ProfileViewScript.Instance.UserAddFriend = (string)param["username"];
-                PopupViewScript.GetInstance().ShowFullPopup((string)param["tittle"], ClickOkAddfriend, null, "ok_default", "cancel_default", 1);
+                PopupViewScript.GetInstance().ShowFullPopup((string)param["tittle"], ClickOkAddfriend, ClickCancelAddfriend, "ok_default", "cancel_default", 1);
             }
             else
             {

@@ -940,7 +940,7 @@ namespace View
 
 		void ReceiveSBI0ChangeLanguage (Dictionary<string, object> param)
 		{
-			GameProtocol.SBI.BlindLevel[] BlindLevel = (GameProtocol.SBI.BlindLevel[])param ["BlindLevel"];
+			GameProtocol.SBI.SBI0_V2_Response.BlindLevel[] BlindLevel = (GameProtocol.SBI.SBI0_V2_Response.BlindLevel[])param ["BlindLevel"];
 			string GameName = (string)param ["GameName"];
 
 			OnIEnumeratorEnd end = new OnIEnumeratorEnd ();
@@ -949,7 +949,7 @@ namespace View
 			RunViewScript (ienus, false);
 		}
 
-		IEnumerator IEShowNameBlindLevel (GameProtocol.SBI.BlindLevel[] BlindLevel, string GameName, OnIEnumeratorEnd end)
+		IEnumerator IEShowNameBlindLevel (GameProtocol.SBI.SBI0_V2_Response.BlindLevel[] BlindLevel, string GameName, OnIEnumeratorEnd end)
 		{
 			if (!isdestroyed)
 			{

@@ -520,7 +520,7 @@ namespace View{
 			UserAddFriend = name;
 			FullUserName = fullname;
 			string msg = LangHelper.GetText ("profile_msgaddfriend") + " [e6cb7a]" + fullname + "[-]";
-			PopupViewScript.GetInstance().ShowFullPopup(msg, new OnButtonClick(Click_OkAddFriend), null, "ok_default", "cancel_default", 1);
+			PopupViewScript.GetInstance().ShowFullPopup(msg, new OnButtonClick(Click_OkAddFriend), new OnButtonClick(Click_CancelAddFriend), "ok_default", "cancel_default", 1);
 			yield return null;
 			end.OnEnd (this);
 		}
@@ -529,6 +529,14 @@ namespace View{
 		{
 			Dictionary<string, object> param = new Dictionary<string, object>();
 			param.Add("accept", true);
+			param.Add ("username", UserAddFriend);
+			Controller.OnHandleEvent("SendFRI2",param);
+		}
+
+		public void Click_CancelAddFriend()
+		{
+			Dictionary<string, object> param = new Dictionary<string, object>();
+			param.Add("accept", false);
 			param.Add ("username", UserAddFriend);
 			Controller.OnHandleEvent("SendFRI2",param);
 		}

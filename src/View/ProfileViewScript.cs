@@ -1097,7 +1097,7 @@ namespace View
             FullUserName = fullname;
             string msg = LangHelper.GetText("profile_msgaddfriend") + " [e6cb7a]" + fullname + "[-]";
             PopupViewScript.GetInstance().ShowFullPopup(msg, new OnButtonClick(this.Click_OkAddFriend)
-                , null, "ok_default", "cancel_default", 1, string.Empty, -1);
+                , new OnButtonClick(this.Click_CancelAddFriend), "ok_default", "cancel_default", 1, string.Empty, -1);
             yield return null;
             end.OnEnd(this);
         }

@@ -145,6 +145,11 @@ namespace Game.Tests
             Account me = Login("g4user");
             World.Run("click FreeCoinButton");
             Assert.True(Shows("FreeCoinPrefab(Clone)/ScrollView", "\"Đánh giá ứng dụng\""));
+            World.Run("call LobbyViewScript.Click_PlayNow");
+            Assert.True(World.InScene("XocDia"));
+            World.LoginToLobby("g4user");
+            World.Run("click FreeCoinButton");
+            Assert.True(Shows("FreeCoinPrefab(Clone)/ScrollView", "\"Đánh giá ứng dụng\""));
             Assert.Contains("Child0 \"" + LangHelper.GetText("watch_video") + "\"\n    Child1 \"Xem video nhận bạc\"", Show("FreeCoinPrefab(Clone)/ScrollView"));
 
             int printed = World.Output.Length;

@@ -262,7 +262,6 @@ namespace Game.Tests
                 asker.Send(new FRI1_Request { Uname = "d5user" }, d => new FRI1_Response(d));
                 Assert.True(World.RunUntil(() => Popup().Contains("Bạn nhận được lời mời kết bạn từ [e6cb7a]Asker Al[-]")));
                 World.Run("click PopupPrefab(Clone)/CancelButton");
-                World.Run("call ProfileViewScript.Click_CancelAddFriend");
                 Assert.True(World.RunUntil(() => me.FriendRequests.Count == 0));
                 Assert.Empty(me.Friends);
 
@@ -394,7 +393,7 @@ namespace Game.Tests
             Assert.True(World.RunUntil(() => account.Email == "sue@example.com"));
             Assert.Equal("Setter Sue", account.DisplayName);
             Assert.Equal("0987654321", account.Phone);
-            Assert.True(World.RunUntil(() => ClientHelper.UserInfo.DISPLAY_NAME == "Setter Sue"));
+            Assert.True(Shows("FooterViewScript/lbl_UserName", "Setter Sue"));
 
             try
             {

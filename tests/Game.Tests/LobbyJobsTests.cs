@@ -176,7 +176,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void B6_CreatedTableIsKeptButXocDiaStaysInTheLobby()
+        public void B6_CreatedTableIsKeptAndTheCreatorTakenToIt()
         {
             EnterLobby("lobbyb6");
             OpenLevel(2);
@@ -188,27 +188,33 @@ namespace Game.Tests
             int before = Count("GME5");
             World.Run("click createTable/btnCreate");
             Assert.True(World.RunUntil(() => Count("GME5") > before));
-            World.Player.RunFor(1.5);
-            Assert.Equal("MainGame", Application.loadedLevelName);
+            Assert.True(World.InScene("XocDia"));
             LobbyTable made = TablesOf(1).Last();
             Assert.Equal(2000, made.Blind);
             Assert.Equal("b6pass", made.Password);
-            OpenLevel(2);
-            Assert.Contains("ID \"" + made.Id + "\"", Show("ScrollTable_few"));
+            Assert.Equal(made.Id, DataDispatchHelper.GetData("TableId"));
+            Assert.Contains("TableInfoLabel \"ID: " + made.Id + " - Blind: 2K\"", Show("TableInfoLabel"));
+            BackToLobby();
         }
 
         [Fact]
-        public void B7_SearchingATableIdSendsNothingForXocDia()
+        public void B7_SearchingATableIdJoinsItAfterAskingForItsPassword()
         {
             EnterLobby("lobbyb7");
             World.Run("call SearchIdTable.ViewSearchID");
-            World.Run("type inputTableId " + TablesOf(0)[0].Id);
-            int before = World.ReceivedSince(0).Length;
+            World.Run("type inputTableId 9999");
             World.Run("call SearchIdTable.ClickSearch");
-            World.Player.RunFor(1.5);
-            Assert.Empty(World.ReceivedSince(before));
-            Assert.Contains("inputTableId []", Show("inputTableId"));
-            Assert.Equal("MainGame", Application.loadedLevelName);
+            Assert.True(Shows("NotifyView/lbl_Content", "No such table"));
+
+            LobbyTable guarded = TablesOf(0).First(t => t.Password.Length > 0);
+            World.Run("type inputTableId " + guarded.Id);
+            World.Run("call SearchIdTable.ClickSearch");
+            Assert.True(Shows("NotifyView/lbl_Content", LangHelper.GetText("lobby_errorpassword")));
+            World.Run("type inputPassword " + guarded.Password);
+            World.Run("call LobbyViewScript.Click_OkJoinTable");
+            Assert.True(World.InScene("XocDia"));
+            Assert.Equal(guarded.Id, DataDispatchHelper.GetData("TableId"));
+            BackToLobby();
         }
 
         [Fact]

@@ -161,19 +161,28 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void A8_ALoginOnAnotherDeviceSendsThisOneHome()
+        public void A8_ALoginOnAnotherDeviceSendsThisOneHomeFromTheLobbyAndTheTable()
         {
-            World.LoginToLobby("kicked08");
-            PhotonPeer other = World.LoginElsewhere("kicked08", "secret01");
-            try
+            foreach (bool atTable in new[] { false, true })
             {
-                Assert.True(World.RunUntil(() => Popup().Contains("Your account has logged in on another device")));
-                World.Run("click OKButton");
-                Assert.True(World.InScene("HomeScene"));
-            }
-            finally
-            {
-                other.Disconnect();
+                World.LoginToLobby("kicked08");
+                if (atTable)
+                {
+                    World.Run("call LobbyViewScript.Click_PlayNow");
+                    Assert.True(World.InScene("XocDia"));
+                }
+                PhotonPeer other = World.LoginElsewhere("kicked08", "secret01");
+                try
+                {
+                    Assert.True(World.RunUntil(() => Popup().Contains("Your account has logged in on another device")));
+                    Assert.Equal("", ClientHelper.UserInfo.PASSWORD);
+                    World.Run("click OKButton");
+                    Assert.True(World.InScene("HomeScene"));
+                }
+                finally
+                {
+                    other.Disconnect();
+                }
             }
         }
 

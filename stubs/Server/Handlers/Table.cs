@@ -41,7 +41,8 @@ namespace Server
             bool invited = request.JoinType == 1 || request.JoinType == 2;
             if (lobby.Password.Length > 0 && !invited && request.Password != lobby.Password && !table.Members.Contains(session.Account))
             {
-                return Fail(new SBI2_XOD_Response(), "Wrong password");
+                // 6: the password is missing or wrong, which the lobby's search answers with its password popup
+                return new SBI2_XOD_Response { ErrorCode = 6, ErrorMsg = "Wrong password" };
             }
             long blind = lobby.Blind;
             return new SBI2_XOD_Response
