@@ -1,8 +1,10 @@
 // The player's scene table: which script each scene of the game has at its root (by type name, looked up in the
 // Game assembly, since some scripts are not in the build yet), plus the scripts a scene wires on objects of its own
-// (each on a placeholder child of the scene root named after the type; a field of such a type anywhere in the scene
-// points at it; an entry Owner.field=Script puts Script on the object that field of the Owner script points at), the
-// length of the inspector arrays whose length the code relies on, and the names of the prefabs whose name it relies on.
+// (each on a placeholder child of the scene root named after the type, "Script:Type" with another component there; a
+// field of such a type anywhere in the scene points at it; an entry Owner.field=Script puts Script on the object that
+// field of the Owner script points at), the length of the inspector arrays whose length the code relies on, the names
+// of the prefabs (and elements) whose name it relies on, the children it looks up below them, the buttons a prefab
+// wires and the objects that two scripts share.
 // Later work adds scene-wired scripts here.
 using System;
 using System.Collections.Generic;
@@ -20,11 +22,12 @@ namespace Player
             ("SplashScene", "View.SplashScript", new[] { "View.PopupInitializer" }),
             ("HomeScene", "View.HomeScript", new[] { "View.PopupInitializer", "View.EffectLoadSceneViewScript", "KeyboardScript", "View.LanguageSelectorScript" }),
             ("MainGame", "View.LobbyViewScript", new[] { "View.PopupInitializer", "View.EffectLoadSceneViewScript", "View.DropdownMenuView",
+                "View.LanguageSelectorScript",
                 "View.EffectMain_LobbyViewScript", "View.FooterViewScript", "View.NotifyView", "EffectInitialize", "CreateIntialize", "SearchIdTable",
                 "IAPInitializer", "WebviewIntialize",
                 "FriendIntialize", "FriendInitializer", "TopInitializer", "View.ProfileViewScript",
                 "View.SettingView", "View.RequireInfomationViewScript",
-                "NotiContent", "ReplyInitializer", "EventNewsEffectInitialize", "View.HelpView", "View.MSGMinus1ShorMessageViewScript",
+                "NotiContent", "ReplyInitializer", "EventNewsEffectInitialize", "View.HelpView:UIPanel", "View.MSGMinus1ShorMessageViewScript",
                 "View.EVN1EventViewScript", "View.EvenButtonViewScript", "LuckyDayInitializer", "MissionInitializer", "SevenDayInitializer",
                 "FreeCoinInitializer", "ExChangeIntialize", "InviteFriendInitializer", "View.AnimationViewScript" }),
             ("XocDia", "View.BettingViewScript", new[] { "View.PopupInitializer", "View.EffectLoadSceneViewScript",
@@ -55,6 +58,7 @@ namespace Player
             ("HelpView.ListContentContainer", 3),
             ("HelpView.ListSubtab", 1),
             ("LSDoiThuongView.ListTab", 2),
+            ("LSDoiThuongView.ListColName", 3),
             // The lucky wheel's twelve prize labels (children of the wheel) and the seven days of the seven-day reward.
             ("LuckyDayViewScript.SpinWheel", 12),
             ("SevenDayViewScript.ListItems", 7),
@@ -91,12 +95,52 @@ namespace Player
         static readonly (string Field, string Name)[] Names =
         {
             ("LSDoiThuongView.LSRecordPrefab", "LSDoiThuong-Record"),
+            ("HelpView.ListTab_0", "Tab 1"),
+            ("HelpView.ListTab_1", "Tab 2"),
+            ("HelpView.ListTab_2", "Tab 3"),
+        };
+
+        // What the scenes and prefabs hold below the object of an inspector field (below each element, for an array or
+        // list) where the code looks it up: children by name and in order (a/b for a deeper one), "name:Type" with that
+        // component, "!name" hidden at first (a tick that starts off).
+        static readonly (string Field, string[] Children)[] Children =
+        {
+            ("LobbyViewScript.spr_Select", new[] { "!Select" }),
+            ("InviteFriendPlayGameViewScript.prf_Friend", new[] { "Select/!Sprite" }),
+            // A viewer's row: the avatar, the name and the cash.
+            ("XocDiaListStandingPlayerViewScript.PlayerObjectPool", new[] { "Avatar:UITexture", "Name:UILabel", "Cash:UILabel" }),
+            ("XocDiaListStandingPlayerViewScript.StandingPlayerPrefab", new[] { "Avatar:UITexture", "Name:UILabel", "Cash:UILabel" }),
+            ("ChatInGameViewScript.wgEmotion", Enumerable.Range(1, 26).Select(i => "frame" + i).ToArray()),
+            ("HelpView.ListTab", new[] { "ActiveBackground" }),
+            ("LSDoiThuongView.ListTab", new[] { "ActiveBackground" }),
+        };
+
+        // The buttons that a scene or prefab wires (UIButton.onClick) to a method of the script that holds them.
+        static readonly (string Field, string Method)[] Clicks =
+        {
+            ("LSDoiThuongRecord.CashInBtn", "CashIn"),
+        };
+
+        // The objects that two scripts' fields share in a scene: the second field points at the object of the first (the
+        // placeholder made for it goes, before it wakes). The event menu's entries are the buttons that open each popup.
+        static readonly (string Field, string Same)[] Shared =
+        {
+            ("EvenButtonViewScript.InboxButton", "EffectInitialize.btn_inboxEvent"),
+            ("EvenButtonViewScript.KmButton", "EventNewsEffectInitialize.btn_KM"),
+            ("EvenButtonViewScript.KhmmButton", "EventNewsEffectInitialize.btn_KHMM"),
+            ("EvenButtonViewScript.ButtonLucky", "LuckyDayInitializer.LuckyDayButton"),
+            ("EvenButtonViewScript.Button7Days", "SevenDayInitializer.SevenDayButton"),
+            ("EvenButtonViewScript.ButtonFreeCoin", "FreeCoinInitializer.FreeCoinButton"),
+            ("EvenButtonViewScript.ButtonMission", "MissionInitializer.MissionButton"),
         };
 
         public static void Register()
         {
             foreach (var count in Counts) Engine.PlaceholderCounts[count.Field] = count.Count;
             foreach (var name in Names) Engine.PlaceholderNames[name.Field] = name.Name;
+            foreach (var content in Children) Engine.PlaceholderContents[content.Field] = (owner, g) => Make(g, content.Children);
+            foreach (var click in Clicks)
+                Engine.PlaceholderContents[click.Field] = (owner, g) => g.AddComponent<UIButton>().onClick.Add(new EventDelegate((MonoBehaviour)owner, click.Method));
             foreach (var entry in Scenes)
                 Engine.RegisterScene(entry.Scene, root => Populate(root, entry.Scene, entry.RootScript, entry.SceneScripts));
         }
@@ -113,11 +157,48 @@ namespace Player
             if (type != null) scripts.Add(root.AddComponent(type));
             foreach (string name in sceneScripts.Where(n => !n.Contains('=')))
             {
-                Type t = Find(scene, name);
-                if (t != null) scripts.Add(Engine.NewPlaceholder(t.Name, root.transform).AddComponent(t));
+                string[] parts = name.Split(':');
+                Type t = Find(scene, parts[0]);
+                if (t == null) continue;
+                GameObject g = Engine.NewPlaceholder(t.Name, root.transform);
+                foreach (string other in parts.Skip(1)) g.AddComponent(Find(scene, other));
+                scripts.Add(g.AddComponent(t));
             }
             foreach (string name in sceneScripts.Where(n => n.Contains('='))) Place(root, scene, name);
+            foreach (var shared in Shared) Share(root, shared.Field, shared.Same);
             Wire(root, scripts);
+        }
+
+        // The children of an entry of Children below the new placeholder g.
+        static void Make(GameObject g, string[] children)
+        {
+            foreach (string child in children)
+            {
+                string[] parts = child.Split(':');
+                GameObject made = g.transform.Find(parts[0].Replace("!", "")).gameObject;
+                if (parts.Length > 1) made.AddComponent(Find("", parts[1]));
+                if (parts[0].Contains('!')) made.SetActive(false);
+            }
+        }
+
+        static void Share(GameObject root, string field, string same)
+        {
+            (Component a, FieldInfo fa) = Field(root, field);
+            (Component b, FieldInfo fb) = Field(root, same);
+            if (fa == null || fb == null) return;
+            GameObject shared = (GameObject)fa.GetValue(a);
+            var made = (Component)fb.GetValue(b);
+            made.gameObject.SetActive(false);
+            Object.Destroy(made.gameObject);
+            fb.SetValue(b, shared.GetComponent(fb.FieldType));
+        }
+
+        // "Type.field": the field and the scene's script of that type, if the scene has one.
+        static (Component, FieldInfo) Field(GameObject root, string name)
+        {
+            int dot = name.LastIndexOf('.');
+            Component c = root.GetComponentsInChildren<Component>(true).FirstOrDefault(s => s.GetType().Name == name.Substring(0, dot));
+            return (c, c?.GetType().GetField(name.Substring(dot + 1)));
         }
 
         // The scene's references between its scripts: a public field of a scene script's type, anywhere in the scene,

@@ -42,6 +42,12 @@ namespace UnityEngine
         /// </summary>
         public static readonly Dictionary<string, string> PlaceholderNames = new Dictionary<string, string>();
 
+        /// <summary>
+        /// What a scene or prefab holds below the placeholder of an inspector field (of each element, for an array or
+        /// list), by "Type.field": called with the field's owner and the new placeholder; the player's scene table sets them.
+        /// </summary>
+        public static readonly Dictionary<string, Action<Component, GameObject>> PlaceholderContents = new Dictionary<string, Action<Component, GameObject>>();
+
         /// <summary>True once Application.Quit was called.</summary>
         public static bool QuitRequested { get; internal set; }
 

@@ -5,7 +5,8 @@
 // Component/Behaviour/MonoBehaviour) a placeholder child with that component (filled the same way, skipping types
 // already being filled up the chain, to a depth of 6); a Texture or Texture2D field a blank texture (the art a scene
 // assigns); strings become "". Engine.PlaceholderNames may give a field's placeholder another name (the prefab's own,
-// where the code relies on it), by "Type.field". An array or list (also one its field
+// where the code relies on it), by "Type.field" ("Type.field_0"... for an array's elements), and
+// Engine.PlaceholderContents what it holds (children the code looks up). An array or list (also one its field
 // initializer left empty) gets as many placeholder elements, named field_0, field_1..., as Engine.PlaceholderCounts
 // gives for "Type.field" — the scene's count, for arrays whose length the code relies on — and none otherwise; for
 // a field of one object, a count there is how many blank children (Child0, Child1...) the scene gives that object.
@@ -58,32 +59,40 @@ namespace UnityEngine
             if (t.IsArray)
             {
                 Array array = Array.CreateInstance(t.GetElementType(), Count(f));
-                for (int i = 0; i < array.Length; i++) array.SetValue(Element(t.GetElementType(), owner, f.Name + "_" + i), i);
+                for (int i = 0; i < array.Length; i++) array.SetValue(Element(t.GetElementType(), owner, f, f.Name + "_" + i), i);
                 return array;
             }
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
             {
                 IList list = (IList)Activator.CreateInstance(t);
-                for (int i = 0, n = Count(f); i < n; i++) list.Add(Element(t.GetGenericArguments()[0], owner, f.Name + "_" + i));
+                for (int i = 0, n = Count(f); i < n; i++) list.Add(Element(t.GetGenericArguments()[0], owner, f, f.Name + "_" + i));
                 return list;
             }
-            object one = Element(t, owner, Engine.PlaceholderNames.TryGetValue(f.DeclaringType.Name + "." + f.Name, out string name) ? name : f.Name);
+            object one = Element(t, owner, f, f.Name);
             Transform parent = (one as Component)?.transform ?? (one as GameObject)?.transform;
             for (int i = 0, n = Count(f); parent is not null && i < n; i++) parent.GetChild(i);
             return one;
         }
 
-        static object Element(Type t, Component owner, string name)
+        static object Element(Type t, Component owner, FieldInfo f, string name)
         {
-            if (t == typeof(GameObject) || t == typeof(Object)) return Child(owner, name);
-            if (t == typeof(Transform)) return Child(owner, name).transform;
+            if (t == typeof(GameObject) || t == typeof(Object)) return Child(owner, f, name);
+            if (t == typeof(Transform)) return Child(owner, f, name).transform;
             if (t == typeof(Texture) || t == typeof(Texture2D)) return new Texture2D(2, 2);
             if (!typeof(Component).IsAssignableFrom(t) || t.IsAbstract || filling.Contains(t)
                 || t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour)) return null;
-            return Child(owner, name).AddComponent(t);
+            return Child(owner, f, name).AddComponent(t);
         }
 
-        static GameObject Child(Component owner, string name) => new GameObject(name, owner.transform, true, false);
+        // A placeholder named after the field (or the element), or as Engine.PlaceholderNames gives, with what
+        // Engine.PlaceholderContents gives it.
+        static GameObject Child(Component owner, FieldInfo f, string name)
+        {
+            string type = f.DeclaringType.Name + ".";
+            var g = new GameObject(Engine.PlaceholderNames.TryGetValue(type + name, out string given) ? given : name, owner.transform, true, false);
+            if (Engine.PlaceholderContents.TryGetValue(type + f.Name, out Action<Component, GameObject> content)) content(owner, g);
+            return g;
+        }
 
         static FieldInfo[] InspectorFields(Type type)
         {

@@ -42,6 +42,13 @@ namespace Game.Tests
             });
         }
 
+        /// <summary>Opens the event menu and clicks its entry.</summary>
+        private static void OpenEvent(string entry)
+        {
+            World.Run("click EventButton");
+            World.Run("click " + entry);
+        }
+
         private static string Money(long amount)
         {
             return "\"" + MoneyHelper.FormatRelativelyWithoutUnit(amount) + "\"";
@@ -60,7 +67,7 @@ namespace Game.Tests
         public void G1_LuckyWheelSpinsAndBuysSpinsAndRefusesWithoutSpinsOrCash()
         {
             Account me = Login("g1user", 12000);
-            World.Run("click LuckyDayButton");
+            OpenEvent("ButtonLucky");
             Assert.True(Shows("LuckyDayPrefab(Clone)/RemainSpinLabel", "\"1\""));
             Assert.Contains("SpinPriceLabel \"10.000/" + LangHelper.GetText("spin") + "\"", Show("LuckyDayPrefab(Clone)"));
             Assert.Contains("Child11 \"BẠC\"", Show("SpinWheel"));
@@ -94,7 +101,7 @@ namespace Game.Tests
         public void G2_SevenDayRewardIsTakenOnceADay()
         {
             Account me = Login("g2user");
-            World.Run("click SevenDayButton");
+            OpenEvent("Button7Days");
             Assert.True(Shows("SevenDayPrefab(Clone)/ListItems_6", "Child0 \"30K\""));
             Assert.Contains("Child1 \"Ngày 1\"", Show("ListItems_0"));
             Assert.Contains("Child2", Show("ListItems_0"));
@@ -119,7 +126,7 @@ namespace Game.Tests
             Account me = World.Server.Accounts["g3user"];
             me.Phone = "0987654321";
             World.LoginToLobby("g3user");
-            World.Run("click MissionButton");
+            OpenEvent("ButtonMission");
             Assert.True(Shows("MissionPrefab(Clone)/ScrollView", "\"Thêm số điện thoại\""));
             string rows = Show("MissionPrefab(Clone)/ScrollView");
             Assert.Contains("Child0 \"" + LangHelper.GetText("detail") + "\"\n    Child1 \"Cao thủ\"", rows);
@@ -131,7 +138,7 @@ namespace Game.Tests
             World.Run("click PopupPrefab(Clone)/OKButton");
             Assert.True(World.RunUntil(() => !Show("MissionPrefab(Clone)/ScrollView").Contains("ItemPrefab(Clone)")));
 
-            World.Run("click MissionButton");
+            OpenEvent("ButtonMission");
             Assert.True(Shows("MissionPrefab(Clone)/ScrollView", "\"Bảo vệ tài khoản\""));
             World.Run("click ItemPrefab(Clone)#3");
             Assert.True(Shows(Popup, "Nhiệm vụ \"Bảo vệ tài khoản\": +2000 bạc"));
@@ -143,7 +150,7 @@ namespace Game.Tests
         public void G4_FreeCoinsFromTheRewardedVideoAndALinkTask()
         {
             Account me = Login("g4user");
-            World.Run("click FreeCoinButton");
+            OpenEvent("ButtonFreeCoin");
             Assert.True(Shows("FreeCoinPrefab(Clone)/ScrollView", "\"Đánh giá ứng dụng\""));
             Assert.Contains("Child0 \"" + LangHelper.GetText("watch_video") + "\"\n    Child1 \"Xem video nhận bạc\"", Show("FreeCoinPrefab(Clone)/ScrollView"));
 
@@ -202,7 +209,7 @@ namespace Game.Tests
                 Assert.True(World.RunUntil(() => me.InvitedNames.SequenceEqual(new[] { "Anh Ba", "Em Nam" })));
                 World.Run("click BtnCoin");
 
-                World.Run("click LuckyDayButton");
+                OpenEvent("ButtonLucky");
                 Assert.True(Shows("RemainSpinLabel", "\"1\""));
                 World.Run("click InviteButton");
                 Assert.True(Shows("LblFriendInviteCount", "\"3/3 "));

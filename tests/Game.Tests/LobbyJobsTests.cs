@@ -78,19 +78,6 @@ namespace Game.Tests
             World.LoginToLobby("lobbyback");
         }
 
-        /// <summary>
-        /// Sets the invitation's "no more invitations" box: a click toggles its tick, a child that the unwritten
-        /// prefab hides and that the first look-up makes shown (ticked), so it is clicked until it shows as wanted.
-        /// </summary>
-        private static void TickNoMoreInvitations(bool tick)
-        {
-            World.Run("click spr_Select");
-            if (Shown("spr_Select/Select") != tick)
-            {
-                World.Run("click spr_Select");
-            }
-        }
-
         [Fact]
         public void B1_MainMenuShowsTheServersGameListAndTakesTheInviteBonus()
         {
@@ -224,7 +211,6 @@ namespace Game.Tests
                 Assert.Equal(0, inviter.Send(invite, d => new ResponseBase(d)).ErrorCode);
                 Assert.True(Shows("lbl_Content", "lobbyb8h invites you to table " + tableId));
                 int declined = Count("GME4");
-                TickNoMoreInvitations(false);
                 World.Run("click button_cancel");
                 Assert.True(World.RunUntil(() => Count("GME4") > declined && !Shown("bgHide")));
                 Assert.True(World.Server.Accounts["lobbyb8"].TakesInvitations);
@@ -335,7 +321,7 @@ namespace Game.Tests
                 GME7_Request invite = new GME7_Request { Username = "lobbyoptout", Position = 2 };
                 Assert.Equal(0, inviter.Send(invite, d => new ResponseBase(d)).ErrorCode);
                 Assert.True(World.RunUntil(() => Shown("bgHide")));
-                TickNoMoreInvitations(true);
+                World.Run("click spr_Select");
                 World.Run("click button_cancel");
                 Assert.True(World.RunUntil(() => !World.Server.Accounts["lobbyoptout"].TakesInvitations));
                 Assert.False(SettingHelper.Instance.INVITE_PLAY);

@@ -238,7 +238,8 @@ namespace Game.Tests
             string id = World.Server.AddNews(GameServer.Promotions, "Khuyến mãi E4: nạp thẻ tặng 50%");
             Login("e4user", "Eva");
 
-            World.Run("click btn_KM");
+            World.Run("click EventButton");
+            World.Run("click KmButton");
             Assert.True(Shows(News + "/ScrollItemInCate", "Nạp lần đầu: tặng 100% giá trị gói"));
             Assert.Contains("\"KHUYẾN MÃI\"", Show(News + "/lbl_tittle"));
             Assert.Contains("Khuyến mãi E4: nạp thẻ tặng 50%", Show(News + "/ScrollItemInCate"));
@@ -249,7 +250,8 @@ namespace Game.Tests
             World.Run("call PromotionWebViewScript.Back_Click");
             World.Run("call NewsViewScript.CloseList");
 
-            World.Run("click btn_KHMM");
+            World.Run("click EventButton");
+            World.Run("click KhmmButton");
             Assert.True(Shows(News + "/ScrollItemInCate", "Chúc mừng những người chơi may mắn của tuần"));
             Assert.DoesNotContain("Khuyến mãi E4", Show(News + "/ScrollItemInCate"));
             Assert.Contains("\"KHÁCH HÀNG MAY MẮN\"", Show(News + "/lbl_tittle"));
@@ -261,6 +263,7 @@ namespace Game.Tests
         {
             Account me = Login("e5user", "Em");
             World.Run("call DropdownMenuView.HelpItemClick");
+            Assert.Contains(LangHelper.GetText("home_help_guide_content_xocdia"), Show("HelpView/GuideText"));
             World.Run("type InputChat Làm sao để đổi bạc?");
             World.Run("click BtnSendChat");
             string said = "[f4d08a]" + ClientHelper.UserInfo.DISPLAY_NAME + ":[-] ";
@@ -289,6 +292,12 @@ namespace Game.Tests
             Assert.True(Shows(Webview + "/LabelContent", "Support received your question #1: \"Làm sao để đổi bạc?\""));
             World.Run("call PromotionWebViewScript.Back_Click");
             World.Run("call InboxViewScript.CloseInbox");
+
+            World.Restart();
+            Assert.True(World.InScene("MainGame"));
+            World.Run("call DropdownMenuView.HelpItemClick");
+            World.Run("click Tab 2");
+            Assert.True(Shows("HelpView/DisplayChat", said + "Làm sao để đổi bạc?\n" + said + "Cảm ơn"));
         }
 
         [Fact]
@@ -329,8 +338,11 @@ namespace Game.Tests
                 Assert.Contains("LuckyDayReachable", Show("EvenButtonViewScript"));
                 Assert.Equal(0.5f, GameObject.Find("ButtonMission").transform.GetChild(2).GetComponent<UILabel>().alpha);
                 Assert.Equal(1f, GameObject.Find("ButtonLucky").transform.GetChild(2).GetComponent<UILabel>().alpha);
-                World.Run("click EvenButtonViewScript/ColliderObject");
+                int sent = World.ReceivedCount;
+                World.Run("click EvenButtonViewScript/KmButton");
+                Assert.True(World.RunUntil(() => World.ReceivedSince(sent).Contains("EVN7")));
                 Assert.True(World.RunUntil(() => !Show("EvenButtonViewScript").Contains("ColliderObject")));
+                World.Run("call NewsViewScript.CloseList");
 
                 World.Server.TakeEvent("e7user", "e_lk");
                 using (Device sam = new Device("e7sam"))

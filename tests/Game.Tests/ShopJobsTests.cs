@@ -5,6 +5,7 @@ using System.Text;
 using GameProtocol.COU;
 using GameProtocol.PAY;
 using GameProtocol.PRX;
+using Model.Helper;
 using Plugins.Android;
 using Server;
 using UnityEngine;
@@ -181,7 +182,7 @@ namespace Game.Tests
             OpenPrizeMenu("btnHistory");
             Assert.True(Shows(Records, "CardTypeLb \"Viettel 10.000 VNĐ\""));
             Assert.Contains("CardTypeLb \"Mobifone 10.000 VNĐ\"\n    CardResultLb \"Đang xử lý\"", Show(Records).Replace("\r", ""));
-            World.Run("click " + Records + "/LSDoiThuong-Record(Clone)#2/CancelBtn");
+            World.Run("click " + Records + "/LSDoiThuong-Record(Clone)#1/CancelBtn");
             Popup("Bạn có chắc muốn hủy yêu cầu đổi thưởng này?");
             Assert.True(Shows(Records, "CardResultLb \"Đã hủy\""));
             Assert.True(Shows("FooterViewScript/lbl_Money_Silver", "\"380K\""));
@@ -189,14 +190,19 @@ namespace Game.Tests
             Assert.Equal(1, World.Server.Deliver("f7user"));
             World.Run("click btnExit");
             OpenPrizeMenu("btnHistory");
-            Assert.True(Shows(Records + "/LSDoiThuong-Record(Clone)#1", "CashInBtn"));
+            Assert.True(Shows(Records + "/LSDoiThuong-Record(Clone)#2", "CashInBtn"));
             Assert.Matches("CardInfoLb \"MT: 1\\d{11}\nSN: \\d{11}\"", Show(Records).Replace("\r", ""));
-            World.Run("call LSDoiThuongRecord.CashIn");
+            World.Run("click " + Records + "/LSDoiThuong-Record(Clone)#2/CashInBtn");
             Popup("Nạp thẻ này vào tài khoản của bạn?");
             Popup("Card of 10.000 VNĐ topped up: +100,000 silver");
-            Assert.Contains("CardResultLb \"Đã nạp\"", Show(Records + "/LSDoiThuong-Record(Clone)#1"));
+            Assert.Contains("CardResultLb \"Đã nạp\"", Show(Records + "/LSDoiThuong-Record(Clone)#2"));
             Assert.Equal(480000, World.Server.Accounts["f7user"].Silver);
             Assert.True(Shows("FooterViewScript/lbl_Money_Silver", "\"480K\""));
+
+            int sent = World.ReceivedCount;
+            World.Run("click Vật phẩm");
+            Assert.True(World.RunUntil(() => Sent(sent).Contains("PRX113")));
+            Assert.Contains(LangHelper.GetText("exchange_history_vatpham_col_2"), Show("ListColName_1"));
         }
 
         [Fact]

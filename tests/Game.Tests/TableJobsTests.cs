@@ -551,6 +551,8 @@ namespace Game.Tests
                 int lists = Count("SBI30_XOD");
                 World.Run("click XocDiaListStandingPlayerViewScript/OpenViewerButton");
                 Assert.True(World.RunUntil(() => Count("SBI30_XOD") == lists + 1));
+                Assert.True(Shows("PlayerObjectPool_0", "\"tablec13\""));
+                Assert.Contains("\"500K\"", Show("PlayerObjectPool_0"));
                 SBI30_XOD_Response left = watcher.Send<SBI30_XOD_Response>(new SBI30_XOD_Request { ViewSlotId = "view_slot_1" });
                 Assert.Equal("tablec13", left.Players.Single().UserName);
 
@@ -581,8 +583,6 @@ namespace Game.Tests
                 Assert.True(Shows("panelInvite(Clone)", "\"tablec14f\""));
                 string[] rows = Show("panelInvite(Clone)").Split("prf_Friend(Clone)").Skip(1).ToArray();
                 int row = Array.FindIndex(rows, r => r.Contains("\"tablec14f\"")) + 1;
-                // The blank placeholder row has its tick on at first: the first click takes it off, the second selects.
-                World.Run("click panelInvite(Clone)/ScrollViewCommunication/prf_Friend(Clone)#" + row + "/Select");
                 World.Run("click panelInvite(Clone)/ScrollViewCommunication/prf_Friend(Clone)#" + row + "/Select");
                 Assert.Contains("Sprite", Show("panelInvite(Clone)/ScrollViewCommunication/prf_Friend(Clone)#" + row + "/Select"));
                 World.Run("click panelInvite(Clone)/button_invite");
@@ -617,8 +617,8 @@ namespace Game.Tests
                 Assert.True(Shows("ListItemEmotion_1", "ListEmotion_0(Clone)"));
 
                 World.Run("click buttonChat");
-                World.Run("type inputChat :D");
-                World.Run("call ChatInGameViewScript.SendChat_Click");
+                World.Run("call ChatInGameViewScript.callEmotionClick");
+                World.Run("click wgEmotion/frame22");
                 Assert.Equal(":D", new GameProtocol.GME.GME0_Push(rival.Await("GME0", 1)).ChatMsg);
                 LeaveTable();
             }
