@@ -155,7 +155,7 @@ namespace Game.Tests
             World.Run("call LobbyViewScript.Click_PlayNow");
             Assert.True(World.InScene("XocDia"));
             World.LoginToLobby("g4user");
-            World.Run("click FreeCoinButton");
+            OpenEvent("ButtonFreeCoin");
             Assert.True(Shows("FreeCoinPrefab(Clone)/ScrollView", "\"Đánh giá ứng dụng\""));
             Assert.Contains("Child0 \"" + LangHelper.GetText("watch_video") + "\"\n    Child1 \"Xem video nhận bạc\"", Show("FreeCoinPrefab(Clone)/ScrollView"));
 
