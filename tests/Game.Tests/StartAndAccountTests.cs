@@ -144,6 +144,28 @@ namespace Game.Tests
             World.Run("call LanguageSelectorScript.ToggleList");
             World.Run("click VN");
             Assert.True(World.RunUntil(() => World.Run("show LoginUsernameLbl").Contains("Tên đăng nhập")));
+
+            // In MainGame, from the settings: the lobby asks again for its levels and relabels them and its title.
+            World.LoginToLobby("lang06");
+            World.Run("call DropdownMenuView.SettingItemClick");
+            int printed = World.Output.Length;
+            try
+            {
+                World.Run("call LanguageSelectorScript.ToggleList");
+                World.Run("click EN");
+                Assert.True(World.RunUntil(() => LangHelper.LANG == "en"));
+                Assert.True(World.RunUntil(() => World.Run("show lbl_TitleGame_few").EndsWith(" " + LangHelper.GetText("lobby_room") + "\"\n")));
+                World.Player.RunFor(1);
+                Assert.Equal("en", PlayerPrefs.GetString("lang_device"), ignoreCase: true);
+                Assert.DoesNotContain("InvalidCastException", World.Output.Substring(printed));
+                Assert.DoesNotContain("IndexOutOfRangeException", World.Output.Substring(printed));
+            }
+            finally
+            {
+                World.Run("call LanguageSelectorScript.ToggleList");
+                World.Run("click VN");
+                World.RunUntil(() => LangHelper.LANG == "vn");
+            }
         }
 
         [Fact]
