@@ -143,8 +143,6 @@ namespace View
                 }
                 LobbyView.SendCMN3();
                 LobbyView.SendSBI23();
-                LobbyView.SendSBI0();
-                LobbyView.SendSBI1();
                 obj_Footer.GetComponent<TweenPosition>().PlayReverse();
             }
         }

@@ -124,6 +124,7 @@ namespace Game.Tests
         public void B3_StakeLevelListsItsTablesAndShowsChangesWhenOpenedAgain()
         {
             EnterLobby("lobbyb3");
+            Assert.Equal(TablesOf(0).Length, Show("ScrollTable_few").Split("prf_table_few(Clone)").Length - 1);
             OpenLevel(2);
             string list = Show("ScrollTable_few");
             LobbyTable[] tables = TablesOf(1);
