@@ -5,12 +5,16 @@
  * messengers: Connecting, Connected, Ready, Disconnect, Reconnected (with the LGI3 response of the
  * silent re-login that follows a reconnect), LostSession (that re-login failed) and Death (the
  * server could not be reached again). Everything arrives on the main thread, in the order the
- * server sent it, from a routine on MonoBehaviourHelper; pushes of a sequence code are handed on
- * one per frame. The server address is set by DNSHelper (or SetServerHost) before StartNetwork.
+ * server sent it, from a routine on MonoBehaviourHelper, except the pushes of a sequence code: they
+ * are handed on from one thread of their own, one after another in that order, so that a
+ * controller may wait inside its handler (the table's animations) while the frames go on. The
+ * server address is set by DNSHelper (or SetServerHost) before StartNetwork.
  */
 using System;
 using System.Collections;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Threading;
 using ExitGames.Client.Photon;
 using GameProtocol.LGI;
 using GameProtocol.Protocol;
@@ -50,6 +54,8 @@ namespace Network
 
         private static readonly Dictionary<int, DataListener> listeners = new Dictionary<int, DataListener>();
         private static readonly List<string> sequenceCodes = new List<string>();
+        private static readonly BlockingCollection<Dictionary<byte, object>> sequencePushes = new BlockingCollection<Dictionary<byte, object>>();
+        private static Thread sequenceThread;
 
         /// <summary>
         /// Responses (with their listener) and pushes (listener null) in arrival order.
@@ -106,13 +112,18 @@ namespace Network
         }
 
         /// <summary>
-        /// Pushes whose CodeRun starts with requestCode are handed on one per frame.
+        /// Pushes whose CodeRun starts with requestCode are handed on from the sequence thread.
         /// </summary>
         public static void AddSequenceCode(string requestCode)
         {
             if (!sequenceCodes.Contains(requestCode))
             {
                 sequenceCodes.Add(requestCode);
+            }
+            if (sequenceThread == null)
+            {
+                sequenceThread = new Thread(HandSequencePushesOn) { IsBackground = true };
+                sequenceThread.Start();
             }
         }
 
@@ -156,28 +167,39 @@ namespace Network
 
         private static void HandIncomingOn()
         {
-            bool sequencePushDone = false;
             while (incoming.Count > 0)
             {
-                KeyValuePair<DataListener, Dictionary<byte, object>> next = incoming.Peek();
+                KeyValuePair<DataListener, Dictionary<byte, object>> next = incoming.Dequeue();
                 string coderun = (string)next.Value[(byte)ParameterCode.CodeRun];
-                bool sequencePush = next.Key == null && sequenceCodes.Exists(code => coderun.StartsWith(code));
-                if (sequencePush && sequencePushDone)
-                {
-                    return;
-                }
-                incoming.Dequeue();
-                sequencePushDone |= sequencePush;
                 try
                 {
                     if (next.Key != null)
                     {
                         next.Key.OnResponse(coderun, next.Value);
                     }
+                    else if (sequenceCodes.Exists(code => coderun.StartsWith(code)))
+                    {
+                        sequencePushes.Add(next.Value);
+                    }
                     else
                     {
                         PushInvoker.Instance.Invoke(coderun, next.Value);
                     }
+                }
+                catch (Exception e)
+                {
+                    Logger.LogException(e);
+                }
+            }
+        }
+
+        private static void HandSequencePushesOn()
+        {
+            foreach (Dictionary<byte, object> push in sequencePushes.GetConsumingEnumerable())
+            {
+                try
+                {
+                    PushInvoker.Instance.Invoke((string)push[(byte)ParameterCode.CodeRun], push);
                 }
                 catch (Exception e)
                 {

@@ -6,6 +6,7 @@
  */
 using System.Collections;
 using System.Collections.Generic;
+using Model.Helper;
 using Model.Interface;
 using Model.Object;
 using UnityEngine;
@@ -76,18 +77,25 @@ namespace View
         /// <summary>
         /// Runs the routine as a coroutine of this view from the next frame on, after the caller's
         /// own work (views destroy old rows after asking for new ones). A sequential one starts only
-        /// after every sequential one before it has called its OnIEnumeratorEnd.OnEnd.
+        /// after every sequential one before it has called its OnIEnumeratorEnd.OnEnd. It may be
+        /// called from any thread (the table's pushes are handled off the main thread): the routine
+        /// is started on the main thread, through MonoBehaviourHelper.
         /// </summary>
         public void RunViewScript(IEnumeratorS ienumerator, bool sequential = false)
         {
+            MonoBehaviourHelper.Instance.ExecuteIEnumerator(StartOnMainThread(ienumerator, sequential));
+        }
+
+        private IEnumerator StartOnMainThread(IEnumeratorS ienumerator, bool sequential)
+        {
             if (IsDestroyed)
             {
-                return;
+                yield break;
             }
             if (!sequential)
             {
                 StartCoroutine(NextFrame(ienumerator.Routine));
-                return;
+                yield break;
             }
             sequence.Enqueue(ienumerator);
             if (!sequenceRunning)

@@ -71,8 +71,8 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Short phases. A seated player's client takes 10 s over XOD0 (the shake it shows), so the deal lasts 11 s
-        /// unless the user banks; the clients' pay-out steps are instant.
+        /// Short phases. A seated player's client takes 10 s over XOD0 (the shake it shows) and 4.5 s over XOD71 (the
+        /// dice), so the deal lasts 11 s unless the user banks and the dice show 5 s; the clients' pay-out steps are instant.
         /// </summary>
         private static void Phases(bool userBanks = false, int turnBet = 6, int free = 1)
         {
@@ -83,7 +83,7 @@ namespace Game.Tests
                 times.TurnBet = turnBet;
                 times.TurnDealer = 4;
                 times.Open = 2;
-                times.ShowDice = 2;
+                times.ShowDice = 5;
                 times.ShowWinSlots = 0;
                 times.PhaseEnd = 0;
                 times.Summary = 3;
@@ -99,6 +99,24 @@ namespace Game.Tests
         private static bool Shows(string name, string text, double seconds = 30)
         {
             return World.RunUntil(() => Show(name).Contains(text), seconds);
+        }
+
+        /// <summary>
+        /// As Shows, and no frame meanwhile takes 2 s: the frame loop (the shake, the countdown, a typed command) goes on
+        /// while the table's pushes are handled.
+        /// </summary>
+        private static void ShowsWithoutStopping(string name, string text, double seconds = 30)
+        {
+            System.Diagnostics.Stopwatch frame = System.Diagnostics.Stopwatch.StartNew();
+            double longest = 0;
+            Assert.True(World.RunUntil(() =>
+            {
+                longest = Math.Max(longest, frame.Elapsed.TotalSeconds);
+                bool shown = Show(name).Contains(text);
+                frame.Restart();
+                return shown;
+            }, seconds), name + " does not show " + text);
+            Assert.True(longest < 2, "a frame took " + longest + " s");
         }
 
         private static int Count(string code)
@@ -168,8 +186,6 @@ namespace Game.Tests
             }
             Assert.True(Shows("ScrollServer_few", "VIP"));
             Assert.True(Shows("ScrollTable_few", "ID \""));
-            // The first lobby entry may ask for the table list more than once and draw it twice; picking the
-            // stake level asks once more and draws it alone.
             World.Player.RunFor(1.5);
             World.Run("click ScrollServer_few/prf_server_few(Clone)#" + (table.Level + 1));
             Assert.True(Shows("ScrollTable_few", "ID \"" + tableId + "\""));
@@ -497,12 +513,14 @@ namespace Game.Tests
 
                 Assert.True(World.RunUntil(() => Show("XocDia").Contains("OpenBowlGuide"), 40));
                 Assert.Contains("tablec11 opens the bowl", Show("NotificationCenterLabel"));
+                int even = int.Parse(Show("FooterHistoryEvenNumberLabel").Split('"')[1]);
                 World.Run("click PlateFake");
                 XOD71_Push open = new XOD71_Push(viewer.Await("XOD71"));
                 Assert.Equal("tablec11", open.UserName);
                 Assert.Equal(new[] { 0, 1, 0, 1 }, open.Dices);
                 Assert.True(World.RunUntil(() => GameObject.Find("XocDia/nodes_1").GetComponent<UISprite>().spriteName == "white_node"));
                 Assert.Equal("red_node", GameObject.Find("XocDia/nodes_0").GetComponent<UISprite>().spriteName);
+                ShowsWithoutStopping("FooterHistoryEvenNumberLabel", "\"" + (even + 1) + "\"");
                 LeaveTable();
             }
         }
@@ -524,13 +542,14 @@ namespace Game.Tests
                 Assert.True(Shows("UserCashLabel", "\"490K\""));
                 Assert.Equal(0, rival.Send<XOD2_Response>(new XOD2_Request { SlotId = "S_ODD", Bet = 1000 }).ErrorCode);
                 Assert.True(Shows("ListPlayer_11/MoneyLabel", "\"499K\""));
+                ShowsWithoutStopping("UserCashLabel", "\"510K\"");
                 XOD8_Push result = new XOD8_Push(rival.Await("XOD8"));
                 Assert.Equal(new[] { "S_EVEN" }, result.WinSlots);
-                Assert.True(Shows("UserCashLabel", "\"510K\"", 30));
                 Assert.Contains("\"499K\"", Show("ListPlayer_11/MoneyLabel"));
                 Assert.True(Shows("FooterHistoryEvenNumberLabel", "\"" + (even + 1) + "\""));
                 Assert.Equal(510000, AccountOf("tablec12").Silver);
                 Assert.Equal(499000, AccountOf("tablec12r").Silver);
+                ShowsWithoutStopping("NotificationCenterLabel", "Nhà cái đang xóc đĩa");
                 LeaveTable();
             }
         }
