@@ -343,7 +343,9 @@ namespace Game.Tests
                 Assert.Equal(5000, bet.Total);
                 Assert.True(Shows("ListPlayer_2/MoneyLabel", "\"495K\""));
 
-                Assert.True(Shows("NotificationCenterLabel", "Nhà cái đang bán cửa", 40));
+                // Betting ends on the client (its countdown), then on the server (the banker sells).
+                Assert.True(Shows("NotificationCenterLabel", "Hết thời gian đặt cược", 40));
+                Assert.True(World.RunUntil(() => StateOf("1006") != XodTable.Betting));
                 bets = Count("XOD2");
                 World.Run("click Slots_2");
                 World.Player.RunFor(0.5);
@@ -510,6 +512,9 @@ namespace Game.Tests
                 World.Run("click BtnAutoShake");
                 Assert.True(World.RunUntil(() => GameObject.Find("XocDia/BowlToShake") != null && GameObject.Find("XocDia/BowlToShake").GetComponent<SkeletonAnimation>().AnimationName == "Lac"));
                 Assert.Equal(sent, World.Server.Received.Count);
+                // The betting countdown ends, then the banker's selling countdown shows.
+                Assert.True(Shows("NotificationCenterLabel", "Hết thời gian đặt cược", 40));
+                Assert.True(Shows("CountDown", "CountDown \"", 3));
 
                 Assert.True(World.RunUntil(() => Show("XocDia").Contains("OpenBowlGuide"), 40));
                 Assert.Contains("tablec11 opens the bowl", Show("NotificationCenterLabel"));

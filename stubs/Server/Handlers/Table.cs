@@ -590,7 +590,7 @@ namespace Server
         /// <summary>XOD0 to XOD1: the banker shakes the bowl (a player's client shows it for 10 s).</summary>
         public int Deal = 11;
 
-        /// <summary>XOD1 to XOD30: betting.</summary>
+        /// <summary>XOD1 to XOD30: betting (the server waits a second more, see PlayRound).</summary>
         public int TurnBet = 15;
 
         /// <summary>XOD30 to XOD7: the banker sells or keeps the doors.</summary>

@@ -83,7 +83,8 @@ namespace Server
 
             table.State = XodTable.Betting;
             PushAll(table, new XOD1_Push { Message = "Place your bets" });
-            Wait(table, TableTimes.TurnBet, () => Deserted(table));
+            // A second more than the clients count down from XOD1: their countdowns close betting before XOD30 starts selling.
+            Wait(table, TableTimes.TurnBet + 1, () => Deserted(table));
             if (Deserted(table))
             {
                 table.State = XodTable.Waiting;
