@@ -5,9 +5,9 @@
  * messengers: Connecting, Connected, Ready, Disconnect, Reconnected (with the LGI3 response of the
  * silent re-login that follows a reconnect), LostSession (that re-login failed) and Death (the
  * server could not be reached again). Everything arrives on the main thread, in the order the
- * server sent it, from a routine on MonoBehaviourHelper, except the pushes of a sequence code: they
- * are handed on from one thread of their own, one after another in that order, so that a
- * controller may wait inside its handler (the table's animations) while the frames go on. The
+ * server sent it, from a routine on MonoBehaviourHelper, except the responses and pushes of a
+ * sequence code: they are handed on from one thread of their own, one after another in that order,
+ * so that a controller may wait inside its handler (the table's animations) while the frames go on. The
  * server address is set by DNSHelper (or SetServerHost) before StartNetwork.
  */
 using System;
@@ -54,7 +54,7 @@ namespace Network
 
         private static readonly Dictionary<int, DataListener> listeners = new Dictionary<int, DataListener>();
         private static readonly List<string> sequenceCodes = new List<string>();
-        private static readonly BlockingCollection<Dictionary<byte, object>> sequencePushes = new BlockingCollection<Dictionary<byte, object>>();
+        private static readonly BlockingCollection<KeyValuePair<DataListener, Dictionary<byte, object>>> sequenced = new BlockingCollection<KeyValuePair<DataListener, Dictionary<byte, object>>>();
         private static Thread sequenceThread;
 
         /// <summary>
@@ -112,7 +112,7 @@ namespace Network
         }
 
         /// <summary>
-        /// Pushes whose CodeRun starts with requestCode are handed on from the sequence thread.
+        /// Responses and pushes whose CodeRun starts with requestCode are handed on from the sequence thread.
         /// </summary>
         public static void AddSequenceCode(string requestCode)
         {
@@ -122,7 +122,7 @@ namespace Network
             }
             if (sequenceThread == null)
             {
-                sequenceThread = new Thread(HandSequencePushesOn) { IsBackground = true };
+                sequenceThread = new Thread(HandSequenceOn) { IsBackground = true };
                 sequenceThread.Start();
             }
         }
@@ -171,40 +171,42 @@ namespace Network
             {
                 KeyValuePair<DataListener, Dictionary<byte, object>> next = incoming.Dequeue();
                 string coderun = (string)next.Value[(byte)ParameterCode.CodeRun];
-                try
+                if (sequenceCodes.Exists(code => coderun.StartsWith(code)))
                 {
-                    if (next.Key != null)
-                    {
-                        next.Key.OnResponse(coderun, next.Value);
-                    }
-                    else if (sequenceCodes.Exists(code => coderun.StartsWith(code)))
-                    {
-                        sequencePushes.Add(next.Value);
-                    }
-                    else
-                    {
-                        PushInvoker.Instance.Invoke(coderun, next.Value);
-                    }
+                    sequenced.Add(next);
                 }
-                catch (Exception e)
+                else
                 {
-                    Logger.LogException(e);
+                    HandOn(next);
                 }
             }
         }
 
-        private static void HandSequencePushesOn()
+        private static void HandSequenceOn()
         {
-            foreach (Dictionary<byte, object> push in sequencePushes.GetConsumingEnumerable())
+            foreach (KeyValuePair<DataListener, Dictionary<byte, object>> next in sequenced.GetConsumingEnumerable())
             {
-                try
+                HandOn(next);
+            }
+        }
+
+        private static void HandOn(KeyValuePair<DataListener, Dictionary<byte, object>> next)
+        {
+            string coderun = (string)next.Value[(byte)ParameterCode.CodeRun];
+            try
+            {
+                if (next.Key != null)
                 {
-                    PushInvoker.Instance.Invoke((string)push[(byte)ParameterCode.CodeRun], push);
+                    next.Key.OnResponse(coderun, next.Value);
                 }
-                catch (Exception e)
+                else
                 {
-                    Logger.LogException(e);
+                    PushInvoker.Instance.Invoke(coderun, next.Value);
                 }
+            }
+            catch (Exception e)
+            {
+                Logger.LogException(e);
             }
         }
 

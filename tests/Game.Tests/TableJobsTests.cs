@@ -520,12 +520,12 @@ namespace Game.Tests
                 Assert.Contains("tablec11 opens the bowl", Show("NotificationCenterLabel"));
                 int even = int.Parse(Show("FooterHistoryEvenNumberLabel").Split('"')[1]);
                 World.Run("click PlateFake");
+                ShowsWithoutStopping("FooterHistoryEvenNumberLabel", "\"" + (even + 1) + "\"");
                 XOD71_Push open = new XOD71_Push(viewer.Await("XOD71"));
                 Assert.Equal("tablec11", open.UserName);
                 Assert.Equal(new[] { 0, 1, 0, 1 }, open.Dices);
-                Assert.True(World.RunUntil(() => GameObject.Find("XocDia/nodes_1").GetComponent<UISprite>().spriteName == "white_node"));
+                Assert.Equal("white_node", GameObject.Find("XocDia/nodes_1").GetComponent<UISprite>().spriteName);
                 Assert.Equal("red_node", GameObject.Find("XocDia/nodes_0").GetComponent<UISprite>().spriteName);
-                ShowsWithoutStopping("FooterHistoryEvenNumberLabel", "\"" + (even + 1) + "\"");
                 LeaveTable();
             }
         }
