@@ -7,8 +7,8 @@
  * server could not be reached again). Everything arrives on the main thread, in the order the
  * server sent it, from a routine on MonoBehaviourHelper, except the responses and pushes of a
  * sequence code: they are handed on from one thread of their own, one after another in that order,
- * so that a controller may wait inside its handler (the table's animations) while the frames go on. The
- * server address is set by DNSHelper (or SetServerHost) before StartNetwork.
+ * so that a controller may wait inside its handler (the table's animations) while the frames go
+ * on. The server address is set by DNSHelper (or SetServerHost) before StartNetwork.
  */
 using System;
 using System.Collections;

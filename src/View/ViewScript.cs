@@ -78,8 +78,8 @@ namespace View
         /// Runs the routine as a coroutine of this view from the next frame on, after the caller's
         /// own work (views destroy old rows after asking for new ones). A sequential one starts only
         /// after every sequential one before it has called its OnIEnumeratorEnd.OnEnd. It may be
-        /// called from any thread (the table's pushes are handled off the main thread): the routine
-        /// is started on the main thread, through MonoBehaviourHelper.
+        /// called from any thread (the table's pushes and responses are handled off the main
+        /// thread): the routine is started on the main thread, through MonoBehaviourHelper.
         /// </summary>
         public void RunViewScript(IEnumeratorS ienumerator, bool sequential = false)
         {

@@ -103,7 +103,7 @@ namespace Game.Tests
 
         /// <summary>
         /// As Shows, and no frame meanwhile takes 2 s: the frame loop (the shake, the countdown, a typed command) goes on
-        /// while the table's pushes are handled.
+        /// while the table's pushes and responses are handled.
         /// </summary>
         private static void ShowsWithoutStopping(string name, string text, double seconds = 30)
         {
