@@ -59,10 +59,16 @@ namespace Controller
             if (Table_Mode == TableMode.GAME_PLAY)
             {
                 NetworkConnector.AddSequenceCode(GameConfig.RequestCode.XOD);
+                NetworkConnector.AddSequenceCode(GameConfig.RequestCode.SBI + "_" + GameConfig.RequestCode.XOD);
+                // the level-up bonus and the jackpot follow the round's result (XOD8), with the cash after it
+                NetworkConnector.AddSequenceCode("GME21");
+                NetworkConnector.AddSequenceCode("GME23");
+                NetworkConnector.AddSequenceCode("GME24");
                 LastGameUserMoneyOnPots = new Dictionary<string, long>();
                 RequestSBI2GetTableConfig();
                 // register view event
                 RegisterEventHandler(UpdateUserCashAfterBuyCash);
+                RegisterEventHandler(UpdatePlayerCashAfterJackpot);
                 RegisterEventHandler(EventInviteFBUserClicked);
                 RegisterEventHandler(EventMenuClicked);
                 RegisterEventHandler(EventBettingClicked);
@@ -2333,6 +2339,22 @@ namespace Controller
                 UpdatePlayerCashOnAvatar(ClientHelper.UserInfo.UNAME, UserIsMaster
                                         , PlayerBettings[ClientHelper.UserInfo.UNAME].PosOnTable
                                         , ClientHelper.UserInfo.CASH_SILVER);
+            }
+        }
+
+        public void UpdatePlayerCashAfterJackpot(Dictionary<string, object> ctrlparam)
+        {
+            string username = (string)ctrlparam["username"];
+            long money = (long)ctrlparam["money"];
+            if (username == ClientHelper.UserInfo.UNAME)
+            {
+                ClientHelper.UserInfo.CASH_SILVER = money;
+                UpdateUserCashAfterBuyCash(ctrlparam);
+            }
+            else if (PlayerBettings.ContainsKey(username))
+            {
+                PlayerBettings[username].Cash = money;
+                UpdatePlayerCashOnAvatar(username, PlayerBettings[username].IsMaster, PlayerBettings[username].PosOnTable, money);
             }
         }
 

@@ -20,6 +20,7 @@ namespace Controller
             {
                 case "GME21":
                     GME21_Push packet21 = new GME21_Push(data);
+                    Model.Helper.ClientHelper.UserInfo.CASH_SILVER = packet21.Cash;
                     Dictionary<string, object> ht21 = new Dictionary<string, object>();
                     ht21.Add("money", packet21.Bonus);
                     ht21.Add("time", packet21.Duration);

@@ -198,6 +198,19 @@ namespace View
                 this.Controller.OnHandleEvent("UpdateUserCashAfterBuyCash");
             });
 
+            EventViewScript.Instance.SetCallback((long cash) =>
+            {
+                this.Controller.OnHandleEvent("UpdateUserCashAfterBuyCash");
+            });
+
+            JackpotViewScript.Instance.UpdateMoneyForUserOrPlayer = (string user_name, long money) =>
+            {
+                Dictionary<string, object> param = new Dictionary<string, object>();
+                param.Add("username", user_name);
+                param.Add("money", money);
+                this.Controller.OnHandleEvent("UpdatePlayerCashAfterJackpot", param);
+            };
+
             int width_history_background = FooterBackground.width;
             int total_history_line = ListHorizontalLineInFooterHistory.Count;
             if (width_history_background < 900)

@@ -49,10 +49,13 @@ namespace View
 
         #endregion
 
-        private void Start()
+        private void Awake()
         {
             Instance = this;
+        }
 
+        private void Start()
+        {
             UIEventListener.Get(ButtonHelp.gameObject).onClick += HelpButtonClick;
             StartCoroutine(SetText());
             if (Application.loadedLevelName != "InGameTLMN")

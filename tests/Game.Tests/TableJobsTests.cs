@@ -198,12 +198,15 @@ namespace Game.Tests
             Assert.True(World.RunUntil(() => Table(tableId).Members.Any(m => m.Username == username)));
         }
 
-        /// <summary>Clicks a seat of the table as drawn (1-11) and waits until the server has the user there.</summary>
+        /// <summary>Clicks a seat of the table as drawn (1-11) and waits until the server has the user there and the table has settled.</summary>
         private static void SitAt(string username, string tableId, int seat)
         {
+            int settled = Count("GME20");
             World.Run("click ListPlayer_" + seat);
             Assert.True(World.RunUntil(() => { lock (World.Server.Lock) return Table(tableId).SeatOf(AccountOf(username)) > 0; }));
             Assert.True(Shows("ListPlayer_6/DisplayNameLabel", username));
+            // The table turns around the user first; the sit-down's last step asks for the treasure (GME20), then the table takes clicks.
+            Assert.True(World.RunUntil(() => Count("GME20") > settled));
         }
 
         /// <summary>Leaves by the menu (confirming when a round is on): back in MainGame.</summary>
@@ -245,7 +248,8 @@ namespace Game.Tests
                 EnterTable("tablec2", "1002");
                 Assert.True(Shows("ListPlayer_5/DisplayNameLabel", "tablec2r"));
                 int sat = rival.Pushes("SBI2").Count;
-                SitAt("tablec2", "1002", 3);
+                World.Run("click ListPlayer_3");
+                ShowsWithoutStopping("ListPlayer_6/DisplayNameLabel", "tablec2\"");
                 Dictionary<byte, object> push = rival.Await("SBI2", sat);
                 GameProtocol.SBI.SBI2_Push sbi2 = new GameProtocol.SBI.SBI2_Push(push);
                 Assert.Equal("tablec2", sbi2.Username);
@@ -722,23 +726,31 @@ namespace Game.Tests
             {
                 jackpot = World.Server.Jackpot;
             }
-            EnterTable("tablec18", "1006");
-            lock (World.Server.Lock)
+            using (Rival rival = new Rival("tablec18r"))
             {
-                AccountOf("tablec18").Exp = 90;
+                rival.Join("1006", 1);
+                EnterTable("tablec18", "1006");
+                lock (World.Server.Lock)
+                {
+                    AccountOf("tablec18").Exp = 90;
+                }
+                SitAt("tablec18", "1006", 4);
+                AwaitState("1006", XodTable.Betting, 0);
+                World.Run("click XocDiaButtonViewScript/BettingLevel_0");
+                World.Run("click Slots_2");
+                Assert.True(Shows("UserCashLabel", "\"499K\""));
+                Assert.Equal(0, rival.Send<XOD2_Response>(new XOD2_Request { SlotId = "S_40", Bet = 1000 }).ErrorCode);
+                Assert.True(Shows("lbl_levelUp", "\"2\"", 60));
+                Assert.True(Shows("MessageLabel", "Level 2! A bonus of 2000", 30));
+                Assert.True(Shows("MessageLabel", "tablec18 wins the jackpot: ", 30));
+                long win = long.Parse(Show("MessageLabel").Split("jackpot: ")[1].Split('"')[0]);
+                Assert.True(win >= jackpot / 20);
+                Assert.Equal(512000 + 2000 + win, AccountOf("tablec18").Silver);
+                // The cash shown at once, the user's own and the other winner's seat (seat 1, turned to 3).
+                Assert.True(Shows("UserCashLabel", "\"" + MoneyHelper.FormatRelativelyWithoutUnitForCenter(AccountOf("tablec18").Silver) + "\"", 3));
+                Assert.True(Shows("ListPlayer_3/MoneyLabel", "\"" + MoneyHelper.FormatRelativelyWithoutUnitForCenter(AccountOf("tablec18r").Silver) + "\"", 3));
+                LeaveTable();
             }
-            SitAt("tablec18", "1006", 4);
-            AwaitState("1006", XodTable.Betting, 0);
-            World.Run("click XocDiaButtonViewScript/BettingLevel_0");
-            World.Run("click Slots_2");
-            Assert.True(Shows("UserCashLabel", "\"499K\""));
-            Assert.True(Shows("lbl_levelUp", "\"2\"", 60));
-            Assert.True(Shows("MessageLabel", "Level 2! A bonus of 2000", 30));
-            Assert.True(Shows("MessageLabel", "tablec18 wins the jackpot: ", 30));
-            long win = long.Parse(Show("MessageLabel").Split("jackpot: ")[1].Split('"')[0]);
-            Assert.True(win >= jackpot / 10);
-            Assert.Equal(512000 + 2000 + win, AccountOf("tablec18").Silver);
-            LeaveTable();
         }
     }
 }
