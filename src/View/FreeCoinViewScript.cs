@@ -166,8 +166,11 @@ namespace View
                     button.enabled = false;
                     button.GetComponent<UISprite>().alpha = 0.5f;
                 }
-                ListItem.Add(button.gameObject);
-                UIEventListener.Get(button.gameObject).onClick += ItemClick;
+                if (index >= ListItem.Count)
+                {
+                    ListItem.Add(button.gameObject);
+                    UIEventListener.Get(button.gameObject).onClick += ItemClick;
+                }
             }
             UILabel title_label = go.transform.GetChild(1).GetComponent<UILabel>();
             UITexture tex =go.transform.GetChild(0).GetComponent<UITexture>();

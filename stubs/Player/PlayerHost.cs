@@ -1,5 +1,5 @@
 // The player's host (not a Unity type): starts the game (scene table, first scene), runs frames and executes the
-// player's commands (click, type, call, show, wait, scene, quit). Tests use it in-process; Program drives it from
+// player's commands (click, press, drag, release, type, call, show, wait, scene, quit). Tests use it in-process; Program drives it from
 // standard input.
 using System;
 using System.Collections;
@@ -95,6 +95,17 @@ namespace Player
                 case "click":
                     GameObject target = Active(rest);
                     if (target != null) UICamera.Notify(target, "OnClick", null);
+                    break;
+                case "press":
+                case "release":
+                    GameObject pressed = Active(rest);
+                    if (pressed != null) UICamera.Notify(pressed, "OnPress", words[0] == "press");
+                    break;
+                case "drag":
+                    string[] moved = rest.Split(' ');
+                    GameObject dragged = Active(moved[0]);
+                    if (dragged != null && moved.Length == 3)
+                        UICamera.Notify(dragged, "OnDrag", new Vector2(float.Parse(moved[1], CultureInfo.InvariantCulture), float.Parse(moved[2], CultureInfo.InvariantCulture)));
                     break;
                 case "type":
                     string[] parts = rest.Split(' ', 2);

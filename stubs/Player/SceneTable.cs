@@ -98,6 +98,13 @@ namespace Player
             ("HelpView.ListTab_0", "Tab 1"),
             ("HelpView.ListTab_1", "Tab 2"),
             ("HelpView.ListTab_2", "Tab 3"),
+            // The language selector's entries, named with the codes that LangHelper.LANG holds.
+            ("LanguageSelectorScript.VN", "vn"),
+            ("LanguageSelectorScript.EN", "en"),
+            ("LanguageSelectorScript.TH", "th"),
+            ("LanguageSelectorScript.ID", "id"),
+            ("LanguageSelectorScript.CN", "cn"),
+            ("LanguageSelectorScript.TW", "tw"),
         };
 
         // What the scenes and prefabs hold below the object of an inspector field (below each element, for an array or
@@ -113,12 +120,26 @@ namespace Player
             ("ChatInGameViewScript.wgEmotion", Enumerable.Range(1, 26).Select(i => "frame" + i).ToArray()),
             ("HelpView.ListTab", new[] { "ActiveBackground" }),
             ("LSDoiThuongView.ListTab", new[] { "ActiveBackground" }),
+            // A free-coin task's row: the picture, the title, the text, the button (its label first) and the coin label's holder.
+            ("FreeCoinViewScript.ItemPrefab", new[] { "Picture:UITexture", "Title:UILabel", "Content:UILabel", "Button:UIButton", "Button/Label:UILabel", "Coin/Label:UILabel" }),
         };
 
-        // The buttons that a scene or prefab wires (UIButton.onClick) to a method of the script that holds them.
+        // Where the scene puts objects whose positions the code reads: the Top list's screen corners, from which (and the
+        // rows' height, 100) it counts the rows on one screen.
+        static readonly (string Field, Vector3 Position)[] Positions =
+        {
+            ("PanelTopScript.TopLeft", new Vector3(-450, 250, 0)),
+            ("PanelTopScript.BottomRight", new Vector3(450, -250, 0)),
+        };
+
+        // The buttons that a scene or prefab wires (UIButton.onClick) to a method of the script that holds them: a field's
+        // object, or (Field/child) a child below it. The invite panel's tabs are in its chooser.
         static readonly (string Field, string Method)[] Clicks =
         {
             ("LSDoiThuongRecord.CashInBtn", "CashIn"),
+            ("InviteFriendPlayGameViewScript.obj_ChooseType/Online", "OnlineClick"),
+            ("InviteFriendPlayGameViewScript.obj_ChooseType/AllFriend", "AllFriendClick"),
+            ("InviteFriendPlayGameViewScript.obj_ChooseType/Communication", "CommunicationClick"),
         };
 
         // The objects that two scripts' fields share in a scene: the second field points at the object of the first (the
@@ -137,10 +158,19 @@ namespace Player
         public static void Register()
         {
             foreach (var count in Counts) Engine.PlaceholderCounts[count.Field] = count.Count;
+            Engine.ResourceTypes["avatarDefault"] = typeof(Texture2D);
             foreach (var name in Names) Engine.PlaceholderNames[name.Field] = name.Name;
             foreach (var content in Children) Engine.PlaceholderContents[content.Field] = (owner, g) => Make(g, content.Children);
-            foreach (var click in Clicks)
-                Engine.PlaceholderContents[click.Field] = (owner, g) => g.AddComponent<UIButton>().onClick.Add(new EventDelegate((MonoBehaviour)owner, click.Method));
+            foreach (var position in Positions) Engine.PlaceholderContents[position.Field] = (owner, g) => g.transform.localPosition = position.Position;
+            foreach (var clicks in Clicks.GroupBy(c => c.Field.Split('/')[0]))
+                Engine.PlaceholderContents[clicks.Key] = (owner, g) =>
+                {
+                    foreach (var click in clicks)
+                    {
+                        GameObject button = click.Field.Contains('/') ? g.transform.Find(click.Field.Substring(click.Field.IndexOf('/') + 1)).gameObject : g;
+                        button.AddComponent<UIButton>().onClick.Add(new EventDelegate((MonoBehaviour)owner, click.Method));
+                    }
+                };
             foreach (var entry in Scenes)
                 Engine.RegisterScene(entry.Scene, root => Populate(root, entry.Scene, entry.RootScript, entry.SceneScripts));
         }

@@ -1,13 +1,15 @@
 // Part of the engine stand-in: Instantiate. A deep copy of a GameObject, its children and components; each
-// component is copied field by field (public and private, base classes included) and fields that point at objects
-// inside the copied hierarchy are remapped to their copies, also inside arrays and List<T> (which are copied).
-// Delegates are not copied (Unity does not serialize them). The copy is a root named "<name>(Clone)"; Awake/OnEnable run
+// component is made with its class's initializers and copied field by field (public and private, base classes included;
+// readonly ones keep their initializers, as Unity does not serialize them) and fields that point at objects inside the
+// copied hierarchy are remapped to their copies, also inside arrays, List<T> and [Serializable] objects (which are
+// copied, as Unity serializes them: an EventDelegate's target). Delegates are not copied (Unity does not serialize them),
+// except inside such an object, where the reference stays. The copy is a root named "<name>(Clone)"; Awake/OnEnable run
 // on its active scripts, Start next frame.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
@@ -60,7 +62,7 @@ namespace UnityEngine
             foreach (Component c in g.components)
             {
                 if (c is Transform) continue;
-                var cc = (Component)RuntimeHelpers.GetUninitializedObject(c.GetType());
+                var cc = (Component)Activator.CreateInstance(c.GetType(), true);
                 cc.go = copy;
                 copy.components.Add(cc);
                 if (c is Behaviour b) ((Behaviour)cc).enabledFlag = b.enabledFlag;
@@ -93,9 +95,16 @@ namespace UnityEngine
                     var nl = (IList)Activator.CreateInstance(value.GetType());
                     foreach (object item in list) nl.Add(Remap(item, map));
                     return nl;
+                case object o when o.GetType().IsSerializable && o.GetType().IsClass && o.GetType().Assembly != typeof(object).Assembly:
+                    object no = MemberwiseCloneMethod.Invoke(o, null);
+                    foreach (FieldInfo f in o.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                        if (!typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(no, Remap(f.GetValue(o), map));
+                    return no;
                 default: return value;
             }
         }
+
+        static readonly MethodInfo MemberwiseCloneMethod = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
 
         // The fields the game's (and plug-ins') component types declare; the engine's own bookkeeping is not copied.
         static FieldInfo[] FieldsOf(Type type)
@@ -103,7 +112,7 @@ namespace UnityEngine
             if (fieldsOf.TryGetValue(type, out FieldInfo[] found)) return found;
             var list = new List<FieldInfo>();
             for (Type t = type; t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
-                list.AddRange(t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly));
+                list.AddRange(t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Where(f => !f.IsInitOnly));
             return fieldsOf[type] = list.ToArray();
         }
     }

@@ -48,6 +48,12 @@ namespace UnityEngine
         /// </summary>
         public static readonly Dictionary<string, Action<Component, GameObject>> PlaceholderContents = new Dictionary<string, Action<Component, GameObject>>();
 
+        /// <summary>
+        /// The type of the asset that an untyped Resources.Load gives, by path, where the project's asset is not a
+        /// GameObject (a texture); the player's scene table sets them.
+        /// </summary>
+        public static readonly Dictionary<string, Type> ResourceTypes = new Dictionary<string, Type>();
+
         /// <summary>True once Application.Quit was called.</summary>
         public static bool QuitRequested { get; internal set; }
 

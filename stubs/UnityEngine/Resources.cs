@@ -1,7 +1,8 @@
 // Stand-in for UnityEngine's Resources and AssetBundle. Nothing is packaged: Resources.Load gives a blank asset
 // placeholder (a GameObject named after the path when a GameObject or Object is asked for, else a blank AudioClip,
-// Texture2D or Material), the same one for the same path; a bundle's main asset is a placeholder GameObject.
-// Asset placeholders are not in the scene (no messages) until they are instantiated.
+// Texture2D or Material; an untyped load gives the type that Engine.ResourceTypes names), the same one for the same
+// path; a bundle's main asset is a placeholder GameObject. Asset placeholders are not in the scene (no messages) until
+// they are instantiated.
 using System;
 using System.Collections.Generic;
 
@@ -11,7 +12,7 @@ namespace UnityEngine
     {
         static readonly Dictionary<(string, Type), Object> loaded = new Dictionary<(string, Type), Object>();
 
-        public static Object Load(string path) => Load(path, typeof(Object));
+        public static Object Load(string path) => Load(path, Engine.ResourceTypes.TryGetValue(path, out Type type) ? type : typeof(Object));
 
         public static Object Load(string path, Type systemTypeInstance)
         {

@@ -157,19 +157,35 @@ namespace Game.Tests
             World.LoginToLobby("g4user");
             OpenEvent("ButtonFreeCoin");
             Assert.True(Shows("FreeCoinPrefab(Clone)/ScrollView", "\"Đánh giá ứng dụng\""));
-            Assert.Contains("Child0 \"" + LangHelper.GetText("watch_video") + "\"\n    Child1 \"Xem video nhận bạc\"", Show("FreeCoinPrefab(Clone)/ScrollView"));
+            string video = "Title \"Xem video nhận bạc\"\n    Content \"Xem video nhận bạc\"\n    Button\n      Label \"";
+            Assert.Contains(video + LangHelper.GetText("watch_video") + "\"", Show("FreeCoinPrefab(Clone)/ScrollView"));
 
+            // The link task first: the list is drawn again after each step, and each row keeps one handler.
             int printed = World.Output.Length;
-            World.Run("click ItemPrefab(Clone)#1");
-            Assert.True(Shows(Popup, "Xem video nhận bạc: +2000 bạc"));
-            Assert.Contains("Chartboost: rewarded video at Default watched", World.Output.Substring(printed));
-            Assert.True(Shows("lbl_Money_Silver", Money(502000)));
-            World.Run("click PopupPrefab(Clone)/OKButton");
-
-            Assert.True(Retry("click ItemPrefab(Clone)#2", () => me.FreeCoinsDone.Contains("fc_app")));
+            Assert.True(Retry("click ItemPrefab(Clone)#2/Button", () => me.FreeCoinsDone.Contains("fc_app")));
             Assert.Contains("OpenURL: " + World.Server.WebUrl + "events/fc_app", World.Output.Substring(printed));
-            Assert.True(Retry("click ItemPrefab(Clone)#2", () => Show(Popup).Contains("Tải trò chơi mới: +3000 bạc")));
+            Assert.True(Retry("click ItemPrefab(Clone)#2/Button", () => Show(Popup).Contains("Tải trò chơi mới: +3000 bạc")));
+            Assert.True(Shows("lbl_Money_Silver", Money(503000)));
+            World.Run("click PopupPrefab(Clone)/OKButton");
+            string received = "Label \"" + LangHelper.GetText("mission_received") + "\"";
+            Assert.True(Shows("ItemPrefab(Clone)#2/Button", received));
+
+            int before = World.ReceivedCount;
+            printed = World.Output.Length;
+            World.Run("click ItemPrefab(Clone)#1/Button");
+            Assert.True(Shows(Popup, "Xem video nhận bạc: +2000 bạc"));
             Assert.True(Shows("lbl_Money_Silver", Money(505000)));
+            World.Player.RunFor(1);
+            Assert.Single(World.ReceivedSince(before), "EVN50");
+            Assert.Single(World.Output.Substring(printed).Split('\n'), l => l.Contains("Chartboost: rewarded video at Default watched"));
+            World.Run("click PopupPrefab(Clone)/OKButton");
+            Assert.True(Shows("FreeCoinPrefab(Clone)/ScrollView", video + LangHelper.GetText("mission_received") + "\""));
+            Assert.Contains(received, Show("ItemPrefab(Clone)#2/Button"));
+
+            before = World.ReceivedCount;
+            World.Run("click ItemPrefab(Clone)#2/Button");
+            World.Player.RunFor(1);
+            Assert.Empty(World.ReceivedSince(before));
         }
 
         [Fact]

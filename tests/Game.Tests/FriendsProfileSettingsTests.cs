@@ -299,6 +299,10 @@ namespace Game.Tests
             Account rich = Other("d6rich", "Rich Rita");
             rich.Silver = 900000000;
             Other("d6winner", "Winner Will");
+            for (int i = 0; i < 5; i++)
+            {
+                Other("d6rich" + i, "Rich " + i).Silver = 800000000 - i;
+            }
             World.Server.RecordHand("d6winner", GameServer.XocDia, 0, 7000000);
             World.Server.RecordHand("d6rich", GameServer.XocDia, 1, 9000000);
             World.LoginToLobby("d6user");
@@ -316,7 +320,17 @@ namespace Game.Tests
             Assert.True(Retry("click BtnPrev", () => Show("PanelTopPrf(Clone)/LblSubTitle").Contains("Xóc Đĩa - Bạc")));
             Assert.True(Shows("ContainerTopPrf(Clone)/TopItems_0/LblName", "Winner Will"));
 
-            Assert.True(Retry("click ContainerTopPrf(Clone)/TopItems_0", () => Show("ProfileViewScript/lbl_UserName").Contains("Winner Will")));
+            // The richest: the rows on the first screen load their avatars, and a profile opened from one shows it;
+            // closed, the profile's avatar is the default again.
+            Assert.True(Retry("click BtnFirstTab", () => Show("ContainerTopPrf(Clone)/TopItems_0/LblName").Contains("Rich Rita")));
+            TopItemScript[] rows = GameObject.Find("ContainerTopPrf(Clone)").GetComponent<ContainerTopScript>().TopItems;
+            Texture avatarDefault = GameObject.Find("PanelTopPrf(Clone)").GetComponent<PanelTopScript>().AvatarDefault;
+            Assert.True(World.RunUntil(() => rows.Take(5).All(r => r.Avatar.mainTexture != avatarDefault)));
+            Texture rita = rows[0].Avatar.mainTexture;
+            Assert.True(Retry("click ContainerTopPrf(Clone)/TopItems_0", () => Show("ProfileViewScript/lbl_UserName").Contains("Rich Rita")));
+            Assert.Same(rita, ProfileViewScript.Instance.Avatar.mainTexture);
+            World.Run("call ProfileViewScript.CloseProfile");
+            Assert.True(World.RunUntil(() => ProfileViewScript.Instance.Avatar.mainTexture == Resources.Load("avatarDefault")));
         }
 
         [Fact]

@@ -126,6 +126,25 @@ namespace Game.Tests
             Assert.Equal(sent + 1, Count("SBI1"));
             players = "player \"" + tables[0].Seated + "/" + tables[0].Slots + "\"";
             Assert.Contains(players + "\n    ID \"" + tables[0].Id + "\"", Show("ScrollTable_few").Replace("\r", ""));
+
+            // Pulled down: a short pull asks nothing; one past the threshold shows the loading mark and, released, asks once.
+            World.Server.CreateAccount("lobbyb3t", "secret01");
+            World.Server.SitAt("lobbyb3t", tables[0].Id);
+            World.Player.RunFor(1);
+            sent = Count("SBI1");
+            foreach (int pull in new[] { -60, -100 })
+            {
+                World.Run("press ScrollTable_few");
+                World.Run("drag ScrollTable_few 0 " + pull);
+                World.Player.RunFor(0.2);
+                Assert.Equal(pull < -80, !Show("LoaddingLobby_few").Contains("no active object"));
+                World.Run("release ScrollTable_few");
+                World.Player.RunFor(1);
+            }
+            players = "player \"" + tables[0].Seated + "/" + tables[0].Slots + "\"";
+            Assert.True(World.RunUntil(() => Show("ScrollTable_few").Replace("\r", "").Contains(players + "\n    ID \"" + tables[0].Id + "\"")));
+            World.Player.RunFor(1);
+            Assert.Equal(sent + 1, Count("SBI1"));
         }
 
         [Fact]

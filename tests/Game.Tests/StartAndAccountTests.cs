@@ -138,12 +138,15 @@ namespace Game.Tests
         {
             GoHome();
             World.Run("call LanguageSelectorScript.ToggleList");
-            World.Run("click EN");
+            World.Run("click en");
             Assert.True(World.RunUntil(() => World.Run("show LoginUsernameLbl").Contains("\"Username\"")));
             Assert.Equal("en", LangHelper.LANG);
             World.Run("call LanguageSelectorScript.ToggleList");
-            World.Run("click VN");
+            World.Run("click vn");
             Assert.True(World.RunUntil(() => World.Run("show LoginUsernameLbl").Contains("Tên đăng nhập")));
+            // The language already in use: nothing is asked.
+            World.Run("call LanguageSelectorScript.ToggleList");
+            Assert.DoesNotContain("UDT2", Sent(() => { World.Run("click vn"); World.Player.RunFor(1); }));
 
             // In MainGame, from the settings: the lobby asks again for its levels and relabels them and its title.
             World.LoginToLobby("lang06");
@@ -152,7 +155,7 @@ namespace Game.Tests
             try
             {
                 World.Run("call LanguageSelectorScript.ToggleList");
-                World.Run("click EN");
+                World.Run("click en");
                 Assert.True(World.RunUntil(() => LangHelper.LANG == "en"));
                 Assert.True(World.RunUntil(() => World.Run("show lbl_TitleGame_few").EndsWith(" " + LangHelper.GetText("lobby_room") + "\"\n")));
                 World.Player.RunFor(1);
@@ -163,7 +166,7 @@ namespace Game.Tests
             finally
             {
                 World.Run("call LanguageSelectorScript.ToggleList");
-                World.Run("click VN");
+                World.Run("click vn");
                 World.RunUntil(() => LangHelper.LANG == "vn");
             }
         }

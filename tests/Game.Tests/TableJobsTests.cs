@@ -603,16 +603,32 @@ namespace Game.Tests
             Phases(free: 60);
             using (Rival friend = new Rival("tablec14f"))
             {
+                World.Server.CreateAccount("tablec14", "secret01");
+                World.Server.CreateAccount("tablec14o", "secret01");
+                World.Server.MakeFriends("tablec14", "tablec14f");
+                World.Server.MakeFriends("tablec14", "tablec14o");
                 EnterTable("tablec14", "1002");
                 SitAt("tablec14", "1002", 3);
                 int lists = Count("GME3");
                 World.Run("click ListPlayer_2");
                 Assert.True(World.RunUntil(() => Count("GME3") == lists + 1));
-                Assert.True(Shows("panelInvite(Clone)", "\"tablec14f\""));
-                string[] rows = Show("panelInvite(Clone)").Split("prf_Friend(Clone)").Skip(1).ToArray();
+                Assert.True(Shows("panelInvite(Clone)/ScrollViewCommunication", "\"tablec14f\""));
+
+                // The open panel's tabs: every friend (the one offline so marked), the others, the friends online.
+                World.Run("click panelInvite(Clone)/obj_ChooseType/AllFriend");
+                Assert.True(Shows("panelInvite(Clone)/ScrollViewAllFriend", "\"tablec14o\""));
+                Assert.Contains("\"tablec14f\"", Show("panelInvite(Clone)/ScrollViewAllFriend"));
+                Assert.Contains("\"" + LangHelper.GetText("poker_invite_offline") + "\"", Show("panelInvite(Clone)/ScrollViewAllFriend"));
+                World.Run("click panelInvite(Clone)/obj_ChooseType/Communication");
+                Assert.True(Shows("panelInvite(Clone)/ScrollViewCommunication", "\"tablec14f\""));
+                World.Run("click panelInvite(Clone)/obj_ChooseType/Online");
+                Assert.True(Shows("panelInvite(Clone)/ScrollViewOnline", "\"tablec14f\""));
+                Assert.DoesNotContain("tablec14o", Show("panelInvite(Clone)/ScrollViewOnline"));
+
+                string[] rows = Show("panelInvite(Clone)/ScrollViewOnline").Split("prf_Friend(Clone)").Skip(1).ToArray();
                 int row = Array.FindIndex(rows, r => r.Contains("\"tablec14f\"")) + 1;
-                World.Run("click panelInvite(Clone)/ScrollViewCommunication/prf_Friend(Clone)#" + row + "/Select");
-                Assert.Contains("Sprite", Show("panelInvite(Clone)/ScrollViewCommunication/prf_Friend(Clone)#" + row + "/Select"));
+                World.Run("click panelInvite(Clone)/ScrollViewOnline/prf_Friend(Clone)#" + row + "/Select");
+                Assert.Contains("Sprite", Show("panelInvite(Clone)/ScrollViewOnline/prf_Friend(Clone)#" + row + "/Select"));
                 World.Run("click panelInvite(Clone)/button_invite");
                 GameProtocol.MSG.GME7_Push invite = new GameProtocol.MSG.GME7_Push(friend.Await("GME7"));
                 Assert.Equal("tablec14", invite.Username);

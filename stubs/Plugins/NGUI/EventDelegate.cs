@@ -6,11 +6,13 @@ using System.Reflection;
 using System.Runtime.ExceptionServices;
 using UnityEngine;
 
+[Serializable]
 public class EventDelegate
 {
     public delegate void Callback();
 
     /// <summary>A value handed to the target method's parameter of the same position.</summary>
+    [Serializable]
     public class Parameter
     {
         public object value;

@@ -1,19 +1,58 @@
 // Stand-in for NGUI's scrolling and arranging parts (UIScrollView, UIDragScrollView, UIGrid, UITable,
-// UIWrapContent, UICenterOnChild, UIViewport): settings kept as data; nothing is dragged or laid out.
+// UIWrapContent, UICenterOnChild, UIViewport): settings kept as data; nothing is laid out. A scroll view is dragged
+// by the player's press, drag and release (OnPress, OnDrag): it moves by the drag and, released, springs back to where
+// it was pressed (its content always fits) after the frame that sees the release.
 using UnityEngine;
 
 public class UIScrollView : MonoBehaviour
 {
     public UIWidget.Pivot contentPivot = UIWidget.Pivot.TopLeft;
 
-    /// <summary>Set by the game's own code; nothing drags here.</summary>
+    /// <summary>True while pressed; the game's own code sets it too.</summary>
     public bool isPress;
 
     public UIProgressBar verticalScrollBar;
 
+    private bool dragged;
+    private bool released;
+    private Vector3 pressedAt;
+
     public bool isDragging
     {
-        get { return false; }
+        get { return isPress && dragged; }
+    }
+
+    private void OnPress(bool pressed)
+    {
+        isPress = pressed;
+        if (pressed)
+        {
+            pressedAt = transform.localPosition;
+            dragged = false;
+        }
+        else
+        {
+            released = dragged;
+        }
+    }
+
+    private void OnDrag(Vector2 delta)
+    {
+        if (isPress)
+        {
+            dragged = true;
+            transform.localPosition += new Vector3(delta.x, delta.y, 0);
+        }
+    }
+
+    private void LateUpdate()
+    {
+        if (released)
+        {
+            released = false;
+            dragged = false;
+            transform.localPosition = pressedAt;
+        }
     }
 
     /// <summary>Scrolls back to the start: nothing to scroll.</summary>
