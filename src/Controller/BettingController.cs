@@ -60,6 +60,8 @@ namespace Controller
             {
                 NetworkConnector.AddSequenceCode(GameConfig.RequestCode.XOD);
                 NetworkConnector.AddSequenceCode(GameConfig.RequestCode.SBI + "_" + GameConfig.RequestCode.XOD);
+                // a player sits, stands up or leaves after the table's answers that came before
+                NetworkConnector.AddSequencePushCode(GameConfig.RequestCode.SBI);
                 // the level-up bonus and the jackpot follow the round's result (XOD8), with the cash after it
                 NetworkConnector.AddSequenceCode("GME21");
                 NetworkConnector.AddSequenceCode("GME23");

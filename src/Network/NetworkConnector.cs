@@ -6,9 +6,10 @@
  * silent re-login that follows a reconnect), LostSession (that re-login failed) and Death (the
  * server could not be reached again). Everything arrives on the main thread, in the order the
  * server sent it, from a routine on MonoBehaviourHelper, except the responses and pushes of a
- * sequence code: they are handed on from one thread of their own, one after another in that order,
- * so that a controller may wait inside its handler (the table's animations) while the frames go
- * on. The server address is set by DNSHelper (or SetServerHost) before StartNetwork.
+ * sequence code and the pushes of a sequence push code: they are handed on from one thread of their
+ * own, one after another in that order, so that a controller may wait inside its handler (the
+ * table's animations) while the frames go on. The server address is set by DNSHelper (or
+ * SetServerHost) before StartNetwork.
  */
 using System;
 using System.Collections;
@@ -54,6 +55,7 @@ namespace Network
 
         private static readonly Dictionary<int, DataListener> listeners = new Dictionary<int, DataListener>();
         private static readonly List<string> sequenceCodes = new List<string>();
+        private static readonly List<string> sequencePushCodes = new List<string>();
         private static readonly BlockingCollection<KeyValuePair<DataListener, Dictionary<byte, object>>> sequenced = new BlockingCollection<KeyValuePair<DataListener, Dictionary<byte, object>>>();
         private static Thread sequenceThread;
 
@@ -127,6 +129,17 @@ namespace Network
             }
         }
 
+        /// <summary>
+        /// Pushes (not responses) whose CodeRun starts with pushCode are handed on from the sequence thread too.
+        /// </summary>
+        public static void AddSequencePushCode(string pushCode)
+        {
+            if (!sequencePushCodes.Contains(pushCode))
+            {
+                sequencePushCodes.Add(pushCode);
+            }
+        }
+
         public static void SendOperation(MessageBase request, DataListener listener)
         {
             if (!IsNetworkConnected())
@@ -171,7 +184,8 @@ namespace Network
             {
                 KeyValuePair<DataListener, Dictionary<byte, object>> next = incoming.Dequeue();
                 string coderun = (string)next.Value[(byte)ParameterCode.CodeRun];
-                if (sequenceCodes.Exists(code => coderun.StartsWith(code)))
+                if (sequenceCodes.Exists(code => coderun.StartsWith(code))
+                    || next.Key == null && sequencePushCodes.Exists(code => coderun.StartsWith(code)))
                 {
                     sequenced.Add(next);
                 }

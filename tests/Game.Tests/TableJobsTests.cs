@@ -243,13 +243,19 @@ namespace Game.Tests
         {
             Phases(free: 60);
             using (Rival rival = new Rival("tablec2r"))
+            using (Rival second = new Rival("tablec2s"))
             {
                 rival.Join("1002", 5);
+                second.Join("1002", -1);
                 EnterTable("tablec2", "1002");
                 Assert.True(Shows("ListPlayer_5/DisplayNameLabel", "tablec2r"));
                 int sat = rival.Pushes("SBI2").Count;
                 World.Run("click ListPlayer_3");
+                // a second player sits while the user's client still turns the table around
+                World.Player.RunFor(0.4);
+                Assert.Equal(0, second.Send<SBI5_XOD_Response>(new SBI5_XOD_Request { GameId = "XOCDIA", TableId = "1002", Position = 4, JType = -1 }).ErrorCode);
                 ShowsWithoutStopping("ListPlayer_6/DisplayNameLabel", "tablec2\"");
+                Assert.True(Shows("ListPlayer_7/DisplayNameLabel", "tablec2s"));
                 Dictionary<byte, object> push = rival.Await("SBI2", sat);
                 GameProtocol.SBI.SBI2_Push sbi2 = new GameProtocol.SBI.SBI2_Push(push);
                 Assert.Equal("tablec2", sbi2.Username);
