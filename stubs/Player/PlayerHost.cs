@@ -93,17 +93,17 @@ namespace Player
             switch (words[0])
             {
                 case "click":
-                    GameObject target = Active(rest);
+                    GameObject target = Touched(rest);
                     if (target != null) UICamera.Notify(target, "OnClick", null);
                     break;
                 case "press":
                 case "release":
-                    GameObject pressed = Active(rest);
+                    GameObject pressed = Touched(rest);
                     if (pressed != null) UICamera.Notify(pressed, "OnPress", words[0] == "press");
                     break;
                 case "drag":
                     string[] moved = rest.Split(' ');
-                    GameObject dragged = Active(moved[0]);
+                    GameObject dragged = Touched(moved[0]);
                     if (dragged != null && moved.Length == 3)
                         UICamera.Notify(dragged, "OnDrag", new Vector2(float.Parse(moved[1], CultureInfo.InvariantCulture), float.Parse(moved[2], CultureInfo.InvariantCulture)));
                     break;
@@ -167,6 +167,16 @@ namespace Player
                     if (t != null) return t.gameObject;
                 }
             Debug.LogError("no active object " + path);
+            return null;
+        }
+
+        // As Active, but a touch reaches nothing on an object whose colliders are all off (one with none, a placeholder, takes it).
+        static GameObject Touched(string path)
+        {
+            GameObject g = Active(path);
+            Collider[] colliders = g?.GetComponents<Collider>();
+            if (colliders == null || colliders.Length == 0 || colliders.Any(c => c.enabled)) return g;
+            Print(path + ": its collider is off, the touch reaches nothing");
             return null;
         }
 

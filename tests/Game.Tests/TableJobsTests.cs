@@ -631,6 +631,13 @@ namespace Game.Tests
                 Assert.True(Shows("panelInvite(Clone)/ScrollViewOnline", "\"tablec14f\""));
                 Assert.DoesNotContain("tablec14o", Show("panelInvite(Clone)/ScrollViewOnline"));
 
+                // Nobody ticked: the greyed invite button takes no touch, and the panel stays open.
+                int sent = Count("GME7");
+                World.Run("click panelInvite(Clone)/button_invite");
+                World.Player.RunFor(0.5);
+                Assert.Equal(sent, Count("GME7"));
+                Assert.Contains("\"tablec14f\"", Show("panelInvite(Clone)/ScrollViewOnline"));
+
                 string[] rows = Show("panelInvite(Clone)/ScrollViewOnline").Split("prf_Friend(Clone)").Skip(1).ToArray();
                 int row = Array.FindIndex(rows, r => r.Contains("\"tablec14f\"")) + 1;
                 World.Run("click panelInvite(Clone)/ScrollViewOnline/prf_Friend(Clone)#" + row + "/Select");
