@@ -59,9 +59,9 @@ namespace Controller
             if (Table_Mode == TableMode.GAME_PLAY)
             {
                 NetworkConnector.AddSequenceCode(GameConfig.RequestCode.XOD);
-                NetworkConnector.AddSequenceCode(GameConfig.RequestCode.SBI + "_" + GameConfig.RequestCode.XOD);
-                // a player sits, stands up or leaves after the table's answers that came before
-                NetworkConnector.AddSequencePushCode(GameConfig.RequestCode.SBI);
+                // a player sits, stands up or leaves after the table's seat answers that came before, without waiting behind the round's animations
+                NetworkConnector.AddSequenceCode(GameConfig.RequestCode.SBI + "_" + GameConfig.RequestCode.XOD, GameConfig.RequestCode.SBI);
+                NetworkConnector.AddSequencePushCode(GameConfig.RequestCode.SBI, GameConfig.RequestCode.SBI);
                 // the level-up bonus and the jackpot follow the round's result (XOD8), with the cash after it
                 NetworkConnector.AddSequenceCode("GME21");
                 NetworkConnector.AddSequenceCode("GME23");

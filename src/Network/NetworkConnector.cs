@@ -6,15 +6,16 @@
  * silent re-login that follows a reconnect), LostSession (that re-login failed) and Death (the
  * server could not be reached again). Everything arrives on the main thread, in the order the
  * server sent it, from a routine on MonoBehaviourHelper, except the responses and pushes of a
- * sequence code and the pushes of a sequence push code: they are handed on from one thread of their
- * own, one after another in that order, so that a controller may wait inside its handler (the
- * table's animations) while the frames go on. The server address is set by DNSHelper (or
- * SetServerHost) before StartNetwork.
+ * sequence code and the pushes of a sequence push code: each sequence hands them on from a thread of
+ * its own, one after another in that order, so that a controller may wait inside its handler (the
+ * table's animations) while the frames go on, and a sequence does not wait behind another's
+ * handlers. The server address is set by DNSHelper (or SetServerHost) before StartNetwork.
  */
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using ExitGames.Client.Photon;
 using GameProtocol.LGI;
@@ -54,10 +55,13 @@ namespace Network
         private static bool serviceRunning;
 
         private static readonly Dictionary<int, DataListener> listeners = new Dictionary<int, DataListener>();
-        private static readonly List<string> sequenceCodes = new List<string>();
-        private static readonly List<string> sequencePushCodes = new List<string>();
-        private static readonly BlockingCollection<KeyValuePair<DataListener, Dictionary<byte, object>>> sequenced = new BlockingCollection<KeyValuePair<DataListener, Dictionary<byte, object>>>();
-        private static Thread sequenceThread;
+
+        /// <summary>
+        /// The sequence of each sequence code and sequence push code, and each sequence by its name.
+        /// </summary>
+        private static readonly Dictionary<string, BlockingCollection<KeyValuePair<DataListener, Dictionary<byte, object>>>> sequenceCodes = new Dictionary<string, BlockingCollection<KeyValuePair<DataListener, Dictionary<byte, object>>>>();
+        private static readonly Dictionary<string, BlockingCollection<KeyValuePair<DataListener, Dictionary<byte, object>>>> sequencePushCodes = new Dictionary<string, BlockingCollection<KeyValuePair<DataListener, Dictionary<byte, object>>>>();
+        private static readonly Dictionary<string, BlockingCollection<KeyValuePair<DataListener, Dictionary<byte, object>>>> sequences = new Dictionary<string, BlockingCollection<KeyValuePair<DataListener, Dictionary<byte, object>>>>();
 
         /// <summary>
         /// Responses (with their listener) and pushes (listener null) in arrival order.
@@ -114,30 +118,30 @@ namespace Network
         }
 
         /// <summary>
-        /// Responses and pushes whose CodeRun starts with requestCode are handed on from the sequence thread.
+        /// Responses and pushes whose CodeRun starts with requestCode are handed on from the thread of that sequence.
         /// </summary>
-        public static void AddSequenceCode(string requestCode)
+        public static void AddSequenceCode(string requestCode, string sequence = "")
         {
-            if (!sequenceCodes.Contains(requestCode))
-            {
-                sequenceCodes.Add(requestCode);
-            }
-            if (sequenceThread == null)
-            {
-                sequenceThread = new Thread(HandSequenceOn) { IsBackground = true };
-                sequenceThread.Start();
-            }
+            sequenceCodes[requestCode] = Sequence(sequence);
         }
 
         /// <summary>
-        /// Pushes (not responses) whose CodeRun starts with pushCode are handed on from the sequence thread too.
+        /// Pushes (not responses) whose CodeRun starts with pushCode are handed on from the thread of that sequence too.
         /// </summary>
-        public static void AddSequencePushCode(string pushCode)
+        public static void AddSequencePushCode(string pushCode, string sequence = "")
         {
-            if (!sequencePushCodes.Contains(pushCode))
+            sequencePushCodes[pushCode] = Sequence(sequence);
+        }
+
+        private static BlockingCollection<KeyValuePair<DataListener, Dictionary<byte, object>>> Sequence(string name)
+        {
+            BlockingCollection<KeyValuePair<DataListener, Dictionary<byte, object>>> sequence;
+            if (!sequences.TryGetValue(name, out sequence))
             {
-                sequencePushCodes.Add(pushCode);
+                sequence = sequences[name] = new BlockingCollection<KeyValuePair<DataListener, Dictionary<byte, object>>>();
+                new Thread(() => HandSequenceOn(sequence)) { IsBackground = true }.Start();
             }
+            return sequence;
         }
 
         public static void SendOperation(MessageBase request, DataListener listener)
@@ -184,10 +188,11 @@ namespace Network
             {
                 KeyValuePair<DataListener, Dictionary<byte, object>> next = incoming.Dequeue();
                 string coderun = (string)next.Value[(byte)ParameterCode.CodeRun];
-                if (sequenceCodes.Exists(code => coderun.StartsWith(code))
-                    || next.Key == null && sequencePushCodes.Exists(code => coderun.StartsWith(code)))
+                string code = sequenceCodes.Keys.FirstOrDefault(coderun.StartsWith);
+                string pushCode = next.Key == null ? sequencePushCodes.Keys.FirstOrDefault(coderun.StartsWith) : null;
+                if (code != null || pushCode != null)
                 {
-                    sequenced.Add(next);
+                    (code != null ? sequenceCodes[code] : sequencePushCodes[pushCode]).Add(next);
                 }
                 else
                 {
@@ -196,9 +201,9 @@ namespace Network
             }
         }
 
-        private static void HandSequenceOn()
+        private static void HandSequenceOn(BlockingCollection<KeyValuePair<DataListener, Dictionary<byte, object>>> sequence)
         {
-            foreach (KeyValuePair<DataListener, Dictionary<byte, object>> next in sequenced.GetConsumingEnumerable())
+            foreach (KeyValuePair<DataListener, Dictionary<byte, object>> next in sequence.GetConsumingEnumerable())
             {
                 HandOn(next);
             }

@@ -309,6 +309,16 @@ namespace Game.Tests
                 Assert.True(World.InScene("MainGame"));
                 Assert.Equal("tablec4", new GameProtocol.SBI.SBI6_Push(rival.Await("SBI6", left)).Username);
                 Assert.Null(AccountOf("tablec4").TableId);
+                // leaving while the table pays a round out does not wait for the pay-out's animations
+                EnterTable("tablec4p", "1002");
+                rival.Await("XOD8", rival.Pushes("XOD8").Count);
+                World.Run("click MenuButton");
+                World.Run("click LeaveTableButton");
+                Assert.True(Shows("PopupPrefab(Clone)", "OKButton", 1));
+                System.Diagnostics.Stopwatch leaving = System.Diagnostics.Stopwatch.StartNew();
+                World.Run("click PopupPrefab(Clone)/OKButton");
+                Assert.True(World.RunUntil(() => Application.loadedLevelName == "MainGame"));
+                Assert.True(leaving.Elapsed.TotalSeconds < 2, "back in MainGame after " + leaving.Elapsed.TotalSeconds + " s");
             }
         }
 
