@@ -143,9 +143,11 @@ namespace Player
         };
 
         // The objects that two scripts' fields share in a scene: the second field points at the object of the first (the
-        // placeholder made for it goes, before it wakes). The event menu's entries are the buttons that open each popup.
+        // placeholder made for it goes, before it wakes). The event menu's entries are the buttons that open each popup; the
+        // table's chat button, which the table greys, opens the chat.
         static readonly (string Field, string Same)[] Shared =
         {
+            ("XocDiaButtonViewScript.ChatButton", "ChatIntialize.buttonChat"),
             ("EvenButtonViewScript.InboxButton", "EffectInitialize.btn_inboxEvent"),
             ("EvenButtonViewScript.KmButton", "EventNewsEffectInitialize.btn_KM"),
             ("EvenButtonViewScript.KhmmButton", "EventNewsEffectInitialize.btn_KHMM"),
@@ -217,10 +219,10 @@ namespace Player
             (Component b, FieldInfo fb) = Field(root, same);
             if (fa == null || fb == null) return;
             GameObject shared = (GameObject)fa.GetValue(a);
-            var made = (Component)fb.GetValue(b);
-            made.gameObject.SetActive(false);
-            Object.Destroy(made.gameObject);
-            fb.SetValue(b, shared.GetComponent(fb.FieldType));
+            GameObject made = fb.GetValue(b) as GameObject ?? ((Component)fb.GetValue(b)).gameObject;
+            made.SetActive(false);
+            Object.Destroy(made);
+            fb.SetValue(b, fb.FieldType == typeof(GameObject) ? shared : (object)shared.GetComponent(fb.FieldType));
         }
 
         // "Type.field": the field and the scene's script of that type, if the scene has one.

@@ -669,8 +669,15 @@ namespace Game.Tests
             {
                 rival.Join("1001", 9);
                 EnterTable("tablec15", "1001");
+                // a viewer's click opens no chat
+                Transform chat = View.ChatIntialize.Instance.ChatInGame.BackGround.transform;
+                float hidden = chat.localPosition.x;
+                World.Run("click ChatButton");
+                World.Player.RunFor(0.5);
+                Assert.Equal(hidden, chat.localPosition.x);
                 SitAt("tablec15", "1001", 3);
-                World.Run("click buttonChat");
+                World.Run("click ChatButton");
+                Assert.True(World.RunUntil(() => chat.localPosition.x != hidden));
                 World.Run("type inputChat Hello table");
                 World.Run("call ChatInGameViewScript.SendChat_Click");
                 GameProtocol.GME.GME0_Push said = new GameProtocol.GME.GME0_Push(rival.Await("GME0"));
@@ -683,7 +690,7 @@ namespace Game.Tests
                 Assert.Equal(0, rival.Send<GameProtocol.GME.GME0_Response>(new GameProtocol.GME.GME0_Request { ChatMsg = ":)" }).ErrorCode);
                 Assert.True(Shows("ListItemEmotion_1", "ListEmotion_0(Clone)"));
 
-                World.Run("click buttonChat");
+                World.Run("click ChatButton");
                 World.Run("call ChatInGameViewScript.callEmotionClick");
                 World.Run("click wgEmotion/frame22");
                 Assert.Equal(":D", new GameProtocol.GME.GME0_Push(rival.Await("GME0", 1)).ChatMsg);
