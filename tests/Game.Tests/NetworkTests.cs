@@ -29,7 +29,7 @@ namespace Game.Tests
         [Fact]
         public void ResponsesReachTheirListenersAndPushesTheControllersOfTheirPrefix()
         {
-            Assert.True(World.RunUntil(NetworkConnector.IsNetworkConnected));
+            Assert.True(World.RunUntil(NetworkConnector.IsNetworkConnected), "not connected; " + World.LastLines());
             World.Server.CreateAccount("nettest01", "secret01");
             List<string> answers = new List<string>();
             DataListener lang = new DataListener((coderun, data) => answers.Add("lang " + coderun));

@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Model.Helper;
 using Model.Object;
+using Player;
 using UnityEngine;
 using View;
 using Xunit;
@@ -54,6 +55,9 @@ namespace Game.Tests
         [Fact]
         public void ViewCallsUpdatersByNameAndRunsSequentialRoutinesInTurn()
         {
+            // The engine is the player's, started once for all tests: a view made before that start
+            // would lose the game's routine helper (MonoBehaviourHelper) to it, and no later test could connect.
+            PlayerHost player = World.Player;
             ProbeView view = new GameObject("probe").AddComponent<ProbeView>();
             view.OnUpdateUI("ShowName", new Dictionary<string, object> { { "name", "Ann" } });
             view.OnUpdateUI("NoSuchUpdater", null);
@@ -72,18 +76,18 @@ namespace Game.Tests
             });
             for (int i = 0; i < 5; i++)
             {
-                Engine.RunFrame();
+                player.RunFrame();
             }
             Assert.DoesNotContain("start second", view.Calls);
             firstMayEnd = true;
             for (int i = 0; i < 5; i++)
             {
-                Engine.RunFrame();
+                player.RunFrame();
             }
             Assert.Equal(new[] { "ShowName Ann", "start first", "start second" }, view.Calls);
             Assert.True(secondEnd.IsEnded);
             Object.Destroy(view.gameObject);
-            Engine.RunFrame();
+            player.RunFrame();
         }
     }
 }

@@ -14,7 +14,7 @@ namespace Game.Tests
         {
             World.SaveLogin(null, null);
             World.Restart();
-            Assert.True(World.InScene("HomeScene"));
+            Assert.True(World.InScene("HomeScene"), "the start did not reach HomeScene; " + World.LastLines());
         }
 
         /// <summary>The text of the popup's message.</summary>

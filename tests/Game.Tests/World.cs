@@ -41,6 +41,13 @@ namespace Game.Tests
             get { lock (output) return output.ToString(); }
         }
 
+        /// <summary>The last lines the game printed, for the message of a start that failed.</summary>
+        public static string LastLines(int count = 60)
+        {
+            string[] lines = Output.Split('\n');
+            return "the game's last lines:\n" + string.Join("\n", lines.Skip(Math.Max(0, lines.Length - count)));
+        }
+
         private static void Start()
         {
             if (server != null)
@@ -114,7 +121,7 @@ namespace Game.Tests
             Restart();
             if (!InScene("MainGame"))
             {
-                throw new InvalidOperationException("the start did not reach MainGame for " + username);
+                throw new InvalidOperationException("the start did not reach MainGame for " + username + "; " + LastLines());
             }
         }
 
