@@ -203,6 +203,7 @@ namespace Controller
                 {
                     ShowErrorDialog(rp.ErrorCode, rp.ErrorMsg);
                 }
+                is_spinning_table = false;
                 // anti spam false
                 AntiSpam(false);
                 return;
@@ -989,7 +990,7 @@ namespace Controller
             {
                 foreach (string userName in PlayerBettings.Keys)
                 {
-                    if (User.PosOnServer != 0)
+                    if (PlayerBettings[userName].PosOnServer != 0)
                     {
                         int posOnTable = Model.Object.PlayerClient.ToTablePosition(PlayerBettings[userName], User.PosOnServer, DefaultNumOfSittingPlayer);
 						if (posOnTable == 0)
@@ -1049,7 +1050,7 @@ namespace Controller
             if (rp.Username.Equals(ClientHelper.UserInfo.UNAME))
             {
                 View.OnUpdateUI("BackToLobby", null);
-                UpdateUserCashToLobby(rp.CashGold, rp.CashSilver, rp.Reason, rp.Msg);
+                UpdateUserCashToLobby(rp.CashSilver, rp.CashGold, rp.Reason, rp.Msg).MoveNext();
                 InGameEventScript.Instance.StopPlay();
             }
 
@@ -1244,7 +1245,7 @@ namespace Controller
             for (int i = 0; i < rp.Slots.Length; i++)
             {
                 FillInforOnPot(rp.Slots[i].SlotId, rp.Slots[i].Total, UserMoneyOnPots[rp.Slots[i].SlotId]);
-                total_user_bet += UserMoneyOnPots[ClientSlotId[i]];
+                total_user_bet += rp.Slots[i].Total;
             }
             MoneyOnPots = BettingSlot.ToMoneyDictionary(rp.Slots);
 
@@ -2333,14 +2334,15 @@ namespace Controller
         public void UpdateUserCashAfterBuyCash(Dictionary<string, object> ctrlparam)
         {
             WaitForSeconds(200);
-            UpdateUserCash(ClientHelper.UserInfo.CASH_SILVER);
-            UserBetting.Cash = ClientHelper.UserInfo.CASH_SILVER;
+            long bought_cash = TableConfig.CashType == 1 ? ClientHelper.UserInfo.CASH_GOLD : ClientHelper.UserInfo.CASH_SILVER;
+            UpdateUserCash(bought_cash);
+            UserBetting.Cash = bought_cash;
             if (PlayerBettings.ContainsKey(ClientHelper.UserInfo.UNAME))
             {
-                PlayerBettings[ClientHelper.UserInfo.UNAME].Cash = ClientHelper.UserInfo.CASH_SILVER;
+                PlayerBettings[ClientHelper.UserInfo.UNAME].Cash = bought_cash;
                 UpdatePlayerCashOnAvatar(ClientHelper.UserInfo.UNAME, UserIsMaster
                                         , PlayerBettings[ClientHelper.UserInfo.UNAME].PosOnTable
-                                        , ClientHelper.UserInfo.CASH_SILVER);
+                                        , bought_cash);
             }
         }
 
