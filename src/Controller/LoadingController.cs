@@ -197,7 +197,7 @@ namespace Controller
             Logger.Log(TAG, "Response PAY2");
             try
             {
-                GameProtocol.PRX.PRX_ACHIEVEMENTS_Response _response = new GameProtocol.PRX.PRX_ACHIEVEMENTS_Response(data);
+                PAY2_Response _response = new PAY2_Response(data);
                 Logger.Log(TAG, "Response PAY2: " + _response.CodeRun);
             }
             catch (Exception ex)
