@@ -216,7 +216,8 @@ namespace Controller
 				PAY12Handle(response);
 				return;
 			}
-			DataListener listener = new DataListener(PAY12HandleResponse);
+			IAPRatioTab requestTab = curIAPState;
+			DataListener listener = new DataListener((coderun, data) => PAY12HandleResponse(requestTab, coderun, data));
 			PAY12_Request request = new PAY12_Request
 			{
 				Id = payCatesDicts[curIAPState].Id,
@@ -292,7 +293,7 @@ namespace Controller
 			ChangeToTab(firstTab);
 		}
 
-		private void PAY12HandleResponse(string coderun, Dictionary<byte, object> data)
+		private void PAY12HandleResponse(IAPRatioTab tab, string coderun, Dictionary<byte, object> data)
 		{
 			if (!isOpenning)
 			{
@@ -304,8 +305,11 @@ namespace Controller
 				GetDataFailAndClose(response.ErrorMsg);
 				return;
 			}
-			responseDicts.Add(curIAPState, response);
-			PAY12Handle(response);
+			responseDicts[tab] = response;
+			if (tab == curIAPState)
+			{
+				PAY12Handle(response);
+			}
 		}
 
 		private void PAY12Handle(PAY12_Response pay12Response)
