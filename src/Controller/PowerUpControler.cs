@@ -62,6 +62,7 @@ namespace Controller
             Dictionary<string, object> param = new Dictionary<string, object>();
             if (response.ErrorCode == 0 && response.MagicTools.Length > 0)
             {
+                MagicTool = response.MagicTools;
                 param.Add("magicTool", response.MagicTools);
                 View.OnUpdateUI("ReceiveGME1", param);
             }
@@ -73,8 +74,8 @@ namespace Controller
             int index = (int) param["index"];
             
             Dictionary<string, object> _param = new Dictionary<string, object>();
-            param.Add("msg", MagicTool[index].Detail);
-            param.Add("price", MagicTool[index].Price);
+            _param.Add("msg", MagicTool[index].Detail);
+            _param.Add("price", MagicTool[index].Price);
             View.OnUpdateUI("ShowPopUpConfirm", _param);
         }
 
