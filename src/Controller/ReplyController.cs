@@ -212,8 +212,8 @@ namespace Controller
                         {
                             if (curFriend[index].Uname == strUname[i])
                             {
-                                strUname.Remove(curFriend[index].Uname);
-                                strDisplay.Remove(curFriend[index].DisplayName);
+                                strUname.RemoveAt(i);
+                                strDisplay.RemoveAt(i);
                                 index_select.Remove(index);
                                 
                             }
@@ -248,6 +248,10 @@ namespace Controller
                 {
                     for (int i = 0; i < curFriend.Length; i++)
                     {
+                        if (strUname.Contains(curFriend[i].Uname))
+                        {
+                            continue;
+                        }
                         strUname.Add(curFriend[i].Uname);
                         strDisplay.Add(curFriend[i].DisplayName);
                         index_select.Add(i);
@@ -354,8 +358,8 @@ namespace Controller
                         {
                             if (curFriend[i].Uname == strUname[j])
                             {
-                                strUname.Remove(strUname[j]);
-                                strDisplay.Remove(strDisplay[j]);
+                                strUname.RemoveAt(j);
+                                strDisplay.RemoveAt(j);
                             }
                         }
                     } 
@@ -373,8 +377,8 @@ namespace Controller
                         {
                             if (Friend[i].Uname == strUname[j])
                             {
-                                strUname.Remove(strUname[j]);
-                                strDisplay.Remove(strDisplay[j]);
+                                strUname.RemoveAt(j);
+                                strDisplay.RemoveAt(j);
                             }
                         }
                     }
