@@ -96,9 +96,12 @@ namespace Controller
 
         private void EVN0Handler(Dictionary<byte, object> data)
         {
-            while (!can_handle)
+            for (int i = 0; i <= 300000; i++)
             {
-                Debug.Log("WAIT FOR INIT");
+                if (can_handle)
+                {
+                    break;
+                }
             }
             GameProtocol.EVN.EVN0_Push response = new GameProtocol.EVN.EVN0_Push(data);
             Dictionary<string, object> paramPopup = null;
@@ -202,6 +205,10 @@ namespace Controller
                 Dictionary<string, object> paramUpdateUser = new Dictionary<string, object>();
                 paramUpdateUser.Add("full_name", user_full_name);
                 View.OnUpdateUI("UpdateUserInformation", paramUpdateUser);
+            }
+            else
+            {
+                is_validated = false;
             }
         }
 
