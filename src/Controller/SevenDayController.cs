@@ -155,6 +155,11 @@ namespace Controller
                 Dictionary<string, object> paramInfo = new Dictionary<string, object>();
                 paramInfo.Add("msg", evn40_receive.ErrorMsg);
                 View.OnUpdateUI("ShowMessage", paramInfo);
+                is_send_to_server = false;
+                Dictionary<string, object> paramLoading = new Dictionary<string, object>();
+                paramLoading.Add("is_show", false);
+                paramLoading.Add("from_main", false);
+                View.OnUpdateUI("ShowOrHideLoading", paramLoading);
             }
         }
         #endregion 
