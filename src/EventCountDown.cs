@@ -13,6 +13,7 @@ public class EventCountDown:EventItem
 	{
 		if(this.Available){
 			if (this.Reach) {
+				runningTimer = false;
 				this.ImgNoti.SetActive(true);
 				LblTime.text = Model.Helper.LangHelper.GetText("ingame_event_countdown");
 			} else {
