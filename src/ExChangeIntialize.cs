@@ -73,7 +73,6 @@ public class ExChangeIntialize : MonoBehaviour
     {
         if (!detectClick)
         {
-            SettingHelper.Sound.PlaySound(SettingHelper.Sound.SoundId.ButtonClick);
             ClickCloseSlider(null);
             if (ExChange != null)
             {
@@ -99,9 +98,7 @@ public class ExChangeIntialize : MonoBehaviour
     {
         if (!detectClick)
         {
-            SettingHelper.Sound.PlaySound(SettingHelper.Sound.SoundId.ButtonClick);
             ClickCloseSlider(null);
-            SettingHelper.Sound.PlaySound(SettingHelper.Sound.SoundId.ButtonClick);
             if (ExChangeHistory != null)
             {
                 ExChangeHistory.GetComponent<LSDoiThuongView>().StartScene();
