@@ -98,9 +98,10 @@ namespace GameProtocol.PAY
                 sb.Append("Money: \"").Append(Money).Append("\", ");
                 sb.Append("CashGold: \"").Append(CashGold).Append("\", ");
                 sb.Append("CashSiver: \"").Append(CashSiver).Append("\", ");
-                sb.Append("Url: \"").Append(Url).Append("\"}");
-				sb.Append("TypeCoin: \"").Append(TypeCoin).Append("\"}");
-                 sb.Append("Bonus: \"").Append(Bonus).Append("\"}");
+                sb.Append("Url: \"").Append(Url).Append("\", ");
+				sb.Append("TypeCoin: \"").Append(TypeCoin).Append("\", ");
+                 sb.Append("Bonus: \"").Append(Bonus).Append("\", ");
+                sb.Append("TypeBonus: \"").Append(TypeBonus).Append("\"}");
                 return sb.ToString();
             }
         }
