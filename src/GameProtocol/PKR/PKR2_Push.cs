@@ -168,7 +168,7 @@ namespace GameProtocol.PKR
                 buffer.Append("\"CashBet\": ").Append(this.CashBet + ", ");
                 buffer.Append("\"CashIn\": ").Append(this.CashIn + ", ");
                 buffer.Append("\"ActionID\": ").Append(this.ActionId + ", ");
-                buffer.Append("\"ActionName\": ").Append(this.ActionName + "}");
+                buffer.Append("\"ActionName\": \"").Append(this.ActionName + "\"}");
                 return buffer.ToString();
             }
         }
