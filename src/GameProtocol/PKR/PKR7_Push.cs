@@ -99,7 +99,7 @@ namespace GameProtocol.PKR
       {
         StringBuilder sb = new StringBuilder("{");
         sb.Append("\"uname\": \"").Append(PlayerName + "\", ");
-        sb.Append("\"CashBet\": [");
+        sb.Append("\"handcard\": [");
         foreach (int c in HandCards)
         {
           sb.Append(c).Append(", ");
@@ -203,7 +203,9 @@ namespace GameProtocol.PKR
         {
           sb.Append(WPlayers[i].ToString()).Append(", ");
         }
-        sb.Append("]");
+        if (WPlayers.Length > 0)
+          sb.Remove(sb.Length - 2, 2);
+        sb.Append("], ");
         sb.Append("\"center_cash\": [");
         foreach (long c in CenterCash)
         {
