@@ -79,7 +79,7 @@ namespace GameProtocol.PKR
         sb.Append("\"PlayerState\": ").Append(PlayerState + ", ");
         sb.Append("\"IsMaster\": ").Append(IsMaster + ", ");
         sb.Append("\"CashBet\": \"").Append(CashBet + "\", ");
-        sb.Append("\"ServerPos\": ").Append(ServerPos + ", ");
+        sb.Append("\"ServerPos\": ").Append(ServerPos + "}");
         return sb.ToString();
       }
     }
