@@ -65,6 +65,16 @@ public class HistoryItemScript : MonoBehaviour
 		LblPrice.topAnchor.target = transform;
 		LblPrice.topAnchor.relative = 1;
 		LblPrice.ResetAndUpdateAnchors();
+		
+		LblCash.leftAnchor.target = cash;
+		LblCash.leftAnchor.relative = 0;
+		LblCash.rightAnchor.target = cash;
+		LblCash.rightAnchor.relative = 1;
+		LblCash.bottomAnchor.target = transform;
+		LblCash.bottomAnchor.relative = 0;
+		LblCash.topAnchor.target = transform;
+		LblCash.topAnchor.relative = 1;
+		LblCash.ResetAndUpdateAnchors();
 	}
 
 	public void SetScrollView(UIScrollView scrollView)
