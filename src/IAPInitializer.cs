@@ -55,5 +55,8 @@ public class IAPInitializer : MonoBehaviour {
 
     public void SetBuyCashCallBack(TweenCallback callback) {
         BuyCashCallBack = callback;
+        if (iapScript != null) {
+            iapScript.BuyCashCallBack = callback;
+        }
     }
 }
