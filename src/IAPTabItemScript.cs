@@ -16,10 +16,12 @@ public class IAPTabItemScript : MonoBehaviour
 	public bool IsLast;
 	
 	private UIWidget widget;
+	private Color lblDefaultColor;
 
 	void Awake()
 	{
 		widget = GetComponent<UIWidget>();
+		lblDefaultColor = LblName.color;
 	}
 
 	public void SetLbl( string Lbl)
@@ -39,6 +41,7 @@ public class IAPTabItemScript : MonoBehaviour
 		}
 		else
 		{
+            LblName.color = lblDefaultColor;
             DOTween.To(() => BtnTab.alpha, x => BtnTab.alpha = x, 0.0f, ALPHA_DURATION);
 		}
 	}
