@@ -84,7 +84,10 @@ public class ImageHelpLoadHelper : MonoBehaviour {
             AsyncCallback(www);
         }
 
-        StartCoroutine(Cache(localName, www.bytes));
+        if (string.IsNullOrEmpty(www.error)) {
+            StartCoroutine(Cache(localName, www.bytes));
+        }
+        www.Dispose();
     }
 
     IEnumerator LoadImageFromDisk(string url, string localName, OnFinishLoading AsyncCallback, 
@@ -97,6 +100,7 @@ public class ImageHelpLoadHelper : MonoBehaviour {
         if (AsyncCallback != null) {
             AsyncCallback(www);
         }
+        www.Dispose();
     }
 
     void LoadImageToTexture(WWW www, UITexture texture, bool willResize) {
