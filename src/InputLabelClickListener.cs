@@ -41,7 +41,7 @@ public class InputLabelClickListener : MonoBehaviour {
 	{
 		if(isFocus){
 			if((inputText = Input.inputString) != null && inputText.Length > 0){
-				if(getText().Length < characterLimit) Insert(inputText);
+				if(getText().Length < characterLimit || inputText.IndexOf('\b') >= 0) Insert(inputText);
             }else if(Input.GetKeyDown(KeyCode.Backspace)){
                 DoBackspace();
             }
@@ -431,7 +431,7 @@ public class InputLabelClickListener : MonoBehaviour {
 			char ch = text[i];
 			if (ch == 8)
 			{
-				DoBackspace();
+				if (sb.Length > 0) sb.Length = sb.Length - 1;
 				continue;
 			}
 			if (characterLimit > 0 && sb.Length + rightLen >= characterLimit)
@@ -506,7 +506,7 @@ public class InputLabelClickListener : MonoBehaviour {
     }
 
     // Value worth remembering
-	protected static int mDrawStart;
+	protected int mDrawStart;
 	private int mSelectionStart;
 	private int mSelectionEnd;
 	[System.NonSerialized] protected UITexture mCaret;
