@@ -259,6 +259,7 @@ public class KeyboardScript : MonoBehaviour
 			if(moveScene)
 			{
 				currentLabelInput.inputContainer.transform.DOMove(Vector3.zero,moveInSecond);
+				moveScene=false;
 			}
 		}
 		currentLabelInput=null;
