@@ -104,7 +104,7 @@ public class LSDoiThuongRecord : MonoBehaviour {
     private IEnumerator pay4PostHandler(PAY4_Response response)
     {
         yield return 0;
-        CashInBtn.SetActive(false);
+        CashInBtn.SetActive(response.ErrorCode != 0);
         LSDoiThuongView.Instance.LoadingEffect.SetActive(false);
         if (response.ErrorCode != 0)
         {
