@@ -365,10 +365,10 @@ namespace Model.Helper.GameCore
             }
             else if (cards_.Length % 2 == 0) // Trường hợp là đôi thông
             {
-                bool isPair = true;
+                bool isPair = cards_[0].Rank == cards_[1].Rank && cards_[cards_.Length - 1].Rank != CARD_RANK_2;
                 for (int i = 3; i < cards_.Length; i += 2)
                 {
-                    if (cards_[i].Rank - cards_[i - 2].Rank != 1 || cards_[i - 1].Rank - cards_[i - 3].Rank != 1)
+                    if (cards_[i].Rank - cards_[i - 2].Rank != 1 || cards_[i - 1].Rank - cards_[i - 3].Rank != 1 || cards_[i].Rank != cards_[i - 1].Rank)
                     {
                         isPair = false;
                         break;
