@@ -163,10 +163,13 @@ namespace Model.Helper
         {
             // StopCoroutine covers a coroutine that is already running, and removing it from the
             // list covers one still waiting for Update.
-            StopCoroutine(ienu);
             lock (IEnumeratorMng)
             {
                 IEnumeratorMng.Remove(ienu);
+            }
+            if (Thread.CurrentThread.GetHashCode() == UnityThreadId)
+            {
+                StopCoroutine(ienu);
             }
         }
 
