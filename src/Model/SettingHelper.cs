@@ -324,8 +324,10 @@ namespace Model
                         StringValueAttribute[] attributes = (StringValueAttribute[])field.GetCustomAttributes(typeof(StringValueAttribute), false);
                         if (attributes.Length == 0)
                             continue;
-                        // The map is keyed by path, so when two members share a path the later
-                        // assignment replaces the earlier one and only one id gets an AudioSource.
+                        // The map is keyed by path, so when two members share a path the earlier
+                        // id is loaded here before the later assignment replaces it in the map.
+                        if (Maps.ContainsKey(attributes[0].Value))
+                            LoadSound(gameObject, Maps[attributes[0].Value], attributes[0].Value);
                         Maps[attributes[0].Value] = (SoundId)field.GetValue(null);
                     }
                     LoadAllSoundFromConfig(gameObject, Maps);
