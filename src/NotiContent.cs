@@ -98,6 +98,12 @@ public class NotiContent : MonoBehaviour
 			}
 		}
 
+		if (Instance == null)
+		{
+			PlayerPrefs.SetString(systemReadMessagesKey, systemReadMessages.ToString());
+			PlayerPrefs.Save();
+		}
+
 		if (Instance != null && oldCount != Instance.totalMsgCount)
 		{
 			PlayerPrefs.SetString(systemReadMessagesKey, systemReadMessages.ToString());
