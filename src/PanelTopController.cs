@@ -262,7 +262,7 @@ public class PanelTopController : UIController
 			PRX102TopHandle(playerTop);
 			return;
 		}
-		DataListener listener = new DataListener(PRX102TopHandleResponse);
+		DataListener listener = new DataListener((coderun, data) => PRX102TopHandleResponse(coderun, data, gameName));
 		PRX_TOPINCATE_Requestt request = new PRX_TOPINCATE_Requestt
 		{
 			Path = url,
@@ -321,11 +321,11 @@ public class PanelTopController : UIController
 			GetTopCatesFail(response.ErrorMsg);
 			return;
 		}
-		CachedTops.Add(AllGameTopName, response.PlayerTops);
+		CachedTops[AllGameTopName] = response.PlayerTops;
 		PRX102TopAllGameHandle(response.PlayerTops);
 	}
 
-	private void PRX102TopHandleResponse(string coderun, Dictionary<byte, object> data)
+	private void PRX102TopHandleResponse(string coderun, Dictionary<byte, object> data, string gameName)
 	{
 		if (!isOpenning)
 		{
@@ -337,9 +337,12 @@ public class PanelTopController : UIController
 			GetTopCatesFail(response.ErrorMsg);
 			return;
 		}
-		Debug.Log("ADD To DIC: " + CachedGamesName[currentGameIndex]);
-		CachedTops.Add(CachedGamesName[currentGameIndex], response.PlayerTops);
-		PRX102TopHandle(response.PlayerTops);
+		Debug.Log("ADD To DIC: " + gameName);
+		CachedTops[gameName] = response.PlayerTops;
+		if (gameName == CachedGamesName[currentGameIndex])
+		{
+			PRX102TopHandle(response.PlayerTops);
+		}
 	}
 
 	private void PRX102TopHandle(PlayerTop[] CachedPlayerTop)
