@@ -79,8 +79,17 @@ public class TLMNFBInviteIngame
     private void APIFBGetFriendListCallback(FBResult result)
     {
         UnityEngine.Debug.LogError("GET FRIEND LIST : " + result.Text);
+        if (!string.IsNullOrEmpty(result.Error) || string.IsNullOrEmpty(result.Text))
+        {
+            Utilities.Logger.LogError(TAG, result.Error);
+            return;
+        }
         SimpleJSON.JSONNode jsonNode = SimpleJSON.JSONNode.Parse(result.Text);
-        SimpleJSON.JSONArray data = (SimpleJSON.JSONArray)jsonNode["data"];
+        SimpleJSON.JSONArray data = jsonNode == null ? null : jsonNode["data"] as SimpleJSON.JSONArray;
+        if (data == null)
+        {
+            return;
+        }
         FBUsers = new List<FBUser>();
         for (int i = 0; i < data.Count; i++)
         {
@@ -96,7 +105,7 @@ public class TLMNFBInviteIngame
         if (FBUsers.Count > 0)
         {
             int index_seat = FindAEmptySeat();
-            if (index_seat != -1)
+            if (index_seat != -1 && position_fbuser == -1)
             {
                 AddFBPlayerToSeat(index_seat, FBUsers[UnityEngine.Random.Range(0,FBUsers.Count)]);
             }
@@ -172,7 +181,7 @@ public class TLMNFBInviteIngame
                 if (!string.IsNullOrEmpty(result.Error) || jsonNode["error_code"] != null
                     && jsonNode["error_message"] != null)
                 {
-                    HandleCallbackInvite(username, result.Error, false);
+                    HandleCallbackInvite(username, string.IsNullOrEmpty(result.Error) ? (string)jsonNode["error_message"] : result.Error, false);
                     return;
                 }
                 if (jsonNode["cancelled"] == null)
@@ -187,16 +196,16 @@ public class TLMNFBInviteIngame
     {
         if (isOK)
         {
-            FBUser fbuser_temp = FBUserObjs[position_fbuser];
+            FBUser fbuser_temp;
             ListInviteFriend += username;
-            if (fbuser_temp.FullName.Equals(username))
+            if (FBUserObjs.TryGetValue(position_fbuser, out fbuser_temp) && fbuser_temp.FullName.Equals(username))
             {
                 RemoveFBPlayerToSeat();
                 FillUserFBOnView();
             }
             RequestFRI3InviteFriend(1, 1);
 
-            RequestFRI4SendInvitedUsers(fbuser_temp.FullName);
+            RequestFRI4SendInvitedUsers(username);
         }
         else
         {
