@@ -44,10 +44,10 @@ public class UniWebViewEdgeInsets {
 		
 	}
 	public static bool operator ==(UniWebViewEdgeInsets inset1, UniWebViewEdgeInsets inset2) {
-		return inset1.Equals(inset2);
+		return object.Equals(inset1, inset2);
 	}
 
 	public static bool operator !=(UniWebViewEdgeInsets inset1, UniWebViewEdgeInsets inset2) {
-		return !inset1.Equals(inset2);
+		return !object.Equals(inset1, inset2);
 	}
 }
