@@ -57,7 +57,7 @@ public struct UniWebViewMessage {
 			scheme = firstSplitUp[0];
 			string remains = string.Empty;
 			for (int i = 1; i < firstSplitUp.Length; i++) {
-				remains += firstSplitUp[i];
+				remains += (i > 1 ? "://" : "") + firstSplitUp[i];
 			}
 
 			string[] secondSplitUp = remains.Split('?');
