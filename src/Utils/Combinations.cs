@@ -23,7 +23,7 @@ namespace Utils
 
         IEnumerator IEnumerable.GetEnumerator()
         {
-            return this;
+            return GetEnumerator();
         }
 
         object IEnumerator.Current
@@ -84,7 +84,7 @@ namespace Utils
         #region Generic Version
         public IEnumerator<List<T>> GetEnumerator()
         {
-            return this;
+            return new Combinations<T>(collection ?? Enumerable.Empty<T>(), r);
         }
 
         public List<T> Current
