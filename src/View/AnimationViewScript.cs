@@ -167,7 +167,7 @@ namespace View
                         ListAnimation[AnimationType.POKER_WIN].Add(go);
                         if (time > 0)
                         {
-                            StartCoroutine(DestroyAnimation(go, 3.2f));
+                            StartCoroutine(DestroyAnimation(go, time));
                         }
                     }
                     break;
