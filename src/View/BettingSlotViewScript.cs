@@ -436,13 +436,13 @@ namespace View
 
             int total_chip_from_pos = list_chip_from_pos.Count - 1;
 
-            if (total_chip_from_pos > 0)
+            if (total_chip_from_pos >= 0)
             {
                 if (position >= 0 || is_me)
                 {
                     SettingHelper.Sound.PlaySound(SettingHelper.Sound.SoundId.winchip);
 
-                    for (int i = 0; i < total_chip_from_pos; i++)
+                    for (int i = 0; i <= total_chip_from_pos; i++)
                     {
                         GameObject chip_temp = list_chip_from_pos[i];
                         if (!list_chip_on_slot.Contains(chip_temp))
@@ -602,7 +602,7 @@ namespace View
                 TweenPosition tween_pos = TweenPosition.Begin(temp_chip, seconds, Vector3.zero);
                 tween_pos.animationCurve = AnimationCurve.EaseInOut(0f, 0f, 0.7f, 1f);
             }
-            list_chip_on_slot.AddRange(list_chip_to_clear);
+            list_chip_on_slot.RemoveAll(chip => list_chip_to_clear.Contains(chip));
 
             yield return new WaitForSeconds(seconds);
 
@@ -719,7 +719,7 @@ namespace View
                 {
                     user_chips[i].transform.parent = Slots[slot_index].transform;
                     user_chips[i].transform.localScale = Vector3.one;
-                    user_chips[i].transform.position = master.transform.position;
+                    user_chips[i].transform.position = current_master.transform.position;
                     user_chips[i].GetComponent<UISprite>().spriteName = list_chip_each_slot[i].GetComponent<UISprite>().spriteName;
                     
                     list_chip_each_slot.Add(user_chips[i]);
