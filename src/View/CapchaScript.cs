@@ -92,6 +92,7 @@ namespace View {
 		
 		public void UpdateCapchaError(Dictionary<string, object> param) {
 			Debug.Log("CapchaScript: Update Error");
+			gettingCapcha = false;
 		}
 		
 		/// <summary>
