@@ -79,6 +79,7 @@ namespace View
                 go.transform.localScale = Vector3.one;
                 go.transform.localPosition = Vector3.zero;
                 objChat = go.GetComponent<ChatInGameViewScript>();
+                ChatInGame = objChat;
                 objChat.BackGround.GetComponent<UISprite>().SetAnchor(transform.gameObject, 3, 5, -203, 5);
                 objChat.BackGround.GetComponent<UISprite>().UpdateAnchors();
                 objChat.ListItemChat = ListItemChat;
