@@ -110,7 +110,7 @@ namespace View
                 CreateTable();
             });
 
-            for (int i = 0; i < lstSpr.Count; i++)
+            for (int i = PosX.Count; i < lstSpr.Count; i++)
             {
                 PosX.Add(lstSpr[i].transform.localPosition.x);
             }
@@ -211,6 +211,7 @@ namespace View
                 {
                     if (isdestroyed)
                         break;
+                    UIEventListener.Get(lstSpr[i].gameObject).onClick -= this.ChoseBline;
                     UIEventListener.Get(lstSpr[i].gameObject).onClick += this.ChoseBline;
                     lstSpr[i].transform.DOLocalMoveX(oldPos, 0, false);
                 }
@@ -219,6 +220,7 @@ namespace View
                 {
                     if (isdestroyed)
                         break;
+                    UIEventListener.Get(lstSprCountUser[i].gameObject).onClick -= this.ChoseNumberPlayer;
                     UIEventListener.Get(lstSprCountUser[i].gameObject).onClick += this.ChoseNumberPlayer;
                     lstSprCountUser[i].transform.DOLocalMoveX(oldPos, 0, false);
                 }
