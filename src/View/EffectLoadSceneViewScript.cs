@@ -137,7 +137,6 @@ namespace View
             if (!LoadAssetBundleBackground.Instance.isDone)
             {
                 LoadingProcessLabel.alpha = 1.0f;
-                WWW www = WWW.LoadFromCacheOrDownload(url, 1);
                 Debug.LogError("GAMEID : " + PlayerPrefs.GetString("GameId"));
                 Debug.LogError("TRY TO LOAD : " + url);
                 while (!LoadAssetBundleBackground.Instance.isDone)
