@@ -81,9 +81,10 @@ namespace View
             new System.Threading.Thread(new System.Threading.ThreadStart(delegate 
             {
                 OnIEnumeratorEnd end = new OnIEnumeratorEnd();
-                ienu = ShowMoneyThread(param, end);
+                IEnumerator localIenu = ShowMoneyThread(param, end);
+                ienu = localIenu;
 
-                IEnumeratorS sruniene = new IEnumeratorS(ienu, end);
+                IEnumeratorS sruniene = new IEnumeratorS(localIenu, end);
 
                 RunViewScript(sruniene, false);
             })).Start();
