@@ -389,6 +389,11 @@ namespace View
                         {
                             tween.OnComplete(delegate
                             {
+                                if (j == 1)
+                                {
+                                    ScrollViewItemInCate.contentPivot = UIWidget.Pivot.TopLeft;
+                                    ScrollViewItemInCate.ResetPosition();
+                                }
                                 for (int m = 0; m < list_item_need_to_load_texture.Count && m < ExItem.Length; m++)
                                 {
                                     Transform child = list_item_need_to_load_texture[m].transform.FindChild("Texture");
@@ -417,13 +422,14 @@ namespace View
         /// </summary>
         void StartLoadingImage(int maxLength, ExItem[] ExItem, int index)
         {
-            if (isdestroyed == false && show == true)
+            if (isdestroyed == false && show == true && index < list_item_need_to_load_texture.Count && index < ExItem.Length && list_item_need_to_load_texture[index] != null)
             {
-                if (list_item_need_to_load_texture[index].transform.FindChild("Texture") != null)
+                GameObject item = list_item_need_to_load_texture[index];
+                if (item.transform.FindChild("Texture") != null)
                     {
-                        ImageLoadHelperTLMN.Instance.LoadFromCacheOrDownload(ExItem[index].Url, list_item_need_to_load_texture[index].transform.FindChild("Texture").GetComponent<UITexture>(), null, false, delegate (WWW WWW)
+                        ImageLoadHelperTLMN.Instance.LoadFromCacheOrDownload(ExItem[index].Url, item.transform.FindChild("Texture").GetComponent<UITexture>(), null, false, delegate (WWW WWW)
                         {
-                            if (index < maxLength - 1)
+                            if (index < maxLength - 1 && index < list_item_need_to_load_texture.Count && list_item_need_to_load_texture[index] == item)
                             {
                                 StartLoadingImage(maxLength, ExItem, index + 1);
                             }
