@@ -88,6 +88,7 @@ namespace View
 
         private bool isSelectingAll;
         private bool is_can_invite = true;
+        private bool isSendingInvitation;
 
         #region MAIN
 
@@ -284,6 +285,8 @@ namespace View
 
             BlockInput.SetActive(true);
 
+            isSendingInvitation = true;
+
             CloseSelectDialog();
 
             List<string> uids = new List<string>();
@@ -326,6 +329,7 @@ namespace View
 
         IEnumerator OnCancelIE(OnIEnumeratorEnd end)
         {
+            isSendingInvitation = false;
             ShowLoading(false);
 
             BlockInput.SetActive(false);
@@ -355,6 +359,7 @@ namespace View
         IEnumerator OnFailIE(string msg, OnIEnumeratorEnd end)
         {
             Debug.Log("g1");
+            isSendingInvitation = false;
             ShowLoading(false);
 
             BlockInput.SetActive(false);
@@ -383,6 +388,7 @@ namespace View
 
         IEnumerator OnFailAndCloseIE(string msg, OnIEnumeratorEnd end)
         {
+            isSendingInvitation = false;
             ShowLoading(false);
 
             BlockInput.SetActive(false);
@@ -413,6 +419,8 @@ namespace View
         IEnumerator OnSuccessIE(string msg, OnIEnumeratorEnd end)
         {
             LogToPhone("d1");
+            isSendingInvitation = false;
+            ShowLoading(false);
             BlockInput.SetActive(false);
             LogToPhone("d2");
             PopupViewScript.GetInstance().ShowAlertPopup(msg, null, "ok_default", -1);
@@ -437,6 +445,7 @@ namespace View
 
         IEnumerator InvitedAllTodayIE(OnIEnumeratorEnd end)
         {
+            isSendingInvitation = false;
             ShowLoading(false);
 
             BlockInput.SetActive(false);
@@ -468,6 +477,8 @@ namespace View
 
         IEnumerator OpenDialogIE(FRI3_Response response, OnIEnumeratorEnd end)
         {
+            isSendingInvitation = false;
+            ShowLoading(false);
             Debug.Log("OpenDialogIE: type " + response.InviteType);
             if (response.InviteType == 0)
             {
@@ -632,6 +643,7 @@ namespace View
             TotalFriends = 0;
 
             isSelectingAll = false;
+            isSendingInvitation = false;
 
             LblFriendInviteCount.text = "--/--";
             LblTotalBonus.text = "+0";
@@ -690,9 +702,12 @@ namespace View
                 SelectScaleContent.alpha = 0f;
                 SelectScaleContent.transform.localScale = Vector3.one;
 
-                BlockInput.SetActive(false);
+                if (!isSendingInvitation)
+                {
+                    BlockInput.SetActive(false);
 
-                ShowLoading(false);
+                    ShowLoading(false);
+                }
 
                 Debug.Log("friendList C: " + friendList.Count);
 
@@ -897,7 +912,7 @@ namespace View
                                 long totalCash = 0;
                                 if (SelectedFriends > 50 || isSelectingAll)
                                 {
-                                    totalCash = (100 * CashInviteFriend);
+                                    totalCash = (MaxInviteNumer * CashInviteFriend);
                                 }
                                 else
                                 {
