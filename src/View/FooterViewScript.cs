@@ -62,9 +62,9 @@ namespace View
                 lbl_Money_Gold.fontSize = 17;
                 lbl_Money_Silver.fontSize = 17;
 
-                lbl_Money_Gold.text = MoneyHelper.FormatRelativelyWithoutUnit(0) + " VP";
+                lbl_Money_Gold.text = MoneyHelper.FormatRelativelyWithoutUnit(ClientHelper.UserInfo.CASH_GOLD) + " VP";
                 lbl_Money_Gold.color = Color.yellow;
-                lbl_Money_Silver.text = MoneyHelper.FormatRelativelyWithoutUnit(0);
+                lbl_Money_Silver.text = MoneyHelper.FormatRelativelyWithoutUnit(ClientHelper.UserInfo.CASH_SILVER);
             }
             #endregion
         }
