@@ -62,6 +62,7 @@ namespace View
 
         #region"Class private"
         private bool isAllFriend = true;
+        private FRI0_Response.Friend[] loadingFriends;
         private bool isSpam = true;
         private bool isOpenFriend = true;
         bool show = false;
@@ -144,7 +145,7 @@ namespace View
 
                     int countRow = (int)((deltaY) / heigthPerItem);
 
-                    for (int i = 0; i < countRow * ITEM_PER_LINE; i++)
+                    for (int i = 0; i < countRow * ITEM_PER_LINE && i < lstObjFriendAll.Count; i++)
                     {
                         lstObjFriendAll[i].GetComponent<UIWidget>().alpha = 0;
                     }
@@ -184,7 +185,7 @@ namespace View
                     }
 
                     int countRow = (int)((deltaY) / heigthPerItem);
-                    for (int i = 0; i < countRow * ITEM_PER_LINE; i++)
+                    for (int i = 0; i < countRow * ITEM_PER_LINE && i < lstObjFriendOnline.Count; i++)
                     {
                         lstObjFriendOnline[i].GetComponent<UIWidget>().alpha = 0;
                     }
@@ -482,7 +483,7 @@ namespace View
                                 {
                                     isCreateItem = true;
                                     isClickChose = true;
-                                    StartLoadingImage(length, Friend, 0);
+                                    StartLoadingImage(length, loadingFriends = Friend, 0);
                                 }
                             }
                             else
@@ -520,7 +521,7 @@ namespace View
         {
             if (!isdestroyed && show)
             {
-                if (index >= Friend.Length || (index >= lstObjFriendAll.Count && index >= lstObjFriendOnline.Count))
+                if (Friend != loadingFriends || index >= Friend.Length || index >= (isAllFriend ? lstObjFriendAll.Count : lstObjFriendOnline.Count))
                 {
                     return;
                 }
