@@ -299,7 +299,7 @@ namespace View
                         time = -0.0f;
                         break;
                     default:
-                        Destroy(animation.gameObject);
+                        Destroy(go.gameObject);
                         yield break;
                 }
                 animation.GetComponent<UISpriteAnimation>().namePrefix = name_Prefix;
