@@ -438,6 +438,10 @@ namespace View
         {
             if (creatingItem)
             {
+                if (this.lstCate.Count > 1 && !strTypeInboxSystem.Equals((string)param["typeCate"]))
+                {
+                    UpdateTotalInCate(param);
+                }
                 return;
             }
 
@@ -910,6 +914,8 @@ namespace View
                 {
                     this.DestroyMessageDetail();
                 }
+                this.yPos = 195f;
+                this._height = 0;
 
                 lock (ThreadLock)
                 {
