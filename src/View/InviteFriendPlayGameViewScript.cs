@@ -92,7 +92,7 @@ namespace View{
 		private bool hasPressed = false;
 		void Update(){
 			long t = stopwatch.ElapsedMilliseconds;
-			if(hasPressed && t - pressTime >= 400)
+			if(hasPressed && t - pressTime >= 400 && isCreateItem)
 			{
 				SearchWhenOnchange ();
 				
@@ -114,6 +114,7 @@ namespace View{
 			lbl_State.text =LangHelper.GetText ("poker_invite_communication");
 			stopwatch.Start ();
 			state = 0;
+			YPox = 95;
 			ScrollViewCommunication.gameObject.SetActive (true);
 			ScrollView = ScrollViewCommunication;
 			DragScroll.gameObject.SetActive (true);
