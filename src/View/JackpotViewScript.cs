@@ -42,7 +42,7 @@ namespace View
         private readonly float TIME_CLOSE_HELP = 20f;
         private Coroutine coroutine;
 
-        private int start;
+        private long start;
         private int stop;
 
         private bool is_open_help;
@@ -189,7 +189,7 @@ namespace View
                     sub_number[0].transform.localPosition = new Vector3(vtemp.x, pos_y[0], vtemp.z);
                     sub_number[1].transform.localPosition = new Vector3(vtemp1.x, pos_y[0], vtemp1.z);
                 }
-                start = int.Parse(str_money);
+                start = long.Parse(str_money);
             }
             else
             {
@@ -309,7 +309,7 @@ namespace View
             {
                 Debug.Log("JackpotViewScript: CloseHelp");
                 TweenAlpha.Begin(HelpBG.gameObject, 0.5f, 0);
-                is_open_help = !is_open_help;
+                is_open_help = false;
             }
         }
 
