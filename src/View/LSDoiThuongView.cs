@@ -220,8 +220,8 @@ namespace View
             {
                 Model.Helper.ClientHelper.UserInfo.CASH_SILVER = cashGold;
                 FooterViewScript.Instance.UpdateMoneyUser(Model.Helper.ClientHelper.UserInfo.CASH_GOLD, Model.Helper.ClientHelper.UserInfo.CASH_SILVER);
-                this.SendRequest_ListRecordByCate(this.currentTabURL);
             }
+            this.SendRequest_ListRecordByCate(this.currentTabURL);
             yield return null;
             onend.OnEnd(this);
         }
@@ -233,6 +233,7 @@ namespace View
             if (num == 0)
             {
                 ExchangeCate[] cateArray = (ExchangeCate[]) data["listCate"];
+                this.ListCate.Clear();
                 for (int i = 0; i < cateArray.Length; i++)
                 {
                     this.ListCate.Add(cateArray[i]);
@@ -341,6 +342,10 @@ namespace View
 
         private IEnumerator SendToMainThread_ListRecord(string msg, List<PRX_CashoutHistory_Response.ExItemHistory> ListRecord_Items_Client, OnIEnumeratorEnd onend)
         {
+            if (!string.IsNullOrEmpty(msg))
+            {
+                PopupViewScript.GetInstance().ShowAlertPopup(msg, null, "ok_default", -1, string.Empty, -1);
+            }
             this.BindingData_Tab(ListRecord_Items_Client);
             this.LoadingEffect.SetActive(false);
             yield return null;
