@@ -508,6 +508,10 @@ namespace View
 					else
 					{
 						lstObjItemGame.Add (null);
+						if (i == length - 1)
+						{
+							ClickListGame = true;
+						}
 					}
 				}
 				if (xocdiaIndex != -1)
@@ -603,8 +607,13 @@ namespace View
 		IEnumerator CallShowListGameChangeLanguage (GameProtocol.CMN.CMN3_Response.Game[] ListGames, OnIEnumeratorEnd end)
 		{
 			if (!isdestroyed) {
+				int j = 0;
 				for (int i = 0; i < GridListGame.transform.childCount; i++) {
-					GridListGame.transform.GetChild (i).GetComponentInChildren<UILabel> ().text = ListGames [i].GameName.ToUpper ();
+					while (j < ListGames.Length && !ListGames [j].IsShow) {
+						j++;
+					}
+					GridListGame.transform.GetChild (i).GetComponentInChildren<UILabel> ().text = ListGames [j].GameName.ToUpper ();
+					j++;
 				}
 				yield return null;
 				end.OnEnd (this);
@@ -1466,7 +1475,7 @@ namespace View
 					lstObj_Table.Add (obj_table);
 					UIEventListener.Get (obj_table).onClick += Click_Table_Much;
 					obj_table.transform.localScale = Vector3.zero;
-					TweenAlpha.Begin (prf_table_much.gameObject, 0.01f, 1f);
+					TweenAlpha.Begin (obj_table.gameObject, 0.01f, 1f);
 					Tween Tw01 = obj_table.transform.DOScale (Vector3.one, 0.3f);
 					Tw01.SetEase (Ease.OutBack);
 					yield return new WaitForSeconds (0.02f);
@@ -1583,7 +1592,7 @@ namespace View
 				bgHide.gameObject.SetActive (true);
 				DialogHelper.PopupEffect (bg_PopUp, Vector3.one, true, null);
 				string str = string.Format (msg, "[e6cb7a]" + _tableId + "[-]");
-				lbl_Content.text = msg;
+				lbl_Content.text = str;
 				yield return null;
 				end.OnEnd (this);
 			}
