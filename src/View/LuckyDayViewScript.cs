@@ -195,7 +195,7 @@ namespace View
             DialogHelper.FeatureEffect(Background, Vector3.zero);
 
             string UserName = ClientHelper.UserInfo.DISPLAY_NAME;
-            if (UserName.Length >= 10)
+            if (UserName.Length > 10)
             {
                 UserName = UserName.Substring(0, 10) + "...";
             }
@@ -300,6 +300,11 @@ namespace View
             else if (prizetype == PrizeType.LOST)
             {
                 prize.color = Color.red;
+            }
+            else
+            {
+                prize.color = Color.white;
+                prize_amount.color = Color.white;
             }
             yield return null;
             onend.OnEnd(this);
