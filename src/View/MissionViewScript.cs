@@ -180,8 +180,10 @@ namespace View
 			tween.delay = 0.05f * index;
 
 			UIButton button = go.GetComponentInChildren<UIButton> ();
-			UIEventListener.Get (button.gameObject).onClick += ItemClick;
-			list_item.Add (button.gameObject);
+			if (index >= list_item.Count) {
+				UIEventListener.Get (button.gameObject).onClick += ItemClick;
+				list_item.Add (button.gameObject);
+			}
 			if (button != null) { //Set Name Button
 
 				UILabel name = button.transform.GetChild(0).GetComponent<UILabel>();
