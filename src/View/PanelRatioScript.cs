@@ -190,6 +190,7 @@ namespace View
 		#region Set User Action Control Active
 		void SetUserActionControlActive()
 		{
+			UIEventListener.Get(BtnClose).onClick -= Close;
 			UIEventListener.Get(BtnClose).onClick += Close;
 			if(BtnBilling != null)
 			{
