@@ -574,7 +574,7 @@ namespace View
 					TopItems[i].SetMoney(MoneyHelper.FormatAbsoluteWithoutUnit(playerTop[i].CashSilver));
 					TopItems[i].transform.localScale = Vector3.zero;
 					int k = i;
-					if (i == (rowPerScreen - 1))
+					if (i == (rowPerScreen - 1) && i < (length - 1))
 					{
 						TopItems[k].transform.DOScale(Vector3.one, SCALE_DURATION).SetDelay(k * 0.05f).SetEase(Ease.OutBack).OnComplete(() =>
 						{
@@ -585,7 +585,14 @@ namespace View
 					{
 						TopItems[k].transform.DOScale(Vector3.one, SCALE_DURATION).SetDelay(k * 0.05f).SetEase(Ease.OutBack).OnComplete(() =>
 						{
-							ImageLoadHelperTLMN.Instance.LoadFromCacheOrDownload(UpdateAvatarHelper.linkPrefix + playerTop[k].Username, TopItems[k].Avatar, null, false, null);
+							if (length <= rowPerScreen)
+							{
+								StartLoadingImage(length, this.playerTop = playerTop, 0);
+							}
+							else
+							{
+								ImageLoadHelperTLMN.Instance.LoadFromCacheOrDownload(UpdateAvatarHelper.linkPrefix + playerTop[k].Username, TopItems[k].Avatar, null, false, null);
+							}
 							SetUserActionControlActive();
 							StartCoroutine(OpenClickProfile());
 						});
