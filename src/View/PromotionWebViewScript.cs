@@ -88,9 +88,8 @@ namespace View
 			int right = Mathf.RoundToInt(ContentBg.width * screen_ratio_w);
 			int height = Mathf.RoundToInt(ContentBg.height * screen_ratio_h);
 			NGUIDebug.Clear ();
-			gameObject.AddComponent<UniWebView>();
 			if (uniweb == null) {
-				uniweb = gameObject.GetComponent<UniWebView>();
+				uniweb = gameObject.AddComponent<UniWebView>();
 				uniweb.OnLoadComplete += OnCompleteLoading;
 			}
 			uniweb.insets = new UniWebViewEdgeInsets(top ,left, bottom, left);
@@ -132,7 +131,9 @@ namespace View
 				}
 			} else {
 				
-				Back_Click ();	
+				if (WebViewWidget.GetComponent<UIPanel>().alpha > 0) {
+					Back_Click ();
+				}
 			}
 		}
 	}
