@@ -100,6 +100,7 @@ namespace View
             isInbox = setInbox;
             UserName = username;
             UnityEngine.Debug.LogError("UserName: " + username);
+            lstUname.Clear();
             lstUname.Add(username);
             UnityEngine.Debug.LogError("lstUname: " + lstUname.Count);
             Displayname = displayname;
@@ -432,6 +433,10 @@ namespace View
                 {
                     end.OnEnd(this);
                 }
+            }
+            else if (!isdestroyed)
+            {
+                isCreatItem = true;
             }
 
         }
