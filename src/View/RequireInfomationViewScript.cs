@@ -258,7 +258,7 @@ namespace View
 		IEnumerator ShowExceptionThread(string msg, float time)
 		{
 			while (is_show_exception) {
-				yield break;		
+				yield return null;		
 			}
 			Debug.Log ("TAT LOADING");
 			LoadingSprite.SetActive (false);
