@@ -546,7 +546,8 @@ namespace View
                             break;
                         case 3:
                             SettingHelper.Sound.ENABLE = option;
-                            SettingHelper.Sound.ENABLE_BGSOUND = option;
+                            SettingHelper.Sound.ENABLE_BGSOUND = option &&
+                                ListPopup[2].transform.FindChild("BtnSwitch").GetComponent<UISprite>().spriteName == "on";
                             break;
                         case 4:
                             SettingHelper.Instance.INVITE_PLAY = option;
