@@ -72,7 +72,7 @@ namespace View
         private System.Collections.IEnumerator ToInGameIE()
         {
             yield return null;
-            string game = PlayerPrefs.GetString("GameId");
+            string game = (string)DataDispatchHelper.GetData("GameId");
             if (!this.isdestroyed)
             {
                 DataDispatchHelper.SetData("jtype", DataDispatchHelper.JTYPE_TABLE.TYPE_INVITE);
