@@ -73,7 +73,10 @@ namespace View
                 return;
             }
             OnIEnumeratorEnd ie = new OnIEnumeratorEnd();
-            listResult.Clear();
+            if ((int)param["index"] == 0)
+            {
+                listResult.Clear();
+            }
             IEnumeratorS e = new IEnumeratorS(ShowHistoryItemThread(param, ie), ie);
             RunViewScript(e, false);
             ViewStatistical();
