@@ -30,7 +30,7 @@ namespace Controller
 
         private void EVN1Handler(Dictionary<byte, object> data)
         {
-            while (!this.can_handle)
+            for (int i = 0; i <= 300000 && !this.can_handle; i++)
             {
             }
             this.View.OnUpdateUI("ClearEvent", null);
