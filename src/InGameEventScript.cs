@@ -317,9 +317,10 @@ public class InGameEventScript : ViewScript
     private void GME21Updater(Dictionary<string, object> param)
     {
         OnIEnumeratorEnd end = new OnIEnumeratorEnd();
-        ienu = GME21UpdaterIE(param, end);
+        IEnumerator localIenu = GME21UpdaterIE(param, end);
+        ienu = localIenu;
 
-        IEnumeratorS sruniene = new IEnumeratorS(ienu, end);
+        IEnumeratorS sruniene = new IEnumeratorS(localIenu, end);
 
         RunViewScript(sruniene, false);
     }
