@@ -297,7 +297,10 @@ namespace Controller
             {
                 for (int i = 0; i < numUser; i++)
                 {
-                    strUname.Add(CurPlayer[i].Username);
+                    if (!strUname.Contains(CurPlayer[i].Username))
+                    {
+                        strUname.Add(CurPlayer[i].Username);
+                    }
                 }
             }
             Dictionary<string, object> d = new Dictionary<string, object>();
@@ -412,7 +415,7 @@ namespace Controller
         private void GME7HanderResponse(string coderun, Dictionary<byte, object> data)
         {
             Utilities.Logger.Log(TAG, "Response GME3HanderResponse");
-            GME3_Response response = new GME3_Response(data);
+            GME7_Response response = new GME7_Response(data);
             if (response.ErrorCode != 0)
             {
                 return;
