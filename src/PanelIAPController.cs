@@ -477,7 +477,7 @@ public class PanelIAPController : UIController
 		}
 		else
 		{
-			DataListener listener = new DataListener(PAY2GetCardChargingListHandleResponse);
+			DataListener listener = new DataListener((coderun, data) => PAY2GetCardChargingListHandleResponse(providerID, coderun, data));
 			PAY2_Request request = new PAY2_Request();
 			
 			request.Id = providerID;
@@ -657,7 +657,7 @@ public class PanelIAPController : UIController
 	}
 
 
-	void PAY2GetCardChargingListHandleResponse(string coderun, Dictionary<byte, object> data)
+	void PAY2GetCardChargingListHandleResponse(string providerID, string coderun, Dictionary<byte, object> data)
 	{
 		if (!isOpening)
 			return;
@@ -669,8 +669,11 @@ public class PanelIAPController : UIController
 			return;
 		}
 
-		providerCardsChargingResponse[curProvider] = payResponse;
-		PAY2GetCardChargingListHandle(payResponse);
+		providerCardsChargingResponse[providerID] = payResponse;
+		if (providerID == curProvider)
+		{
+			PAY2GetCardChargingListHandle(payResponse);
+		}
 	}
 
 	void PAY2GetCardChargingListHandle(PAY2_Response pay2CardsChargingResponse)
