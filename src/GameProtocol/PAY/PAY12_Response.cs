@@ -88,8 +88,9 @@ namespace GameProtocol.PAY
                 sb.Append("CashGold: \"" + CashGold).Append("\", ");
                 sb.Append("CashSilver: \"" + CashSilver).Append("\", ");
                 sb.Append("IsNew: " + IsNew).Append(", ");
-                sb.Append("Bonus: \"" + Bonus + "\"}");
-				sb.Append("Type: \"" + Type + "\"}");
+                sb.Append("Bonus: \"" + Bonus + "\", ");
+				sb.Append("Type: \"" + Type + "\", ");
+                sb.Append("BonusType: \"" + BonusType + "\"}");
                 return sb.ToString();
             }
         }
