@@ -226,7 +226,7 @@ namespace GameProtocol.PKR
                 // Builds display text only and is not used by Serialize or Deserialize.
                 StringBuilder buffer = new StringBuilder("{");
                 buffer.Append("\"uname\": \"").Append(this.Username + "\", ");
-                buffer.Append("\"CashBet\": [");
+                buffer.Append("\"handcard\": [");
                 // Each card is appended with a trailing ", ", so the separator after the last card
                 // has to be trimmed afterwards.
                 foreach (int id in this.HandCards)
@@ -240,7 +240,7 @@ namespace GameProtocol.PKR
                 {
                     buffer.Remove(buffer.Length - 2, 2);
                 }
-                buffer.Append("]");
+                buffer.Append("], ");
                 buffer.Append("\"CashBet\": ").Append(this.CashBet + ", ");
                 buffer.Append("\"CashIn\": ").Append(this.CashIn + ", ");
                 buffer.Append("\"CardRank\": \"").Append(this.CardRank + "\", ");
