@@ -114,7 +114,7 @@ namespace View
             base.Update();
 
             long currentTime = stopwatch.ElapsedMilliseconds;
-            if(hasPressed && currentTime - pressTime >= 400){
+            if(hasPressed && currentTime - pressTime >= 400 && isCreateItem){
                 SearchWhenOnchange();
                 pressTime = currentTime;
                 hasPressed = false;

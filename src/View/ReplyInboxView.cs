@@ -82,7 +82,7 @@ namespace View
 
             // ====== update search when onchange ==========
             long timeNow = stopwatch.ElapsedMilliseconds;
-            if (hasPressed && (timeNow - pressTime) >= 400)
+            if (hasPressed && (timeNow - pressTime) >= 400 && isCreatItem)
             {
                 SearchWhenOnchange();
                 pressTime = timeNow;
