@@ -661,8 +661,8 @@ namespace View
                 BtnHistory = btnObj.GetComponent<IAPTabItemScript>();
 
                 BtnHistory.SetLbl(LangHelper.GetText("lobby_iap_history"));
+                UIEventListener.Get(BtnHistory.gameObject).onClick += ChangeToHistoryTab;
             }
-            UIEventListener.Get(BtnHistory.gameObject).onClick += ChangeToHistoryTab;
             BtnHistory.ShowSecondSeperator(false);
             BtnHistory.IsLast = true;
             if (payCates.Length == 2)
