@@ -42,7 +42,7 @@ namespace View
         public UnityEngine.Object NumberLabelPrefab;
         public UnityEngine.Object PrefabGoldCoin;
 
-        private bool is_spinning = false, is_open = false;
+        private bool is_spinning = false, is_open = false, is_bgsound_before_open = true;
 
         public float rotate_time = 4;
 
@@ -176,12 +176,16 @@ namespace View
                     LuckyDayContainer.GetComponent<BoxCollider>().enabled = false;
                 }
             });
-            SettingHelper.Sound.ENABLE_BGSOUND = SettingHelper.Sound.ENABLE;
+            SettingHelper.Sound.ENABLE_BGSOUND = SettingHelper.Sound.ENABLE && is_bgsound_before_open;
             is_open = false;
         }
 
         public void OpenLuckyDay()
         {
+            if (!is_open)
+            {
+                is_bgsound_before_open = SettingHelper.Sound.ENABLE_BGSOUND;
+            }
             SettingHelper.Sound.ENABLE_BGSOUND = false;
             if (FooterViewScript.Instance != null)
             {
