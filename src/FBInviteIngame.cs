@@ -109,7 +109,11 @@ public class FBInviteIngame  {
     private void APIFBGetFriendListCallback(FBResult result)
     {
         JSONNode jsonValues = JSONNode.Parse(result.Text);
-        JSONArray arrData = (JSONArray)jsonValues["data"];
+        JSONArray arrData = jsonValues == null ? null : jsonValues["data"] as JSONArray;
+        if (arrData == null)
+        {
+            return;
+        }
         FBUsers = new List<FBUser>();
         for (int i = 0; i < arrData.Count; i++) {
             JSONNode dataPerItem = arrData[i];
@@ -318,7 +322,7 @@ public class FBInviteIngame  {
                 JSONNode jsonObj = JSON.Parse(result.Text);
                 if (!string.IsNullOrEmpty(result.Error) || (jsonObj["error_code"] != null && jsonObj["error_message"] != null))
                 {
-                    HandleCallbackInvite(result.Error, false);
+                    HandleCallbackInvite(string.IsNullOrEmpty(result.Error) ? (string)jsonObj["error_message"] : result.Error, false);
                     return;
                 }
                 if (jsonObj["cancelled"] == null)
