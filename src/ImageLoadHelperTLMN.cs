@@ -146,6 +146,7 @@ public class ImageLoadHelperTLMN : MonoBehaviour
         {
             AsyncCallback(www);
         }
+        www.Dispose();
     }
 
     /// <summary>
