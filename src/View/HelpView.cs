@@ -125,7 +125,7 @@ namespace View{
 					
 					for(int i = 0; i < conversation.Length; i++){
 
-						textPut +="\n" + "[f4d08a]" + username + ":[-] " + conversation[i].Content;
+						textPut +="\n" + "[f4d08a]" + (conversation[i].Username == UserInfo.UNAME ? username : conversation[i].Username) + ":[-] " + conversation[i].Content;
 
 					}
 				}
