@@ -107,6 +107,13 @@ namespace Game.Tests
             Assert.Contains("Child2", Show("ListItems_0"));
             Assert.DoesNotContain("Child2", Show("ListItems_1"));
 
+            // Taken on another device meanwhile: the server refuses, and the list takes the click again.
+            DateTime last = me.SevenDayLast;
+            me.SevenDayLast = DateTime.Today;
+            World.Run("click ListItems_0");
+            Assert.True(Shows("PopupPrefab(Clone)/Content", "Today's reward has already been taken"));
+            World.Run("click PopupPrefab(Clone)/OKButton");
+            me.SevenDayLast = last;
             World.Run("click ListItems_0");
             Assert.True(Shows("PopupSevenDay/ContentLabel", "\"Ngày 1: bạn nhận được\""));
             Assert.Contains("\"2K\"", Show("PopupSevenDay/CoinAmountLabel"));

@@ -343,6 +343,12 @@ namespace Game.Tests
             World.Run("type RequireInfomationViewScript/Infomation A");
             Assert.True(Retry("click RequireInfomationViewScript/OKButton",
                 () => Show("RequireInfomationViewScript/ExceptionLabel").Contains("Tên hiển thị phải từ 2 đến 20 ký tự.")));
+            // The server refuses what it trims to one letter; the question then takes another name.
+            int sent = Count("ACC1");
+            World.Run("type RequireInfomationViewScript/Infomation  A");
+            World.Run("click RequireInfomationViewScript/OKButton");
+            Assert.True(World.RunUntil(() => Count("ACC1") > sent));
+            World.Player.RunFor(1);
             World.Run("type RequireInfomationViewScript/Infomation Bảy Đào");
             World.Run("click RequireInfomationViewScript/OKButton");
             Assert.True(Shows("FooterViewScript/lbl_UserName", "Bảy Đào"));
@@ -438,6 +444,10 @@ namespace Game.Tests
                     Assert.Equal("off", SettingView.Instance.ListPopup[i].transform.FindChild("BtnSwitch").GetComponent<UISprite>().spriteName);
                 }
                 Assert.Equal("on", SettingView.Instance.ListPopup[0].transform.FindChild("BtnSwitch").GetComponent<UISprite>().spriteName);
+                // The sound back on leaves the music as its own switch shows it: off.
+                World.Run("click SettingView/ListPopup_3/BtnSwitch");
+                Assert.True(SettingHelper.Sound.ENABLE);
+                Assert.False(SettingHelper.Sound.ENABLE_BGSOUND);
             }
             finally
             {

@@ -202,6 +202,11 @@ namespace Game.Tests
             using (Device bao = new Device("e3bao"))
             {
                 Login("e3user", "Ed");
+                // A mail begun to Bao and closed unsent goes to no one.
+                World.Run("call ProfileViewScript.OpenProfile e3bao");
+                Assert.True(Shows("ProfileViewScript/lbl_UserName", "e3bao"));
+                World.Run("call ProfileViewScript.Click_SendMail");
+                World.Run("call ReplyInboxView.CloseReply");
                 World.Run("call ProfileViewScript.OpenProfile e3ann");
                 Assert.True(Shows("ProfileViewScript/lbl_UserName", "e3ann"));
                 World.Run("call ProfileViewScript.Click_SendMail");

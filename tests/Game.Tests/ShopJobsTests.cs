@@ -188,6 +188,11 @@ namespace Game.Tests
             Assert.True(Shows("FooterViewScript/lbl_Money_Silver", "\"380K\""));
 
             Assert.Equal(1, World.Server.Deliver("f7user"));
+            // The card came while the list was open: its cancel is refused and the list then shows the card.
+            World.Run("click " + Records + "/LSDoiThuong-Record(Clone)#2/CancelBtn");
+            Popup("Bạn có chắc muốn hủy yêu cầu đổi thưởng này?");
+            Popup("This request can no longer be cancelled");
+            Assert.True(Shows(Records + "/LSDoiThuong-Record(Clone)#2", "CashInBtn"));
             World.Run("click btnExit");
             OpenPrizeMenu("btnHistory");
             Assert.True(Shows(Records + "/LSDoiThuong-Record(Clone)#2", "CashInBtn"));

@@ -268,6 +268,30 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ASeatTheServerRefusesLeavesTheUserBettingAsAViewer()
+        {
+            Phases();
+            using (Rival rival = new Rival("tablesrr"))
+            {
+                rival.Join("1001", 1);
+                EnterTable("tablesr", "1001");
+                lock (World.Server.Lock)
+                {
+                    AccountOf("tablesr").Silver = 1500;
+                }
+                World.Run("click ListPlayer_4");
+                Assert.True(Shows("PopupPrefab(Clone)/Content", "You need 2000 to sit at this table"));
+                World.Run("click PopupPrefab(Clone)/OKButton");
+                AwaitState("1001", XodTable.Betting);
+                int bets = Count("XOD2");
+                World.Run("click XocDiaButtonViewScript/BettingLevel_0");
+                World.Run("click Slots_0");
+                Assert.True(World.RunUntil(() => Count("XOD2") > bets));
+                LeaveTable();
+            }
+        }
+
+        [Fact]
         public void C3_StandingUpFreesTheSeatAndTellsTheOthers()
         {
             Phases(free: 60);
