@@ -22,23 +22,23 @@ namespace GameProtocol.PRX
         #endregion
         #region Properties
 
-        [DataMember(Code = (byte)(10), IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.Path, IsOptional = false)]
         public string Path { get; set; }
 
-        [DataMember(Code = (byte)(14), IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.Function, IsOptional = false)]
         public string Function { get; set; }
 
         /// <summary>
         /// Key 13 holds a string array here, while the other messages send a single string under
         /// the same key, so code reading this message must expect an array.
         /// </summary>
-        [DataMember(Code = (byte)(13), IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.Username, IsOptional = false)]
         public string[] Username { get; set; }
 
-        [DataMember(Code = (byte)(44), IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.Title, IsOptional = false)]
         public string Title { get; set; }
 
-        [DataMember(Code = (byte)(45), IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.Content, IsOptional = false)]
         public string Content { get; set; }
 
 

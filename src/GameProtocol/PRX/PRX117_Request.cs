@@ -26,13 +26,13 @@ namespace GameProtocol.PRX
         #region Properties
 
 
-        [DataMember(Code = (byte)(14), IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.Function, IsOptional = false)]
         public string Function { get; set; }
 
-        [DataMember(Code = (byte)(13), IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.Username, IsOptional = false)]
         public string Username { get; set; }
 
-        [DataMember(Code = (byte)(15), IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.CId, IsOptional = false)]
         public string CId { get; set; }
         #endregion
     }

@@ -23,10 +23,10 @@ namespace GameProtocol.PRX
         #endregion
         #region Properties
 
-        [DataMember(Code = (byte)(10), IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.Path, IsOptional = false)]
         public string Path { get; set; }
 
-        [DataMember(Code = (byte)(13), IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.Username, IsOptional = false)]
         public string Username { get; set; }
         #endregion
     }

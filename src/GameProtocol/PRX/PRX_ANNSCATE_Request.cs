@@ -26,10 +26,10 @@ namespace GameProtocol.PRX
         /// Key 10 holds the path in every message here, so changing it means changing the side that
         /// reads these requests too.
         /// </summary>
-        [DataMember(Code = (byte)(10), IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.Path, IsOptional = false)]
         public string Path { get; set; }
 
-        [DataMember(Code = (byte)(14), IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.Function, IsOptional = false)]
         public string Function { get; set; }
         #endregion
 

@@ -22,16 +22,16 @@ namespace GameProtocol.PRX
         #endregion
         #region Properties
 
-        [DataMember(Code = (byte)(10), IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.Path, IsOptional = false)]
         public string Path { get; set; }
 
-        [DataMember(Code = (byte)(14), IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.Function, IsOptional = false)]
         public string Function { get; set; }
 
-        [DataMember(Code = (byte)(13), IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.Username, IsOptional = false)]
         public string Username { get; set; }
 
-        [DataMember(Code = (byte)(15), IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.CId, IsOptional = false)]
         public string CId { get; set; }
 
         /// <summary>
@@ -39,7 +39,7 @@ namespace GameProtocol.PRX
         /// distinct from the other keys in this message, or two values would land on the same
         /// entry.
         /// </summary>
-        [DataMember(Code = (byte)(46), IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.NumGet, IsOptional = false)]
         public int NumGet { get; set; }
 
         #endregion

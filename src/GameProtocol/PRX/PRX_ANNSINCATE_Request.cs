@@ -22,26 +22,26 @@ namespace GameProtocol.PRX
         #endregion
         #region Properties
 
-        [DataMember(Code = (byte)(10), IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.Path, IsOptional = false)]
         public string Path { get; set; }
 
-        [DataMember(Code = (byte)(14), IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.Function, IsOptional = false)]
         public string Function { get; set; }
 
-        [DataMember(Code = (byte)(13), IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.Username, IsOptional = false)]
         public string Username { get; set; }
 
-        [DataMember(Code = (byte)(15), IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.CId, IsOptional = false)]
         public string CId { get; set; }
 
         /// <summary>
         /// Both integers default to 0, so a request built without assigning them holds Number 0 and
         /// Start 0 rather than leaving them empty.
         /// </summary>
-        [DataMember(Code = (byte)(16), IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.Number, IsOptional = false)]
         public int Number { get; set; }
 
-        [DataMember(Code = (byte)(17), IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.Start, IsOptional = false)]
         public int Start { get; set; }
         #endregion
     }

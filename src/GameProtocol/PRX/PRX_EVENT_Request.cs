@@ -25,7 +25,7 @@ namespace GameProtocol.PRX
         /// IsOptional is false, which marks the path as required when the request's parameters are
         /// checked.
         /// </summary>
-        [DataMember(Code = (byte)(10), IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.Path, IsOptional = false)]
         public string Path { get; set; }
         #endregion
     }

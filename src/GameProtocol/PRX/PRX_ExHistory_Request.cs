@@ -23,7 +23,7 @@ namespace GameProtocol.PRX
         #endregion
         #region Properties
 
-        [DataMember(Code = (byte)(10), IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.Path, IsOptional = false)]
         public string Path { get; set; }
         #endregion
     }

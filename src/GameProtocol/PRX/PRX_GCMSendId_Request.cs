@@ -22,23 +22,23 @@ namespace GameProtocol.PRX
         #endregion
         #region Properties
 
-        [DataMember(Code = (byte)(10), IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.Path, IsOptional = false)]
         public string Path { get; set; }
 
-        [DataMember(Code = (byte)(13), IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.Username, IsOptional = false)]
         public string Username { get; set; }
 
         [DataMember(Code = (byte)(41), IsOptional = false)]
         public string GCMRegId { get; set; }
 
-        [DataMember(Code = (byte)(42), IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.OS, IsOptional = false)]
         public string OS { get; set; }
 
         /// <summary>
         /// APIVersion is an int, so it reads 0 until set; keys 41 to 43 appear only in this message
         /// among those here.
         /// </summary>
-        [DataMember(Code = (byte)(43), IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.APIVersion, IsOptional = false)]
         public int APIVersion { get; set; }
         #endregion
     }

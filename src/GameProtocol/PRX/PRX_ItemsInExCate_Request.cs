@@ -26,7 +26,7 @@ namespace GameProtocol.PRX
         /// Path is the only member and starts null; since it is required, the request is incomplete
         /// until it is set.
         /// </summary>
-        [DataMember(Code = (byte)(10), IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.Path, IsOptional = false)]
         public string Path { get; set; }
         #endregion
     }

@@ -15,7 +15,7 @@ namespace GameProtocol.PRX
             CodeRun = "PRX102";
         }
 
-        [DataMember(Code = (byte)10, IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.Path, IsOptional = false)]
         public string Path {get; set;}
 
         [DataMember(Code = (byte)36, IsOptional = false)]
