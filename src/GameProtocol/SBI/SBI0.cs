@@ -20,7 +20,7 @@ namespace GameProtocol.SBI
             CodeRun = "SBI0";
         }
 
-        [DataMember(Code = (byte)10, IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.GameId, IsOptional = false)]
         public string GameId {get; set;}
     }
 	public class BlindLevel
@@ -155,19 +155,19 @@ namespace GameProtocol.SBI
 			CodeRun = "SBI13";
 		}
 
-        [DataMember(Code = (byte)26, IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.Username, IsOptional = false)]
         public string Username {get; set;}
 
-        [DataMember(Code = (byte)64, IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.Tip, IsOptional = false)]
         public long Tip {get; set;}
 
-        [DataMember(Code = (byte)59, IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.Cashin, IsOptional = false)]
         public long CashIn {get; set;}
 
-        [DataMember(Code = (byte)56, IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.CashGold, IsOptional = false)]
         public long CashGold {get; set;}
 
-        [DataMember(Code = (byte)57, IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.CashSilver, IsOptional = false)]
         public long CashSilver {get; set;}
 
     }
@@ -178,16 +178,16 @@ namespace GameProtocol.SBI
             CodeRun = "SBI13";
         }
 
-        [DataMember(Code = (byte)64, IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.Tip, IsOptional = false)]
         public long Tip {get; set;}
 
-        [DataMember(Code = (byte)59, IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.Cashin, IsOptional = false)]
         public long CashIn {get; set;}
 
-        [DataMember(Code = (byte)56, IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.CashGold, IsOptional = false)]
         public long CashGold {get; set;}
 
-        [DataMember(Code = (byte)57, IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.CashSilver, IsOptional = false)]
         public long CashSilver {get; set;}
 
 
@@ -254,13 +254,13 @@ namespace GameProtocol.SBI
             CodeRun = "SBI1";
         }
 
-        [DataMember(Code = (byte)16, IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.Level, IsOptional = false)]
         public int Level {get; set;}
 
-        [DataMember(Code = (byte)12, IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.Tables, IsOptional = false)]
         public Table[] Tables {get; set;}
 
-        [DataMember(Code = (byte)46, IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.LevelType, IsOptional = false)]
         public int LevelType {get; set;}
 
 		public SBI1_Response(Dictionary<byte, object> data) : base(data) {
@@ -274,7 +274,7 @@ namespace GameProtocol.SBI
             CodeRun = "SBI20";
         }
 
-        [DataMember(Code = (byte)63, IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.Url, IsOptional = false)]
         public string Url {get; set;}
 
 		public SBI20_Response(Dictionary<byte, object> data) : base(data) {
@@ -302,25 +302,25 @@ namespace GameProtocol.SBI
 			CodeRun = "SBI2";
 		}
 
-        [DataMember(Code = (byte)11, IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.TableId, IsOptional = false)]
         public string TableId {get; set;}
 
-        [DataMember(Code = (byte)26, IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.Username, IsOptional = false)]
         public string Username {get; set;}
 
-        [DataMember(Code = (byte)23, IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.PlayerState, IsOptional = false)]
         public int PlayerState {get; set;}
 
-        [DataMember(Code = (byte)27, IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.IsMaster, IsOptional = false)]
         public bool IsMaster {get; set;}
 
-        [DataMember(Code = (byte)25, IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.Position, IsOptional = false)]
         public int Position {get; set;}
 
-        [DataMember(Code = (byte)24, IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.Cash, IsOptional = false)]
         public long Cash {get; set;}
 
-        [DataMember(Code = (byte)61, IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.DisplayName, IsOptional = false)]
         public string DisplayName {get; set;}
 
     }
@@ -378,22 +378,22 @@ namespace GameProtocol.SBI
 			CodeRun = "SBI2";
 		}
 
-        [DataMember(Code = (byte)15, IsOptional = true)]
+        [DataMember(Code = (byte)ParameterCode.Blind, IsOptional = true)]
         public long Blind {get; set;}
 
         [DataMember(Code = (byte)47, IsOptional = true)]
         public long SmallBlind {get; set;}
 
-        [DataMember(Code = (byte)48, IsOptional = true)]
+        [DataMember(Code = (byte)ParameterCode.MinCashin, IsOptional = true)]
         public long MinCashin {get; set;}
 
-        [DataMember(Code = (byte)49, IsOptional = true)]
+        [DataMember(Code = (byte)ParameterCode.MaxCashin, IsOptional = true)]
         public long MaxCashin {get; set;}
 
-        [DataMember(Code = (byte)31, IsOptional = true)]
+        [DataMember(Code = (byte)ParameterCode.Times, IsOptional = true)]
         public Time Times {get; set;}
 
-        [DataMember(Code = (byte)43, IsOptional = true)]
+        [DataMember(Code = (byte)ParameterCode.SlotCount, IsOptional = true)]
         public int SlotCount {get; set;}
 
     }
@@ -408,10 +408,10 @@ namespace GameProtocol.SBI
 			CodeRun = "SBI3";
 		}
 
-        [DataMember(Code = (byte)26, IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.Username, IsOptional = false)]
         public string Username {get; set;}
 
-        [DataMember(Code = (byte)32, IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.Ready, IsOptional = false)]
         public int Ready {get; set;}
 
     }
@@ -425,7 +425,7 @@ namespace GameProtocol.SBI
 			CodeRun = "SBI3";
 		}
 
-        [DataMember(Code = (byte)32, IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.Ready, IsOptional = false)]
         public int Ready {get; set;}
 
     }
@@ -439,13 +439,13 @@ namespace GameProtocol.SBI
 			CodeRun = "SBI4";
 		}
 
-        [DataMember(Code = (byte)34, IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.Cards, IsOptional = false)]
         public int[] Cards {get; set;}
 
-        [DataMember(Code = (byte)30, IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.Players, IsOptional = false)]
         public string[] Players {get; set;}
 
-        [DataMember(Code = (byte)18, IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.Current_Player, IsOptional = false)]
         public string Current_Player {get; set;}
 
     }
@@ -461,13 +461,13 @@ namespace GameProtocol.SBI
             CodeRun = "SBI5";
         }
 
-        [DataMember(Code = (byte)10, IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.GameId, IsOptional = false)]
         public string GameId {get; set;}
 
-        [DataMember(Code = (byte)11, IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.TableId, IsOptional = false)]
         public string TableId {get; set;}
 
-        [DataMember(Code = (byte)25, IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.Position, IsOptional = false)]
         public int Position {get; set;}
 
         [DataMember(Code = (byte)13, IsOptional = false)]
@@ -577,16 +577,16 @@ namespace GameProtocol.SBI
 			CodeRun = "SBI5";
 		}
 
-        [DataMember(Code = (byte)14, IsOptional = true)]
+        [DataMember(Code = (byte)ParameterCode.State, IsOptional = true)]
         public int State {get; set;}
 
         [DataMember(Code = (byte)33, IsOptional = true)]
         public bool IsLock {get; set;}
 
-        [DataMember(Code = (byte)17, IsOptional = true)]
+        [DataMember(Code = (byte)ParameterCode.User, IsOptional = true)]
         public User User {get; set;}
 
-        [DataMember(Code = (byte)30, IsOptional = true)]
+        [DataMember(Code = (byte)ParameterCode.Players, IsOptional = true)]
         public Player[] Players {get; set;}
 
         [DataMember(Code = (byte)18, IsOptional = true)]
@@ -595,16 +595,16 @@ namespace GameProtocol.SBI
         [DataMember(Code = (byte)19, IsOptional = true)]
         public int CurrentAction {get; set;}
 
-        [DataMember(Code = (byte)20, IsOptional = true)]
+        [DataMember(Code = (byte)ParameterCode.TimeRemain, IsOptional = true)]
         public int TimeRemain {get; set;}
 
         [DataMember(Code = (byte)21, IsOptional = true)]
         public int[] DropCards {get; set;}
 
-        [DataMember(Code = (byte)41, IsOptional = true)]
+        [DataMember(Code = (byte)ParameterCode.Jackpot, IsOptional = true)]
         public bool Jackpot {get; set;}
 
-        [DataMember(Code = (byte)42, IsOptional = true)]
+        [DataMember(Code = (byte)ParameterCode.TotalPot, IsOptional = true)]
         public long TotalPot {get; set;}
 
     }
@@ -619,31 +619,31 @@ namespace GameProtocol.SBI
 			CodeRun = "SBI6";
 		}
 
-        [DataMember(Code = (byte)11, IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.TableId, IsOptional = false)]
         public string TableId {get; set;}
 
-        [DataMember(Code = (byte)26, IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.Username, IsOptional = false)]
         public string Username {get; set;}
 
-        [DataMember(Code = (byte)52, IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.Dealer, IsOptional = false)]
         public string Dealer {get; set;}
 
-        [DataMember(Code = (byte)36, IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.NextPlayer, IsOptional = false)]
         public string NextPlayer {get; set;}
 
-        [DataMember(Code = (byte)54, IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.EndRound, IsOptional = false)]
         public bool EndRound {get; set;}
 
-        [DataMember(Code = (byte)28, IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.Reason, IsOptional = false)]
         public int Reason {get; set;}
 
-        [DataMember(Code = (byte)29, IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.Msg, IsOptional = false)]
         public string Msg {get; set;}
 
-        [DataMember(Code = (byte)56, IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.CashGold, IsOptional = false)]
         public long CashGold {get; set;}
 
-        [DataMember(Code = (byte)57, IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.CashSilver, IsOptional = false)]
         public long CashSilver {get; set;}
 
     }

@@ -24,19 +24,19 @@ namespace GameProtocol.SBI
 			this.CodeRun = "SBI2";
 		}
 		
-		[DataMember(Code = 60, IsOptional = false)]
+		[DataMember(Code = (byte)ParameterCode.CashType, IsOptional = false)]
 		public int CashType {get;set;}
 		
-		[DataMember(Code = 31, IsOptional = true)]
+		[DataMember(Code = (byte)ParameterCode.Times, IsOptional = true)]
 		public Time Times {get;set;}
 		
-		[DataMember(Code = 15, IsOptional = true)]
+		[DataMember(Code = (byte)ParameterCode.Blind, IsOptional = true)]
 		public long Blind {get;set;}
 		
-		[DataMember(Code = 43, IsOptional = true)]
+		[DataMember(Code = (byte)ParameterCode.SlotCount, IsOptional = true)]
 		public int SlotCount {get;set;}
 		
-		[DataMember(Code = 45, IsOptional = true)]
+		[DataMember(Code = (byte)ParameterCode.ShowPlayCard, IsOptional = true)]
 		public bool ShowPlayCard {get;set;}
 
 

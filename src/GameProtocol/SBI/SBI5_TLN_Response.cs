@@ -26,7 +26,7 @@ namespace GameProtocol.SBI
 			this.CodeRun = "SBI5";
 		}
 		
-		[DataMember(Code = 14, IsOptional = true)]
+		[DataMember(Code = (byte)ParameterCode.State, IsOptional = true)]
 		public int State {get;set;}
 		
 		[DataMember(Code = 33, IsOptional = true)]
@@ -35,7 +35,7 @@ namespace GameProtocol.SBI
 		[DataMember(Code = 17, IsOptional = true)]
 		public User UserObj {get;set;}
 		
-		[DataMember(Code = 30, IsOptional = true)]
+		[DataMember(Code = (byte)ParameterCode.Players, IsOptional = true)]
 		public Player[] Players {get;set;}
 		
 		[DataMember(Code = 18, IsOptional = true)]
@@ -44,16 +44,16 @@ namespace GameProtocol.SBI
 		[DataMember(Code = 19, IsOptional = true)]
 		public int CurrentAction {get;set;}
 		
-		[DataMember(Code = 20, IsOptional = true)]
+		[DataMember(Code = (byte)ParameterCode.TimeRemain, IsOptional = true)]
 		public int TimeRemain {get;set;}
 		
 		[DataMember(Code = 21, IsOptional = true)]
 		public int[] DropCards {get;set;}
 		
-		[DataMember(Code = 41, IsOptional = true)]
+		[DataMember(Code = (byte)ParameterCode.Jackpot, IsOptional = true)]
 		public bool Jackpot {get;set;}
 		
-		[DataMember(Code = 42, IsOptional = true)]
+		[DataMember(Code = (byte)ParameterCode.TotalPot, IsOptional = true)]
 		public long TotalPot {get;set;}
 
 

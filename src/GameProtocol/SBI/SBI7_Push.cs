@@ -29,31 +29,31 @@ namespace GameProtocol.SBI
 
 
 		
-		[DataMember(Code = 11, IsOptional = false)]
+		[DataMember(Code = (byte)ParameterCode.TableId, IsOptional = false)]
 		public string TableId {get;set;}
 		
-		[DataMember(Code = 26, IsOptional = false)]
+		[DataMember(Code = (byte)ParameterCode.Username, IsOptional = false)]
 		public string Username {get;set;}
 		
-		[DataMember(Code = 52, IsOptional = false)]
+		[DataMember(Code = (byte)ParameterCode.Dealer, IsOptional = false)]
 		public string Dealer {get;set;}
 		
-		[DataMember(Code = 36, IsOptional = false)]
+		[DataMember(Code = (byte)ParameterCode.NextPlayer, IsOptional = false)]
 		public string NextPlayer {get;set;}
 		
-		[DataMember(Code = 54, IsOptional = false)]
+		[DataMember(Code = (byte)ParameterCode.EndRound, IsOptional = false)]
 		public bool EndRound {get;set;}
 		
-		[DataMember(Code = 28, IsOptional = false)]
+		[DataMember(Code = (byte)ParameterCode.Reason, IsOptional = false)]
 		public int Reason {get;set;}
 		
-		[DataMember(Code = 29, IsOptional = false)]
+		[DataMember(Code = (byte)ParameterCode.Msg, IsOptional = false)]
 		public string Msg {get;set;}
 		
-		[DataMember(Code = 56, IsOptional = false)]
+		[DataMember(Code = (byte)ParameterCode.CashGold, IsOptional = false)]
 		public long CashGold {get;set;}
 		
-		[DataMember(Code = 57, IsOptional = false)]
+		[DataMember(Code = (byte)ParameterCode.CashSilver, IsOptional = false)]
 		public long CashSilver {get;set;}
 
 	}

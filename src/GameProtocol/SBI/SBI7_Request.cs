@@ -23,7 +23,7 @@ namespace GameProtocol.SBI
         }
 
         //table id
-        [DataMember(Code = (byte)11, IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.TableId, IsOptional = false)]
         public string TableId { get; set; }
     }
 }

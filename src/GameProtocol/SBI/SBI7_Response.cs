@@ -23,23 +23,23 @@ namespace GameProtocol.SBI
 		}
 
 		
-		[DataMember(Code = 11, IsOptional = false)]
+		[DataMember(Code = (byte)ParameterCode.TableId, IsOptional = false)]
 		public string TableId {get;set;}
 		
-		[DataMember(Code = 26, IsOptional = false)]
+		[DataMember(Code = (byte)ParameterCode.Username, IsOptional = false)]
 		public string Username {get;set;}
 		
-		[DataMember(Code = 28, IsOptional = false)]
+		[DataMember(Code = (byte)ParameterCode.Reason, IsOptional = false)]
 		public int Reason {get;set;}
 		
-		[DataMember(Code = 29, IsOptional = false)]
+		[DataMember(Code = (byte)ParameterCode.Msg, IsOptional = false)]
 		public string Msg {get;set;}
 		
 		/// <summary>
 		/// A single Cash value under code 24, where the push form splits cash into CashGold and
 		/// CashSilver under codes 56 and 57.
 		/// </summary>
-		[DataMember(Code = 24, IsOptional = false)]
+		[DataMember(Code = (byte)ParameterCode.Cash, IsOptional = false)]
 		public long Cash {get;set;}
 
 
