@@ -33,16 +33,16 @@ namespace GameProtocol.XOD
 			this.CodeRun = "SBI_XOD2";
 		}
 		
-		[DataMember(Code = 35, IsOptional = false)]
+		[DataMember(Code = (byte)ParameterCode.GameId, IsOptional = false)]
 		public string GameId {get;set;}
 		
-		[DataMember(Code = 36, IsOptional = false)]
+		[DataMember(Code = (byte)ParameterCode.TableId, IsOptional = false)]
 		public string TableId {get;set;}
 		
 		[DataMember(Code = 38, IsOptional = false)]
 		public int JoinType {get;set;}
 		
-		[DataMember(Code = 49, IsOptional = false)]
+		[DataMember(Code = (byte)ParameterCode.Password, IsOptional = false)]
 		public string Password {get;set;}
 	}
 }

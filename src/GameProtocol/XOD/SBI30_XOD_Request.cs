@@ -30,7 +30,7 @@ namespace GameProtocol.XOD
         /// ViewSlotId travels under parameter key 57, and IsOptional = false marks that key as
         /// required.
         /// </summary>
-        [DataMember(Code = 57, IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.ViewSlotId, IsOptional = false)]
         public string ViewSlotId { get; set; }
     }
 }

@@ -27,7 +27,7 @@ namespace GameProtocol.XOD
         /// <summary>
         /// IsOptional = false marks key 36 as a parameter the request must carry.
         /// </summary>
-        [DataMember(Code = 36, IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.TableId, IsOptional = false)]
         public string TableId { get; set; }
     }
 }

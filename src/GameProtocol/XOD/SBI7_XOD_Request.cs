@@ -27,7 +27,7 @@ namespace GameProtocol.XOD
         /// Shares key 36 with SBI6_XOD_Request, so both read the table from the same parameter
         /// slot.
         /// </summary>
-        [DataMember(Code = 36, IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.TableId, IsOptional = false)]
         public string TableId { get; set; }
     }
 }

@@ -28,7 +28,7 @@ namespace GameProtocol.XOD
         /// Uses the same key 41 as XOD6_Request's SlotId, and IsOptional = false marks it as
         /// required.
         /// </summary>
-        [DataMember(Code = 41, IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.SlotId, IsOptional = false)]
         public string SlotId { get; set; }
     }
 }

@@ -29,7 +29,7 @@ namespace GameProtocol.XOD
         /// <summary>
         /// Set SlotId before sending, because key 41 is declared non-optional.
         /// </summary>
-        [DataMember(Code = 41, IsOptional = false)]
+        [DataMember(Code = (byte)ParameterCode.SlotId, IsOptional = false)]
         public string SlotId { get; set; }
     }
 }
