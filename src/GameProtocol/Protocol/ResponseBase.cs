@@ -43,10 +43,10 @@ namespace GameProtocol.Protocol
         /// Photon's DataMember ties each property to a parameter code. IsOptional lets a message
         /// without code 3 or 4 still map, and the property then keeps its default.
         /// </summary>
-        [DataMember(Code = 3, IsOptional = true)]
+        [DataMember(Code = (byte)ParameterCode.ErrorCode, IsOptional = true)]
         public Int16 ErrorCode { get; set; }
 
-        [DataMember(Code = 4, IsOptional = true)]
+        [DataMember(Code = (byte)ParameterCode.ErrorMsg, IsOptional = true)]
         public String ErrorMsg { get; set; }
     }
     public class SamepleResponseMessage : ResponseBase
