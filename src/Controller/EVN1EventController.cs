@@ -34,7 +34,7 @@ namespace Controller
             {
             }
             this.View.OnUpdateUI("ClearEvent", null);
-            this.WaitForSeconds(0x3e8);
+            this.WaitForSeconds(GameMessage.SECOND);
             this.View.OnUpdateUI("OpenPopup", null);
             EVN1_Push epush = new EVN1_Push(data);
             EVN1_Push.EventPush[] events = epush.Events;
