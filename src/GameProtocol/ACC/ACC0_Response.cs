@@ -22,17 +22,17 @@ namespace GameProtocol.ACC
         {
             CodeRun = "ACC0";
         }
-        [DataMember(Code = 17, IsOptional = false)]
+        [DataMember(Code = (byte)ACC_ParameterCode.FullName, IsOptional = false)]
         public string FullName{get; set;}
-        [DataMember(Code = 18, IsOptional = false)]
+        [DataMember(Code = (byte)ACC_ParameterCode.GoldCash, IsOptional = false)]
         public long GoldCash{get; set;}
-        [DataMember(Code = 19, IsOptional = false)]
+        [DataMember(Code = (byte)ACC_ParameterCode.SilverCash, IsOptional = false)]
         public long SilverCash { get; set; }
-        [DataMember(Code = 13, IsOptional = false)]
+        [DataMember(Code = (byte)ACC_ParameterCode.Email, IsOptional = false)]
         public string Email{get; set;}
-        [DataMember(Code = 14, IsOptional = false)]
+        [DataMember(Code = (byte)ACC_ParameterCode.Phone, IsOptional = false)]
         public string Phone{get; set;}
-        [DataMember(Code = 23, IsOptional = false)]
+        [DataMember(Code = (byte)ACC_ParameterCode.Level, IsOptional = false)]
         public Int32 Level { get; set; }   
     }
 }

@@ -19,7 +19,7 @@ namespace GameProtocol.ACC
         {
             CodeRun = "ACC16";
         }
-        [DataMember(Code = 24, IsOptional = false)]
+        [DataMember(Code = (byte)ACC_ParameterCode.Message, IsOptional = false)]
         public string Message { get; set; }
     }
 }

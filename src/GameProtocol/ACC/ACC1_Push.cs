@@ -24,17 +24,17 @@ namespace GameProtocol.ACC
         /// Key 11 also carries CMN1_Response's CCU integer; a code is only meaningful within its
         /// own message type.
         /// </summary>
-        [DataMember(Code = 11, IsOptional = false)]
+        [DataMember(Code = (byte)ACC_ParameterCode.UserName, IsOptional = false)]
         public string UserName { get; set; }
-        [DataMember(Code = 17, IsOptional = false)]
+        [DataMember(Code = (byte)ACC_ParameterCode.FullName, IsOptional = false)]
         public string FullName { get; set; }
-        [DataMember(Code = 18, IsOptional = false)]
+        [DataMember(Code = (byte)ACC_ParameterCode.GoldCash, IsOptional = false)]
         public long GoldCash { get; set; }
-        [DataMember(Code = 19, IsOptional = false)]
+        [DataMember(Code = (byte)ACC_ParameterCode.SilverCash, IsOptional = false)]
         public long SilverCash { get; set; }
-        [DataMember(Code = 13, IsOptional = false)]
+        [DataMember(Code = (byte)ACC_ParameterCode.Email, IsOptional = false)]
         public string Email { get; set; }
-        [DataMember(Code = 14, IsOptional = false)]
+        [DataMember(Code = (byte)ACC_ParameterCode.Phone, IsOptional = false)]
         public string Phone { get; set; }
     }
 }

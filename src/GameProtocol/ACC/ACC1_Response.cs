@@ -19,14 +19,14 @@ namespace GameProtocol.ACC
         {
             CodeRun = "ACC1";
         }
-        [DataMember(Code = 17, IsOptional = false)]
+        [DataMember(Code = (byte)ACC_ParameterCode.FullName, IsOptional = false)]
         public string FullName { get; set; }
-        [DataMember(Code = 13, IsOptional = false)]
+        [DataMember(Code = (byte)ACC_ParameterCode.Email, IsOptional = false)]
         public string Email { get; set; }
         /// <summary>
         /// IsOptional true has no effect in FromOperationResponse, which skips any missing key.
         /// </summary>
-        [DataMember(Code = 14, IsOptional = true)]
+        [DataMember(Code = (byte)ACC_ParameterCode.Phone, IsOptional = true)]
         public string Phone { get; set; }
     }
 }

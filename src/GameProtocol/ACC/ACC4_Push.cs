@@ -21,17 +21,17 @@ namespace GameProtocol.ACC
         }
         [DataMember(Code = 11, IsOptional = false)]
         public string PlayerSend { get; set; }
-        [DataMember(Code = 18, IsOptional = false)]
+        [DataMember(Code = (byte)ACC_ParameterCode.GoldCash, IsOptional = false)]
         public long GoldCash { get; set; }
-        [DataMember(Code = 19, IsOptional = false)]
+        [DataMember(Code = (byte)ACC_ParameterCode.SilverCash, IsOptional = false)]
         public long SilverCash { get; set; }
         /// <summary>
         /// Silver uses key 22 and gold key 21, the reverse of the balance pair 18/19; mapping is by
         /// code, not by declaration order.
         /// </summary>
-        [DataMember(Code = 22, IsOptional = false)]
+        [DataMember(Code = (byte)ACC_ParameterCode.SilverCashSend, IsOptional = false)]
         public long SilverCashSend { get; set; }
-        [DataMember(Code = 21, IsOptional = false)]
+        [DataMember(Code = (byte)ACC_ParameterCode.GoldCashSend, IsOptional = false)]
         public long GoldCashSend { get; set; }
     }
 }

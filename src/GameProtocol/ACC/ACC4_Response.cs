@@ -19,9 +19,9 @@ namespace GameProtocol.ACC
         {
             CodeRun = "ACC4";
         }
-        [DataMember(Code = 18, IsOptional = false)]
+        [DataMember(Code = (byte)ACC_ParameterCode.GoldCash, IsOptional = false)]
         public long GoldCash { get; set; }
-        [DataMember(Code = 19, IsOptional = false)]
+        [DataMember(Code = (byte)ACC_ParameterCode.SilverCash, IsOptional = false)]
         public long SilverCash { get; set; }
     }
 }
