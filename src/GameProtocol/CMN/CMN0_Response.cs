@@ -20,7 +20,7 @@ namespace GameProtocol.CMN
             CodeRun = "CMN0";
         }
 
-        [DataMember(Code = 10, IsOptional = false)]
+        [DataMember(Code = (byte)CMN_ParameterCode.AvatarUrl, IsOptional = false)]
         public string AvatarUrl { get; set; }
     }
 }

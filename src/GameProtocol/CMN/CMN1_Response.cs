@@ -18,7 +18,7 @@ namespace GameProtocol.CMN
         {
             CodeRun = "CMN1";
         }
-        [DataMember(Code = 11, IsOptional = false)]
+        [DataMember(Code = (byte)CMN_ParameterCode.CCU, IsOptional = false)]
         public int CCU { get; set; }
     }
 }

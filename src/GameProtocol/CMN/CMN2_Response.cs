@@ -19,9 +19,9 @@ namespace GameProtocol.CMN
             CodeRun = "CMN2";
         }
 
-        [DataMember(Code = 20, IsOptional = false)]
+        [DataMember(Code = (byte)CMN_ParameterCode.CashInviteFriend, IsOptional = false)]
         public long CashInviteFriend { get; set; }
-        [DataMember(Code = 21, IsOptional = false)]
+        [DataMember(Code = (byte)CMN_ParameterCode.Conversion, IsOptional = false)]
         public long Conversion { get; set; }
     }
 }

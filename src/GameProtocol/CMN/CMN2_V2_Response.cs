@@ -38,10 +38,10 @@ namespace GameProtocol.CMN
             set;
         }
 
-        [DataMember(Code = 22, IsOptional = true)]
+        [DataMember(Code = (byte)CMN_ParameterCode.GoldInviteFriend, IsOptional = true)]
         public long GoldInviteFriend { get; set; }
 
-        [DataMember(Code = 31, IsOptional = true)]
+        [DataMember(Code = (byte)CMN_ParameterCode.CoinInviteFriendInGame, IsOptional = true)]
         public long CoinInviteFriendInGame { get; set; }
 
         [CustomMember(Name = "Hotline")]
@@ -109,10 +109,10 @@ namespace GameProtocol.CMN
             set;
         }
 
-        [DataMember(Code = 22, IsOptional = true)]
+        [DataMember(Code = (byte)CMN_ParameterCode.GoldInviteFriend, IsOptional = true)]
         public long GoldInviteFriend { get; set; }
 
-        [DataMember(Code = 31, IsOptional = true)]
+        [DataMember(Code = (byte)CMN_ParameterCode.CoinInviteFriendInGame, IsOptional = true)]
         public long CoinInviteFriendInGame { get; set; }
 
         [CustomMember(Name = "Hotline")]

@@ -22,10 +22,10 @@ namespace GameProtocol.CMN
         /// The parameter key is 15 here, while EVN40 sends the same pair of fields under keys 16
         /// and 17.
         /// </summary>
-        [DataMember(Code = (byte)15, IsOptional = false)]
+        [DataMember(Code = (byte)CMN_ParameterCode.Earn, IsOptional = false)]
         public long Earn { get; set; }
 
-        [DataMember(Code = (byte)16, IsOptional = false)]
+        [DataMember(Code = (byte)CMN_ParameterCode.Date, IsOptional = false)]
         public int Date { get; set; }
     }
 }

@@ -123,7 +123,7 @@ namespace GameProtocol.ACC
         /// Code 11 is this value's parameter key, and IsOptional false marks it as required. ACC
         /// fields use keys 11 to 20 with no repeats, so a new field needs an unused key.
         /// </summary>
-        [DataMember(Code = 11, IsOptional = false)]
+        [DataMember(Code = (byte)ACC_ParameterCode.UserName, IsOptional = false)]
         public string UserName { get; set; }
     }
 
@@ -145,13 +145,13 @@ namespace GameProtocol.ACC
         /// order here does not follow their keys 17, 13 and 14, since only the codes identify each
         /// value.
         /// </summary>
-        [DataMember(Code = 17, IsOptional = true)]
+        [DataMember(Code = (byte)ACC_ParameterCode.FullName, IsOptional = true)]
         public string FullName { get; set; }
 
-        [DataMember(Code = 13, IsOptional = true)]
+        [DataMember(Code = (byte)ACC_ParameterCode.Email, IsOptional = true)]
         public string Email { get; set; }
 
-        [DataMember(Code = 14, IsOptional = true)]
+        [DataMember(Code = (byte)ACC_ParameterCode.Phone, IsOptional = true)]
         public string Phone { get; set; }
     }
 
@@ -171,10 +171,10 @@ namespace GameProtocol.ACC
         /// <summary>
         /// Both passwords are required strings, sent under keys 15 and 16.
         /// </summary>
-        [DataMember(Code = 15, IsOptional = false)]
+        [DataMember(Code = (byte)ACC_ParameterCode.OldPass, IsOptional = false)]
         public string OldPass { get; set; }
 
-        [DataMember(Code = 16, IsOptional = false)]
+        [DataMember(Code = (byte)ACC_ParameterCode.NewPass, IsOptional = false)]
         public string NewPass { get; set; }
     }
 
@@ -212,17 +212,17 @@ namespace GameProtocol.ACC
         /// Required under key 20 and names the receiving player. The two amounts below use keys 18
         /// and 19.
         /// </summary>
-        [DataMember(Code = 20, IsOptional = false)]
+        [DataMember(Code = (byte)ACC_ParameterCode.PlayerTo, IsOptional = false)]
         public string PlayerTo { get; set; }
 
         /// <summary>
         /// The amounts are 64-bit longs, so values beyond int range, such as 3,000,000,000, still
         /// fit. Both amounts are required, even when one of them is zero.
         /// </summary>
-        [DataMember(Code = 18, IsOptional = false)]
+        [DataMember(Code = (byte)ACC_ParameterCode.GoldCash, IsOptional = false)]
         public long GoldCash { get; set; }
 
-        [DataMember(Code = 19, IsOptional = false)]
+        [DataMember(Code = (byte)ACC_ParameterCode.SilverCash, IsOptional = false)]
         public long SilverCash { get; set; }
     }
 }
