@@ -25,7 +25,7 @@ namespace GameProtocol.COU
         [DataMember(Code = (byte)10, IsOptional = false)]
         public string ItemId { get; set; }
 
-        [DataMember(Code = (byte)11, IsOptional = false)]
+        [DataMember(Code = (byte)COU_ParameterCode.Paycoin, IsOptional = false)]
         public long Paycoin { get; set; }
     }
 }

@@ -22,7 +22,7 @@ namespace GameProtocol.COU
         /// COU0 also uses key 10, for its string ItemId, so the type behind a key depends on which
         /// request holds it.
         /// </summary>
-        [DataMember(Code = (byte)10, IsOptional = false)]
+        [DataMember(Code = (byte)COU_ParameterCode.RequestId, IsOptional = false)]
         public int RequestId { get; set; }
     }
 }

@@ -19,7 +19,7 @@ namespace GameProtocol.COU
             CodeRun = "COU4";
         }
 
-        [DataMember(Code = (byte)10, IsOptional = false)]
+        [DataMember(Code = (byte)COU_ParameterCode.RequestId, IsOptional = false)]
         public int RequestId { get; set; }
     }
 }
