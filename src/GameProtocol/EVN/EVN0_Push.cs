@@ -25,7 +25,7 @@ namespace GameProtocol.EVN
         /// <summary>
         /// 1 opens the lucky wheel, 4 the seven-day event.
         /// </summary>
-        [DataMember(Code = (byte)27, IsOptional = false)]
+        [DataMember(Code = (byte)EVN_ParameterCode.Type, IsOptional = false)]
         public int Type { get; set; }
     }
 }

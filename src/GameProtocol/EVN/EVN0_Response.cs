@@ -22,7 +22,7 @@ namespace GameProtocol.EVN
             CodeRun = "EVN0";
         }
 
-        [DataMember(Code = (byte)10, IsOptional = false)]
+        [DataMember(Code = (byte)EVN_ParameterCode.Events, IsOptional = false)]
         public SuKienKhungGame[] Events { get; set; }
     }
 }

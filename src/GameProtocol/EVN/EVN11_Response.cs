@@ -22,13 +22,13 @@ namespace GameProtocol.EVN
             CodeRun = "EVN11";
         }
 
-        [DataMember(Code = (byte)20, IsOptional = false)]
+        [DataMember(Code = (byte)EVN_ParameterCode.SilverCash, IsOptional = false)]
         public long SilverCash { get; set; }
 
-        [DataMember(Code = (byte)19, IsOptional = false)]
+        [DataMember(Code = (byte)EVN_ParameterCode.GoldCash, IsOptional = false)]
         public long GoldCash { get; set; }
 
-        [DataMember(Code = (byte)13, IsOptional = false)]
+        [DataMember(Code = (byte)EVN_ParameterCode.NumSpin, IsOptional = false)]
         public int NumSpin { get; set; }
     }
 }

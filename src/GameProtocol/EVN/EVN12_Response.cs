@@ -22,23 +22,23 @@ namespace GameProtocol.EVN
             CodeRun = "EVN12";
         }
 
-        [DataMember(Code = (byte)20, IsOptional = false)]
+        [DataMember(Code = (byte)EVN_ParameterCode.SilverCash, IsOptional = false)]
         public long SilverCash { get; set; }
 
-        [DataMember(Code = (byte)19, IsOptional = false)]
+        [DataMember(Code = (byte)EVN_ParameterCode.GoldCash, IsOptional = false)]
         public long GoldCash { get; set; }
 
-        [DataMember(Code = (byte)13, IsOptional = false)]
+        [DataMember(Code = (byte)EVN_ParameterCode.NumSpin, IsOptional = false)]
         public int NumSpin { get; set; }
 
         /// <summary>
         /// Result is the wheel slot the spin stops on, counted from 1; ResultType is that prize's
         /// kind, with the same values as EVN1_Response.SpinData.Type (0 is an extra spin).
         /// </summary>
-        [DataMember(Code = (byte)21, IsOptional = false)]
+        [DataMember(Code = (byte)EVN_ParameterCode.Result, IsOptional = false)]
         public int Result { get; set; }
 
-        [DataMember(Code = (byte)22, IsOptional = false)]
+        [DataMember(Code = (byte)EVN_ParameterCode.ResultType, IsOptional = false)]
         public int ResultType { get; set; }
     }
 }

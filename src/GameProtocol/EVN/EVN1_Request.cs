@@ -22,7 +22,7 @@ namespace GameProtocol.EVN
         /// EVN2, EVN4 and EVN5 send Username under the same key 11, so only CodeRun tells these
         /// requests apart.
         /// </summary>
-        [DataMember(Code = (byte)11, IsOptional = false)]
+        [DataMember(Code = (byte)EVN_ParameterCode.Username, IsOptional = false)]
         public string Username { get; set; }
 
     }

@@ -22,13 +22,13 @@ namespace GameProtocol.EVN
             CodeRun = "EVN1";
         }
 
-        [DataMember(Code = (byte)13, IsOptional = false)]
+        [DataMember(Code = (byte)EVN_ParameterCode.NumSpin, IsOptional = false)]
         public int NumSpin { get; set; }
 
         [DataMember(Code = (byte)26, IsOptional = false)]
         public SpinData[] SpinDatas { get; set; }
 
-        [DataMember(Code = (byte)12, IsOptional = false)]
+        [DataMember(Code = (byte)EVN_ParameterCode.CashBuySpin, IsOptional = false)]
         public long CashBuySpin { get; set; }
 
         /// <summary>

@@ -22,10 +22,10 @@ namespace GameProtocol.EVN
         /// Because it is optional, the request can be read without this key, and MissionId then
         /// keeps its default of null.
         /// </summary>
-        [DataMember(Code = (byte)29, IsOptional = true)]
+        [DataMember(Code = (byte)EVN_ParameterCode.MissionId, IsOptional = true)]
         public string MissionId { get; set; }
 
-        [DataMember(Code = (byte)25, IsOptional = false)]
+        [DataMember(Code = (byte)EVN_ParameterCode.MissionType, IsOptional = false)]
         public int MissionType { get; set; }
     }
 }

@@ -22,10 +22,10 @@ namespace GameProtocol.EVN
             CodeRun = "EVN20";
         }
 
-        [DataMember(Code = (byte)20, IsOptional = false)]
+        [DataMember(Code = (byte)EVN_ParameterCode.SilverCash, IsOptional = false)]
         public long SilverCash { get; set; }
 
-        [DataMember(Code = (byte)19, IsOptional = false)]
+        [DataMember(Code = (byte)EVN_ParameterCode.GoldCash, IsOptional = false)]
         public long GoldCash { get; set; }
     }
 }

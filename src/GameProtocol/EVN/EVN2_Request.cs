@@ -22,7 +22,7 @@ namespace GameProtocol.EVN
             CodeRun = "EVN2";
         }
 
-        [DataMember(Code = (byte)11, IsOptional = false)]
+        [DataMember(Code = (byte)EVN_ParameterCode.Username, IsOptional = false)]
         public string Username { get; set; }
 
     }

@@ -21,7 +21,7 @@ namespace GameProtocol.EVN
             CodeRun = "EVN2";
         }
 
-        [DataMember(Code = (byte)23, IsOptional = false)]
+        [DataMember(Code = (byte)EVN_ParameterCode.Missions, IsOptional = false)]
         public Mission[] Missions { get; set; }
     }
 }

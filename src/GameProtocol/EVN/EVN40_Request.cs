@@ -21,10 +21,10 @@ namespace GameProtocol.EVN
         /// Its keys are 16 and 17, one higher than CMN7's 15 and 16 for the same fields, so the two
         /// layouts must be kept separate.
         /// </summary>
-        [DataMember(Code = (byte)16, IsOptional = false)]
+        [DataMember(Code = (byte)EVN_ParameterCode.Earn, IsOptional = false)]
         public long Earn { get; set; }
 
-        [DataMember(Code = (byte)17, IsOptional = false)]
+        [DataMember(Code = (byte)EVN_ParameterCode.Date, IsOptional = false)]
         public int Date { get; set; }
     }
 }

@@ -22,10 +22,10 @@ namespace GameProtocol.EVN
             CodeRun = "EVN40";
         }
 
-        [DataMember(Code = (byte)28, IsOptional = false)]
+        [DataMember(Code = (byte)EVN_ParameterCode.CashSilver, IsOptional = false)]
         public long CashSilver { get; set; }
 
-        [DataMember(Code = (byte)16, IsOptional = false)]
+        [DataMember(Code = (byte)EVN_ParameterCode.Earn, IsOptional = false)]
         public long Earn { get; set; }
     }
 }

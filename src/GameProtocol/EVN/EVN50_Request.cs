@@ -18,14 +18,14 @@ namespace GameProtocol.EVN
             CodeRun = "EVN50";
         }
 
-        [DataMember(Code = (byte)29, IsOptional = true)]
+        [DataMember(Code = (byte)EVN_ParameterCode.MissionId, IsOptional = true)]
         public string MissionId { get; set; }
 
         /// <summary>
         /// A request read without key 25 fails the required-parameter check, although a missing key
         /// 29 does not.
         /// </summary>
-        [DataMember(Code = (byte)25, IsOptional = false)]
+        [DataMember(Code = (byte)EVN_ParameterCode.MissionType, IsOptional = false)]
         public int MissionType { get; set; }
     }
 }

@@ -22,10 +22,10 @@ namespace GameProtocol.EVN
         /// EVN20 and EVN50 use the same keys for these fields, so only CodeRun distinguishes these
         /// three requests.
         /// </summary>
-        [DataMember(Code = (byte)29, IsOptional = true)]
+        [DataMember(Code = (byte)EVN_ParameterCode.MissionId, IsOptional = true)]
         public string MissionId { get; set; }
 
-        [DataMember(Code = (byte)25, IsOptional = false)]
+        [DataMember(Code = (byte)EVN_ParameterCode.MissionType, IsOptional = false)]
         public int MissionType { get; set; }
     }
 }

@@ -22,7 +22,7 @@ namespace GameProtocol.EVN
         /// Username is a string auto-property, so a newly built request holds null here until it is
         /// set.
         /// </summary>
-        [DataMember(Code = (byte)11, IsOptional = false)]
+        [DataMember(Code = (byte)EVN_ParameterCode.Username, IsOptional = false)]
         public string Username { get; set; }
     }
 }

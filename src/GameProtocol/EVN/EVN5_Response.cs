@@ -18,7 +18,7 @@ namespace GameProtocol.EVN
             CodeRun = "EVN5";
         }
 
-        [DataMember(Code = 24)]
+        [DataMember(Code = (byte)EVN_ParameterCode.FreeCoinMission)]
         public FreeCoin[] FreeCoinMission { get; set; }
 
     }
