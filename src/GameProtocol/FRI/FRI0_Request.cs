@@ -25,10 +25,10 @@ namespace GameProtocol.FRI
 		/// <summary>
 		/// IsOptional false marks each of these two parameters as required.
 		/// </summary>
-		[DataMember(Code = (byte)10, IsOptional = false)]
+		[DataMember(Code = (byte)FRI_ParameterCode.FilterString, IsOptional = false)]
 		 public string FilterString{ get; set; }
 
-		[DataMember(Code = (byte)11, IsOptional = false)]
+		[DataMember(Code = (byte)FRI_ParameterCode.PlayerState, IsOptional = false)]
 		 public int PlayerState{ get; set; }
 
 		#endregion

@@ -20,7 +20,7 @@ namespace GameProtocol.FRI
             CodeRun = "FRI0";
         }
 
-        [DataMember(Code = 13, IsOptional = false)]
+        [DataMember(Code = (byte)FRI_ParameterCode.Friends, IsOptional = false)]
         public Friend[] Friends { get; set; }
 
         public class Friend

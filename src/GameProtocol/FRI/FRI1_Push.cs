@@ -18,9 +18,9 @@ namespace GameProtocol.FRI
             CodeRun = "FRI1";
         }
 
-        [DataMember(Code = 14, IsOptional = false)]
+        [DataMember(Code = (byte)FRI_ParameterCode.Uname, IsOptional = false)]
         public string Uname { get; set; }
-        [DataMember(Code = 24, IsOptional = false)]
+        [DataMember(Code = (byte)FRI_ParameterCode.Fullname, IsOptional = false)]
         public string Fullname { get; set; }
 
     }

@@ -22,7 +22,7 @@ namespace GameProtocol.FRI
 
 	    #region Properties
 
-		[DataMember(Code = (byte)14, IsOptional = false)]
+		[DataMember(Code = (byte)FRI_ParameterCode.Uname, IsOptional = false)]
 		 public string Uname{ get; set; }
 
 		#endregion

@@ -22,10 +22,10 @@ namespace GameProtocol.FRI
 
 	    #region Properties
 
-		[DataMember(Code = (byte)14, IsOptional = false)]
+		[DataMember(Code = (byte)FRI_ParameterCode.Uname, IsOptional = false)]
 		 public string Uname{ get; set; }
 
-		[DataMember(Code = (byte)15, IsOptional = false)]
+		[DataMember(Code = (byte)FRI_ParameterCode.Accept, IsOptional = false)]
 		 public bool Accept{ get; set; }
 
 		#endregion

@@ -22,16 +22,16 @@ namespace GameProtocol.FRI
 
 	    #region Properties
 
-		[DataMember(Code = (byte)16, IsOptional = false)]
+		[DataMember(Code = (byte)FRI_ParameterCode.NumInvitedFriends, IsOptional = false)]
 		 public int NumInvitedFriends{ get; set; }
 
-		[DataMember(Code = (byte)20, IsOptional = false)]
+		[DataMember(Code = (byte)FRI_ParameterCode.TotalFriendsFacebook, IsOptional = false)]
 		 public int TotalFriendsFacebook{ get; set; }
 
 		/// <summary>
 		/// Code 22 is also InviteType in FRI6, and code 20 is also TotalFriendsFacebook in FRI4.
 		/// </summary>
-		[DataMember(Code = (byte)22, IsOptional = false)]
+		[DataMember(Code = (byte)FRI_ParameterCode.InviteType, IsOptional = false)]
 		 public int InviteType{ get; set; }
 
 		#endregion

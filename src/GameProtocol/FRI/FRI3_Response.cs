@@ -18,22 +18,22 @@ namespace GameProtocol.FRI
             CodeRun = "FRI3";
         }
 
-        [DataMember(Code = 16, IsOptional = false)]
+        [DataMember(Code = (byte)FRI_ParameterCode.NumInvitedFriends, IsOptional = false)]
         public int NumInvitedFriends { get; set; }
 
-        [DataMember(Code = 20, IsOptional = false)]
+        [DataMember(Code = (byte)FRI_ParameterCode.TotalFriendsFacebook, IsOptional = false)]
         public int TotalFriendsFacebook { get; set; }
 
-        [DataMember(Code = 21, IsOptional = false)]
+        [DataMember(Code = (byte)FRI_ParameterCode.BonusInviteFriendFB, IsOptional = false)]
         public long BonusInviteFriendFB { get; set; }
 
         [DataMember(Code = 25, IsOptional = false)]
         public long TotalAfterBonus { get; set; }
 
-        [DataMember(Code = 19, IsOptional = false)]
+        [DataMember(Code = (byte)FRI_ParameterCode.Update, IsOptional = false)]
         public bool Update { get; set; }
 
-        [DataMember(Code = 22, IsOptional = false)]
+        [DataMember(Code = (byte)FRI_ParameterCode.InviteType, IsOptional = false)]
         public int InviteType { get; set; }
 
     }

@@ -25,10 +25,10 @@ namespace GameProtocol.FRI
 		/// <summary>
 		/// Code 26 holds a single string here, while FRI7 sends an array under the same code.
 		/// </summary>
-		[DataMember(Code = (byte)26, IsOptional = false)]
+		[DataMember(Code = (byte)FRI_ParameterCode.ListFBUsers, IsOptional = false)]
 		 public string ListFBUsers{ get; set; }
 
-		[DataMember(Code = (byte)20, IsOptional = false)]
+		[DataMember(Code = (byte)FRI_ParameterCode.TotalFriendsFacebook, IsOptional = false)]
 		 public int TotalFriendsFacebook{ get; set; }
 
 		#endregion

@@ -19,7 +19,7 @@ namespace GameProtocol.FRI
         }
 
 
-        [DataMember(Code = 26, IsOptional = false)]
+        [DataMember(Code = (byte)FRI_ParameterCode.ListFBUsers, IsOptional = false)]
         public string ListFBUsers { get; set; }
     }
 }

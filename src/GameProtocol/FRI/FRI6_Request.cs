@@ -22,7 +22,7 @@ namespace GameProtocol.FRI
 
 	    #region Properties
 
-		[DataMember(Code = (byte)22, IsOptional = false)]
+		[DataMember(Code = (byte)FRI_ParameterCode.InviteType, IsOptional = false)]
 		 public int InviteType{ get; set; }
 
 		#endregion

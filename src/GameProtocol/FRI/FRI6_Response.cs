@@ -18,7 +18,7 @@ namespace GameProtocol.FRI
             CodeRun = "FRI6";
         }
 
-        [DataMember(Code = 27, IsOptional = false)]
+        [DataMember(Code = (byte)FRI_ParameterCode.ConditionBonusFriendFB, IsOptional = false)]
         public bool ConditionBonusFriendFB { get; set; }
     }
 }

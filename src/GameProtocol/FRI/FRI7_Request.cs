@@ -25,10 +25,10 @@ namespace GameProtocol.FRI
 		/// <summary>
 		/// This field is an array, whereas FRI4 puts a single string under this code.
 		/// </summary>
-		[DataMember(Code = (byte)26, IsOptional = false)]
+		[DataMember(Code = (byte)FRI_ParameterCode.ListFBUsers, IsOptional = false)]
 		 public string[] ListFBUsers{ get; set; }
 
-		[DataMember(Code = (byte)28, IsOptional = false)]
+		[DataMember(Code = (byte)FRI_ParameterCode.FBFullname, IsOptional = false)]
 		 public string FBFullname{ get; set; }
 
 		#endregion
