@@ -18,10 +18,10 @@ namespace GameProtocol.GME
             CodeRun = "GME0";
         }
 
-        [DataMember(Code = 11, IsOptional = false)]
+        [DataMember(Code = (byte)GME_ParameterCode.Username, IsOptional = false)]
         public string Username { get; set; }
 
-        [DataMember(Code = 10, IsOptional = false)]
+        [DataMember(Code = (byte)GME_ParameterCode.ChatMsg, IsOptional = false)]
         public string ChatMsg { get; set; }
     }
 }

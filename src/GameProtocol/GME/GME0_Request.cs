@@ -22,7 +22,7 @@ namespace GameProtocol.GME
 
 	    #region Properties
 
-		[DataMember(Code = (byte)10, IsOptional = false)]
+		[DataMember(Code = (byte)GME_ParameterCode.ChatMsg, IsOptional = false)]
 		 public string ChatMsg{ get; set; }
 
 		#endregion

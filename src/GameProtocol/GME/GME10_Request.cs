@@ -22,13 +22,13 @@ namespace GameProtocol.GME
 
 	    #region Properties
 
-		[DataMember(Code = (byte)26, IsOptional = false)]
+		[DataMember(Code = (byte)GME_ParameterCode.ItemId, IsOptional = false)]
 		 public string ItemId{ get; set; }
 
 		/// <summary>
 		/// Price is a long, so it holds values beyond the int range.
 		/// </summary>
-		[DataMember(Code = (byte)24, IsOptional = false)]
+		[DataMember(Code = (byte)GME_ParameterCode.Price, IsOptional = false)]
 		 public long Price{ get; set; }
 
 		[DataMember(Code = (byte)27, IsOptional = false)]

@@ -21,7 +21,7 @@ namespace GameProtocol.GME
         [DataMember(Code = 24, IsOptional = false)]
         public long TotalPrice { get; set; }
 
-        [DataMember(Code = 25, IsOptional = false)]
+        [DataMember(Code = (byte)GME_ParameterCode.Cash, IsOptional = false)]
         public long Cash { get; set; }
     }
 }

@@ -18,10 +18,10 @@ namespace GameProtocol.GME
             CodeRun = "GME11";
         }
 
-        [DataMember(Code = 13, IsOptional = false)]
+        [DataMember(Code = (byte)GME_ParameterCode.GameId, IsOptional = false)]
         public string GameId { get; set; }
 
-        [DataMember(Code = 33, IsOptional = false)]
+        [DataMember(Code = (byte)GME_ParameterCode.Exp, IsOptional = false)]
         public string Exp { get; set; }
     }
 }

@@ -22,10 +22,10 @@ namespace GameProtocol.GME
 
 	    #region Properties
 
-		[DataMember(Code = (byte)29, IsOptional = false)]
+		[DataMember(Code = (byte)GME_ParameterCode.Language, IsOptional = false)]
 		 public string Language{ get; set; }
 
-		[DataMember(Code = (byte)13, IsOptional = false)]
+		[DataMember(Code = (byte)GME_ParameterCode.GameId, IsOptional = false)]
 		 public string GameId{ get; set; }
 
 		#endregion

@@ -18,7 +18,7 @@ namespace GameProtocol.GME
             CodeRun = "GME11";
         }
 
-        [DataMember(Code = 29, IsOptional = false)]
+        [DataMember(Code = (byte)GME_ParameterCode.Language, IsOptional = false)]
         public string Language { get; set; }
 
         [DataMember(Code = 30, IsOptional = false)]

@@ -17,10 +17,10 @@ namespace GameProtocol.GME
             CodeRun = "GME12";
         }
 
-        [DataMember(Code = 13, IsOptional = false)]
+        [DataMember(Code = (byte)GME_ParameterCode.GameId, IsOptional = false)]
         public string GameId { get; set; }
 
-        [DataMember(Code = 34, IsOptional = false)]
+        [DataMember(Code = (byte)GME_ParameterCode.Level, IsOptional = false)]
         public int Level { get; set; }
     }
 }

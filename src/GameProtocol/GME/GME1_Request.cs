@@ -22,7 +22,7 @@ namespace GameProtocol.GME
 
 	    #region Properties
 
-		[DataMember(Code = (byte)13, IsOptional = false)]
+		[DataMember(Code = (byte)GME_ParameterCode.GameId, IsOptional = false)]
 		 public string GameId{ get; set; }
 
 		#endregion

@@ -78,7 +78,7 @@ namespace GameProtocol.GME
             CodeRun = "GME20";
         }
 
-        [DataMember(Code = 39, IsOptional = false)]
+        [DataMember(Code = (byte)GME_ParameterCode.Events, IsOptional = false)]
         public EventInGame[] Events { get; set; }
     }
 }

@@ -22,10 +22,10 @@ namespace GameProtocol.GME
 
 	    #region Properties
 
-		[DataMember(Code = (byte)13, IsOptional = false)]
+		[DataMember(Code = (byte)GME_ParameterCode.GameId, IsOptional = false)]
 		 public string GameId{ get; set; }
 
-		[DataMember(Code = (byte)38, IsOptional = false)]
+		[DataMember(Code = (byte)GME_ParameterCode.EventId, IsOptional = false)]
 		 public string EventId{ get; set; }
 
 		#endregion

@@ -18,13 +18,13 @@ namespace GameProtocol.GME
             CodeRun = "GME21";
         }
 
-        [DataMember(Code = 35, IsOptional = false)]
+        [DataMember(Code = (byte)GME_ParameterCode.Bonus, IsOptional = false)]
         public long Bonus { get; set; }
 
-        [DataMember(Code = 36, IsOptional = false)]
+        [DataMember(Code = (byte)GME_ParameterCode.Duration, IsOptional = false)]
         public int Duration { get; set; }
 
-        [DataMember(Code = 25, IsOptional = false)]
+        [DataMember(Code = (byte)GME_ParameterCode.Cash, IsOptional = false)]
         public long Cash { get; set; }
 
         [DataMember(Code = 15, IsOptional = false)]

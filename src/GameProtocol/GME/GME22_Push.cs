@@ -18,10 +18,10 @@ namespace GameProtocol.GME
             CodeRun = "GME22";
         }
 
-        [DataMember(Code = 13, IsOptional = false)]
+        [DataMember(Code = (byte)GME_ParameterCode.GameId, IsOptional = false)]
         public string GameId { get; set; }
 
-        [DataMember(Code = 37, IsOptional = false)]
+        [DataMember(Code = (byte)GME_ParameterCode.TotalEvent, IsOptional = false)]
         public int TotalEvent { get; set; }
     }
 }

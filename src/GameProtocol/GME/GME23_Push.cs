@@ -18,16 +18,16 @@ namespace GameProtocol.GME
             CodeRun = "GME23";
         }
 
-        [DataMember(Code = 41, IsOptional = false)]
+        [DataMember(Code = (byte)GME_ParameterCode.TotalPot, IsOptional = false)]
         public long TotalPot { get; set; }
 
-        [DataMember(Code = 43, IsOptional = false)]
+        [DataMember(Code = (byte)GME_ParameterCode.PotRotate, IsOptional = false)]
         public float PotRotate { get; set; }
 
-        [DataMember(Code = 25, IsOptional = false)]
+        [DataMember(Code = (byte)GME_ParameterCode.Cash, IsOptional = false)]
         public long Cash { get; set; }
 
-        [DataMember(Code = 11, IsOptional = false)]
+        [DataMember(Code = (byte)GME_ParameterCode.Username, IsOptional = false)]
         public string Username { get; set; }
     }
 }

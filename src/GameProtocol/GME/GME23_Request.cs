@@ -23,7 +23,7 @@ namespace GameProtocol.GME
 
 	    #region Properties
 
-		[DataMember(Code = (byte)40, IsOptional = false)]
+		[DataMember(Code = (byte)GME_ParameterCode.Jackpot, IsOptional = false)]
 		 public bool Jackpot{ get; set; }
 
 		#endregion

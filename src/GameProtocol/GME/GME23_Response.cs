@@ -21,10 +21,10 @@ namespace GameProtocol.GME
             CodeRun = "GME23";
         }
 
-        [DataMember(Code = 40, IsOptional = false)]
+        [DataMember(Code = (byte)GME_ParameterCode.Jackpot, IsOptional = false)]
         public bool Jackpot { get; set; }
 
-		[DataMember(Code = 41, IsOptional = false)]
+		[DataMember(Code = (byte)GME_ParameterCode.TotalPot, IsOptional = false)]
 		public long TotalPot { get; set; }
     }
 }

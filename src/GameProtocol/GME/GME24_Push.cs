@@ -20,20 +20,20 @@ namespace GameProtocol.GME
             CodeRun = "GME24";
         }
 
-        [DataMember(Code = 42, IsOptional = false)]
+        [DataMember(Code = (byte)GME_ParameterCode.JackpotWin, IsOptional = false)]
         public long JackpotWin { get; set; }
 
         /// <summary>
         /// Key 41 matches TotalPot in GME23_Response, so both messages use the same key for the
         /// pot.
         /// </summary>
-        [DataMember(Code = 41, IsOptional = false)]
+        [DataMember(Code = (byte)GME_ParameterCode.TotalPot, IsOptional = false)]
         public long TotalPot { get; set; }
 
-        [DataMember(Code = 25, IsOptional = false)]
+        [DataMember(Code = (byte)GME_ParameterCode.Cash, IsOptional = false)]
         public long Cash{ get; set; }
 
-        [DataMember(Code = 11, IsOptional = false)]
+        [DataMember(Code = (byte)GME_ParameterCode.Username, IsOptional = false)]
         public string Username { get; set; }
 
         [DataMember(Code = 15, IsOptional = false)]

@@ -25,13 +25,13 @@ namespace GameProtocol.GME
             this.CodeRun = "GME2";
         }
     
-        [DataMember(Code = (byte)0x0d, IsOptional = false)]
+        [DataMember(Code = (byte)GME_ParameterCode.GameId, IsOptional = false)]
         public string GameId { get; set; }
-        [DataMember(Code = (byte)0x2d, IsOptional = false)]
+        [DataMember(Code = (byte)GME_ParameterCode.ToolId, IsOptional = false)]
         public string ToolId { get; set; }
-        [DataMember(Code = (byte)0x18, IsOptional = false)]
+        [DataMember(Code = (byte)GME_ParameterCode.Price, IsOptional = false)]
         public long Price { get; set; }
-        [DataMember(Code = (byte)0x32, IsOptional = false)]
+        [DataMember(Code = (byte)GME_ParameterCode.CashType, IsOptional = false)]
         public int CashType { get; set; }
     }
 }

@@ -19,26 +19,26 @@ namespace GameProtocol.GME
             CodeRun = "GME2";
         }
 
-        [DataMember(Code = 45, IsOptional = false)]
+        [DataMember(Code = (byte)GME_ParameterCode.ToolId, IsOptional = false)]
         public string ToolId { get; set; }
 
         /// <summary>
         /// Gold and silver use keys 51 and 52 here, not 25 and 26 as in the login responses, so
         /// keys must be read for each message type.
         /// </summary>
-        [DataMember(Code = 51, IsOptional = false)]
+        [DataMember(Code = (byte)GME_ParameterCode.CashGold, IsOptional = false)]
         public long CashGold { get; set; }
 
-        [DataMember(Code = 52, IsOptional = false)]
+        [DataMember(Code = (byte)GME_ParameterCode.CashSilver, IsOptional = false)]
         public long CashSilver { get; set; }
 
-        [DataMember(Code = 46, IsOptional = false)]
+        [DataMember(Code = (byte)GME_ParameterCode.Action, IsOptional = false)]
         public int Action { get; set; }
 
-        [DataMember(Code = 47, IsOptional = false)]
+        [DataMember(Code = (byte)GME_ParameterCode.Status, IsOptional = false)]
         public int Status { get; set; }
 
-        [DataMember(Code = 15, IsOptional = false)]
+        [DataMember(Code = (byte)GME_ParameterCode.Msg, IsOptional = false)]
         public string Msg { get; set; }
     }
 }

@@ -25,13 +25,13 @@ namespace GameProtocol.GME
         /// These codes only need to be unique within this message, because other messages reuse the
         /// same byte values for unrelated fields, such as 0x13 for Channel in LGI2.
         /// </summary>
-        [DataMember(Code = (byte)0x10, IsOptional = false)]
+        [DataMember(Code = (byte)GME_ParameterCode.Filter, IsOptional = false)]
         public string Filter { get; set; }
-        [DataMember(Code = (byte)0x11, IsOptional = false)]
+        [DataMember(Code = (byte)GME_ParameterCode.Type, IsOptional = false)]
         public int Type { get; set; }
-        [DataMember(Code = (byte)0x12, IsOptional = false)]
+        [DataMember(Code = (byte)GME_ParameterCode.Start, IsOptional = false)]
         public int Start { get; set; }
-        [DataMember(Code = (byte)0x13, IsOptional = false)]
+        [DataMember(Code = (byte)GME_ParameterCode.Numget, IsOptional = false)]
         public int Numget { get; set; }
     }
 }

@@ -22,7 +22,7 @@ namespace GameProtocol.GME
             CodeRun = "GME3";
         }
 
-        [DataMember(Code = (byte)20, IsOptional = false)]
+        [DataMember(Code = (byte)GME_ParameterCode.Total, IsOptional = false)]
         public int Total { get; set; }
 
         [DataMember(Code = (byte)21, IsOptional = false)]

@@ -23,11 +23,11 @@ namespace GameProtocol.GME
         /// Username uses code 0x0b here but 0x0a in the LGI messages, so take the key from this
         /// class and not from another message with the same field name.
         /// </summary>
-        [DataMember(Code = (byte)0x0b, IsOptional = false)]
+        [DataMember(Code = (byte)GME_ParameterCode.Username, IsOptional = false)]
         public string Username { get; set; }
-        [DataMember(Code = (byte)0x0e, IsOptional = false)]
+        [DataMember(Code = (byte)GME_ParameterCode.TableId, IsOptional = false)]
         public string TableId { get; set; }
-        [DataMember(Code = (byte)0x31, IsOptional = false)]
+        [DataMember(Code = (byte)GME_ParameterCode.Option, IsOptional = false)]
         public int Option { get; set; }
     }
 }

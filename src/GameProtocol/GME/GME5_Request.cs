@@ -20,21 +20,21 @@ namespace GameProtocol.GME
             this.CodeRun = "GME5";
         }
     
-        [DataMember(Code = (byte)0x0d, IsOptional = false)]
+        [DataMember(Code = (byte)GME_ParameterCode.GameId, IsOptional = false)]
         public string GameId { get; set; }
         /// <summary>
         /// Blind (0x1f, long) and TableType (0x30, int) have the same codes and types in GME6, and
         /// changing one message without the other makes the two disagree.
         /// </summary>
-        [DataMember(Code = (byte)0x1f, IsOptional = false)]
+        [DataMember(Code = (byte)GME_ParameterCode.Blind, IsOptional = false)]
         public long Blind { get; set; }
         [DataMember(Code = (byte)0x20, IsOptional = false)]
         public int NumberPlayers { get; set; }
-        [DataMember(Code = (byte)0x30, IsOptional = false)]
+        [DataMember(Code = (byte)GME_ParameterCode.TableType, IsOptional = false)]
         public int TableType { get; set; }
-        [DataMember(Code = (byte)0x35, IsOptional = false)]
+        [DataMember(Code = (byte)GME_ParameterCode.TableName, IsOptional = false)]
         public string TableName { get; set; }
-        [DataMember(Code = (byte)0x36, IsOptional = false)]
+        [DataMember(Code = (byte)GME_ParameterCode.TablePassword, IsOptional = false)]
         public string TablePassword { get; set; }
     }
 }

@@ -19,10 +19,10 @@ namespace GameProtocol.GME
             CodeRun = "GME5";
         }
 
-        [DataMember(Code = 13, IsOptional = false)]
+        [DataMember(Code = (byte)GME_ParameterCode.GameId, IsOptional = false)]
         public string GameId { get; set; }
 
-        [DataMember(Code = 14, IsOptional = false)]
+        [DataMember(Code = (byte)GME_ParameterCode.TableId, IsOptional = false)]
         public string TableId { get; set; }
     }
 

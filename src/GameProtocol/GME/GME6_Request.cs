@@ -20,13 +20,13 @@ namespace GameProtocol.GME
             this.CodeRun = "GME6";
         }
     
-        [DataMember(Code = (byte)0x0d, IsOptional = false)]
+        [DataMember(Code = (byte)GME_ParameterCode.GameId, IsOptional = false)]
         public string GameId { get; set; }
-        [DataMember(Code = (byte)0x30, IsOptional = false)]
+        [DataMember(Code = (byte)GME_ParameterCode.TableType, IsOptional = false)]
         public int TableType { get; set; }
-        [DataMember(Code = (byte)0x22, IsOptional = false)]
+        [DataMember(Code = (byte)GME_ParameterCode.Level, IsOptional = false)]
         public int Level { get; set; }
-        [DataMember(Code = (byte)0x1f, IsOptional = false)]
+        [DataMember(Code = (byte)GME_ParameterCode.Blind, IsOptional = false)]
         public long Blind { get; set; }
     }
 }

@@ -20,12 +20,12 @@ namespace GameProtocol.GME
             this.CodeRun = "GME7";
         }
     
-        [DataMember(Code = (byte)0x0b, IsOptional = false)]
+        [DataMember(Code = (byte)GME_ParameterCode.Username, IsOptional = false)]
         public string Username { get; set; }
         /// <summary>
         /// Position is a plain int, and this class puts no range check on it.
         /// </summary>
-        [DataMember(Code = (byte)0x0c, IsOptional = false)]
+        [DataMember(Code = (byte)GME_ParameterCode.Position, IsOptional = false)]
         public int Position { get; set; }
     }
 }

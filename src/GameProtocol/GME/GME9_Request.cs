@@ -20,7 +20,7 @@ namespace GameProtocol.GME
             this.CodeRun = "GME9";
         }
     
-        [DataMember(Code = (byte)0x0e, IsOptional = false)]
+        [DataMember(Code = (byte)GME_ParameterCode.TableId, IsOptional = false)]
         public string TableId { get; set; }
     }
 }
