@@ -20,9 +20,9 @@ namespace GameProtocol.LGI
             this.CodeRun = "LGI0";
         }
     
-        [DataMember(Code = (byte)0x0a, IsOptional = false)]
+        [DataMember(Code = (byte)LGI_ParameterCode.Username, IsOptional = false)]
         public string Username { get; set; }
-        [DataMember(Code = (byte)0x0b, IsOptional = false)]
+        [DataMember(Code = (byte)LGI_ParameterCode.Password, IsOptional = false)]
         public string Password { get; set; }
     }
 }

@@ -22,20 +22,20 @@ namespace GameProtocol.LGI
         [DataMember(Code = 12, IsOptional = false)]
         public string SessionId { get; set; }
 
-        [DataMember(Code = 29, IsOptional = false)]
+        [DataMember(Code = (byte)LGI_ParameterCode.DisplayName, IsOptional = false)]
         public string DisplayName { get; set; }
 
         /// <summary>
         /// The (byte) casts change nothing, because Code is a byte and the other constants here fit
         /// one without a cast.
         /// </summary>
-        [DataMember(Code = (byte)25, IsOptional = false)]
+        [DataMember(Code = (byte)LGI_ParameterCode.CashGold, IsOptional = false)]
         public long CashGold { get; set; }
 
-        [DataMember(Code = (byte)26, IsOptional = false)]
+        [DataMember(Code = (byte)LGI_ParameterCode.CashSilver, IsOptional = false)]
         public long CashSilver { get; set; }
 
-        [DataMember(Code = 14, IsOptional = false)]
+        [DataMember(Code = (byte)LGI_ParameterCode.MarkId, IsOptional = false)]
         public string MarkId { get; set; }
     }
 }

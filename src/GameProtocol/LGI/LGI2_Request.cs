@@ -20,17 +20,17 @@ namespace GameProtocol.LGI
             this.CodeRun = "LGI2";
         }
     
-        [DataMember(Code = (byte)0x0a, IsOptional = false)]
+        [DataMember(Code = (byte)LGI_ParameterCode.Username, IsOptional = false)]
         public string Username { get; set; }
-        [DataMember(Code = (byte)0x0b, IsOptional = false)]
+        [DataMember(Code = (byte)LGI_ParameterCode.Password, IsOptional = false)]
         public string Password { get; set; }
         /// <summary>
         /// Channel uses 0x13 here and in LGI5 and LGI6, so all three messages send it under the
         /// same key.
         /// </summary>
-        [DataMember(Code = (byte)0x13, IsOptional = false)]
+        [DataMember(Code = (byte)LGI_ParameterCode.Channel, IsOptional = false)]
         public string Channel { get; set; }
-        [DataMember(Code = (byte)0x14, IsOptional = false)]
+        [DataMember(Code = (byte)LGI_ParameterCode.Captcha, IsOptional = false)]
         public string Captcha { get; set; }
     }
 }

@@ -20,11 +20,11 @@ namespace GameProtocol.LGI
             this.CodeRun = "LGI3";
         }
     
-        [DataMember(Code = (byte)0x0a, IsOptional = false)]
+        [DataMember(Code = (byte)LGI_ParameterCode.Username, IsOptional = false)]
         public string Username { get; set; }
-        [DataMember(Code = (byte)0x0f, IsOptional = false)]
+        [DataMember(Code = (byte)LGI_ParameterCode.Platform, IsOptional = false)]
         public string Platform { get; set; }
-        [DataMember(Code = (byte)0x0c, IsOptional = false)]
+        [DataMember(Code = (byte)LGI_ParameterCode.Session, IsOptional = false)]
         public string Session { get; set; }
     }
 }

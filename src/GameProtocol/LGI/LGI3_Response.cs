@@ -20,26 +20,26 @@ namespace GameProtocol.LGI
             CodeRun = "LGI3";
         }
 
-        [DataMember(Code = 25, IsOptional = false)]
+        [DataMember(Code = (byte)LGI_ParameterCode.CashGold, IsOptional = false)]
         public long CashGold { get; set; }
 
-        [DataMember(Code = 26, IsOptional = false)]
+        [DataMember(Code = (byte)LGI_ParameterCode.CashSilver, IsOptional = false)]
         public long CashSilver { get; set; }
 
-        [DataMember(Code = 16, IsOptional = false)]
+        [DataMember(Code = (byte)LGI_ParameterCode.Avatar, IsOptional = false)]
         public string Avatar { get; set; }
 
 		/// <summary>
 		/// GameId and TableId use keys 17 and 18 here, not 13 and 14 as in the GME responses.
 		/// Session shares key 12 with SessionId in LGI0.
 		/// </summary>
-		[DataMember(Code = 17, IsOptional = false)]
+		[DataMember(Code = (byte)LGI_ParameterCode.GameId, IsOptional = false)]
         public string GameId { get; set; }
 
-		[DataMember(Code = 18, IsOptional = false)]
+		[DataMember(Code = (byte)LGI_ParameterCode.TableId, IsOptional = false)]
         public string TableId { get; set; }
         
-        [DataMember(Code = 12, IsOptional = false)]
+        [DataMember(Code = (byte)LGI_ParameterCode.Session, IsOptional = false)]
         public string Session { get; set; }
     }
 }

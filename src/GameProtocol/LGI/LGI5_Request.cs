@@ -20,11 +20,11 @@ namespace GameProtocol.LGI
             this.CodeRun = "LGI5";
         }
     
-        [DataMember(Code = (byte)0x1b, IsOptional = false)]
+        [DataMember(Code = (byte)LGI_ParameterCode.Token, IsOptional = false)]
         public string Token { get; set; }
-        [DataMember(Code = (byte)0x1c, IsOptional = false)]
+        [DataMember(Code = (byte)LGI_ParameterCode.Suggestion, IsOptional = false)]
         public string Suggestion { get; set; }
-        [DataMember(Code = (byte)0x13, IsOptional = false)]
+        [DataMember(Code = (byte)LGI_ParameterCode.Channel, IsOptional = false)]
         public string Channel { get; set; }
     }
 }

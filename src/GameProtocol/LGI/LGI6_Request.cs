@@ -20,15 +20,15 @@ namespace GameProtocol.LGI
             this.CodeRun = "LGI6";
         }
     
-        [DataMember(Code = (byte)0x13, IsOptional = false)]
+        [DataMember(Code = (byte)LGI_ParameterCode.Channel, IsOptional = false)]
         public string Channel { get; set; }
-        [DataMember(Code = (byte)0x15, IsOptional = false)]
+        [DataMember(Code = (byte)LGI_ParameterCode.Network, IsOptional = false)]
         public string Network { get; set; }
         /// <summary>
         /// Profile is the only field in these messages that is not a string or number, so Photon
         /// must be able to serialize its type for the request to be sent or read.
         /// </summary>
-        [DataMember(Code = (byte)0x16, IsOptional = false)]
+        [DataMember(Code = (byte)LGI_ParameterCode.Profile, IsOptional = false)]
         public Profile Profile { get; set; }
     }
 }

@@ -19,10 +19,10 @@ namespace GameProtocol.LGI
             CodeRun = "LGI6";
 		}
 
-        [DataMember(Code = 10, IsOptional = false)]
+        [DataMember(Code = (byte)LGI_ParameterCode.Username, IsOptional = false)]
         public string Username { get; set; }
 
-        [DataMember(Code = 11, IsOptional = false)]
+        [DataMember(Code = (byte)LGI_ParameterCode.Password, IsOptional = false)]
         public string Password { get; set; }
     }
 }

@@ -20,7 +20,7 @@ namespace GameProtocol.LGI
             CodeRun = "LGI9";
         }
 
-		[DataMember(Code = 23, IsOptional = false)]
+		[DataMember(Code = (byte)LGI_ParameterCode.CaptchaUrl, IsOptional = false)]
         public string CaptchaUrl { get; set; }
     }
 }

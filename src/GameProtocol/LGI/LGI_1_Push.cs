@@ -22,7 +22,7 @@ namespace GameProtocol.LGI
         [DataMember(Code = 10)]
         public string uname { get; set; }
 
-        [DataMember(Code = 24)]
+        [DataMember(Code = (byte)LGI_ParameterCode.Message)]
         public string Message { get; set; }
     }
 }
