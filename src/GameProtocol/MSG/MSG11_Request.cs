@@ -20,7 +20,7 @@ namespace GameProtocol.MSG
             this.CodeRun = "MSG11";
         }
     
-        [DataMember(Code = (byte)0x0a, IsOptional = false)]
+        [DataMember(Code = (byte)MSG_ParameterCode.SendMsg, IsOptional = false)]
         public string SendMsg { get; set; }
     }
 }

@@ -21,20 +21,20 @@ namespace GameProtocol.MSG
             CodeRun = "MSG-1";
         }
 
-        [DataMember(Code = 12, IsOptional = false)]
+        [DataMember(Code = (byte)MSG_ParameterCode.Message, IsOptional = false)]
         public string Message { get; set; }
 
         [DataMember(Code = 13, IsOptional = false)]
         public int TimeoutInSeconds { get; set; }
 
-        [DataMember(Code = 14, IsOptional = false)]
+        [DataMember(Code = (byte)MSG_ParameterCode.Type, IsOptional = false)]
         public int Type { get; set; }
 
         /// <summary>
         /// This is the only optional member of the message, so its key may be missing from the
         /// incoming dictionary.
         /// </summary>
-        [DataMember(Code = 15, IsOptional = true)]
+        [DataMember(Code = (byte)MSG_ParameterCode.Params, IsOptional = true)]
         public Param Params { get; set; }
 
         public class Param
