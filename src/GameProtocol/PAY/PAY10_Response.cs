@@ -19,7 +19,7 @@ namespace GameProtocol.PAY
         /// <summary>
         /// Request PAY 10
         /// </summary>
-        [DataMember(Code = 29, IsOptional = false)]
+        [DataMember(Code = (byte)PAY_ParameterCode.WebCashs, IsOptional = false)]
 		public WebCash[] WebCashs  { get; set; }
         public class WebCash
         {

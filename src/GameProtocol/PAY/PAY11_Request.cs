@@ -21,7 +21,7 @@ namespace GameProtocol.PAY
 		/// <summary>
 		/// Parameter key 32 is required, and a long holds amounts above int's 2,147,483,647 limit.
 		/// </summary>
-		[DataMember(Code=(byte)32 , IsOptional=false)]
+		[DataMember(Code=(byte)PAY_ParameterCode.CashGold , IsOptional=false)]
 		public long CashGold
 		{
 			get;set;

@@ -18,9 +18,9 @@ namespace GameProtocol.PAY
         /// <summary>
         /// Request PAY 11
         /// </summary>
-        [DataMember(Code = 32, IsOptional = false)]
+        [DataMember(Code = (byte)PAY_ParameterCode.CashGold, IsOptional = false)]
 		public long CashGold  { get; set; }
-		[DataMember(Code = 33, IsOptional = false)]
+		[DataMember(Code = (byte)PAY_ParameterCode.CashSilver, IsOptional = false)]
 		public long CashSilver  { get; set; }
 	}
 }

@@ -22,12 +22,12 @@ namespace GameProtocol.PAY
 		/// Keys 12 and 34 need only be unique within this message; other requests reuse key 12 for
 		/// different members.
 		/// </summary>
-		[DataMember(Code=(byte)12 , IsOptional=false)]
+		[DataMember(Code=(byte)PAY_ParameterCode.Id , IsOptional=false)]
 		public string Id
 		{
 			get;set;
 		}
-		[DataMember(Code=(byte)34 , IsOptional=false)]
+		[DataMember(Code=(byte)PAY_ParameterCode.PayType , IsOptional=false)]
 		public int PayType
 		{
 			get;set;

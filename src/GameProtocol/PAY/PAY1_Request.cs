@@ -23,7 +23,7 @@ namespace GameProtocol.PAY
 		    CodeRun = "PAY1";
 
 		}
-		[DataMember(Code=(byte)13 , IsOptional=false)]
+		[DataMember(Code=(byte)PAY_ParameterCode.Type , IsOptional=false)]
 		public int Type
 		{
 			get;set;

@@ -23,12 +23,12 @@ namespace GameProtocol.PAY
 		/// <summary>
 		/// Both members are marked non-optional, so senders must fill keys 12 and 13.
 		/// </summary>
-		[DataMember(Code=(byte)12 , IsOptional=false)]
+		[DataMember(Code=(byte)PAY_ParameterCode.Id , IsOptional=false)]
 		public string Id
 		{
 			get;set;
 		}
-		[DataMember(Code=(byte)13 , IsOptional=false)]
+		[DataMember(Code=(byte)PAY_ParameterCode.Type , IsOptional=false)]
 		public int Type
 		{
 			get;set;

@@ -21,15 +21,15 @@ namespace GameProtocol.PAY
         /// <summary>
         /// Request  PAY2
         /// </summary>
-        [DataMember(Code = 13, IsOptional = false)]
+        [DataMember(Code = (byte)PAY_ParameterCode.Type, IsOptional = false)]
 		public int Type  { get; set; }
-		[DataMember(Code = 14, IsOptional = false)]
+		[DataMember(Code = (byte)PAY_ParameterCode.Msg, IsOptional = false)]
 		public string Msg  { get; set; }
-		[DataMember(Code = 15, IsOptional = false)]
+		[DataMember(Code = (byte)PAY_ParameterCode.Serial, IsOptional = false)]
 		public int Serial  { get; set; }
-		[DataMember(Code = 17, IsOptional = false)]
+		[DataMember(Code = (byte)PAY_ParameterCode.StartNonce, IsOptional = false)]
 		public int StartNonce  { get; set; }
-		[DataMember(Code = 16, IsOptional = false)]
+		[DataMember(Code = (byte)PAY_ParameterCode.Packages, IsOptional = false)]
 		public Package[] Packages  { get; set; }
         public class Package
         {

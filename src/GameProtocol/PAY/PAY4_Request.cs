@@ -32,12 +32,12 @@ namespace GameProtocol.PAY
 		{
 			get;set;
 		}
-		[DataMember(Code=(byte)19 , IsOptional=false)]
+		[DataMember(Code=(byte)PAY_ParameterCode.CardNumber , IsOptional=false)]
 		public string CardNumber
 		{
 			get;set;
 		}
-		[DataMember(Code=(byte)31 , IsOptional=false)]
+		[DataMember(Code=(byte)PAY_ParameterCode.CashType , IsOptional=false)]
 		public int CashType
 		{
 			get;set;

@@ -23,17 +23,17 @@ namespace GameProtocol.PAY
 		/// Keys 20 and 21 carry the data and its signature as separate parameters; CashType reuses
 		/// key 31 as in PAY4 and PAY7.
 		/// </summary>
-		[DataMember(Code=(byte)20 , IsOptional=false)]
+		[DataMember(Code=(byte)PAY_ParameterCode.SignedData , IsOptional=false)]
 		public string SignedData
 		{
 			get;set;
 		}
-		[DataMember(Code=(byte)21 , IsOptional=false)]
+		[DataMember(Code=(byte)PAY_ParameterCode.Signature , IsOptional=false)]
 		public string Signature
 		{
 			get;set;
 		}
-		[DataMember(Code=(byte)31 , IsOptional=false)]
+		[DataMember(Code=(byte)PAY_ParameterCode.CashType , IsOptional=false)]
 		public int CashType
 		{
 			get;set;

@@ -23,17 +23,17 @@ namespace GameProtocol.PAY
 		/// Values are matched by key, not by declaration order, so key 25 coming before key 22 has
 		/// no effect.
 		/// </summary>
-		[DataMember(Code=(byte)25 , IsOptional=false)]
+		[DataMember(Code=(byte)PAY_ParameterCode.ProductId , IsOptional=false)]
 		public string ProductId
 		{
 			get;set;
 		}
-		[DataMember(Code=(byte)22 , IsOptional=false)]
+		[DataMember(Code=(byte)PAY_ParameterCode.ReceiptData , IsOptional=false)]
 		public string ReceiptData
 		{
 			get;set;
 		}
-		[DataMember(Code=(byte)23 , IsOptional=false)]
+		[DataMember(Code=(byte)PAY_ParameterCode.TransactionId , IsOptional=false)]
 		public string TransactionId
 		{
 			get;set;
@@ -41,17 +41,17 @@ namespace GameProtocol.PAY
 		/// <summary>
 		/// PurchaseDate travels as a string; nothing here parses or checks its format.
 		/// </summary>
-		[DataMember(Code=(byte)24 , IsOptional=false)]
+		[DataMember(Code=(byte)PAY_ParameterCode.PurchaseDate , IsOptional=false)]
 		public string PurchaseDate
 		{
 			get;set;
 		}
-		[DataMember(Code=(byte)26 , IsOptional=false)]
+		[DataMember(Code=(byte)PAY_ParameterCode.Quantity , IsOptional=false)]
 		public int Quantity
 		{
 			get;set;
 		}
-		[DataMember(Code=(byte)31 , IsOptional=false)]
+		[DataMember(Code=(byte)PAY_ParameterCode.CashType , IsOptional=false)]
 		public int CashType
 		{
 			get;set;

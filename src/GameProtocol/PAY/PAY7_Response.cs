@@ -18,11 +18,11 @@ namespace GameProtocol.PAY
         /// <summary>
         /// Request PAY 7
         /// </summary>
-        [DataMember(Code = 14, IsOptional = false)]
+        [DataMember(Code = (byte)PAY_ParameterCode.Msg, IsOptional = false)]
 		public string Msg  { get; set; }
-		[DataMember(Code = 32, IsOptional = false)]
+		[DataMember(Code = (byte)PAY_ParameterCode.CashGold, IsOptional = false)]
 		public long CashGold  { get; set; }
-		[DataMember(Code = 33, IsOptional = false)]
+		[DataMember(Code = (byte)PAY_ParameterCode.CashSilver, IsOptional = false)]
 		public long CashSilver  { get; set; }
 	}
 }
