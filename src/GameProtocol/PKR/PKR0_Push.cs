@@ -20,10 +20,10 @@ namespace GameProtocol.PKR
         /// <summary>
         /// Push PKR0
         /// </summary>
-        [DataMember(Code = 13, IsOptional = false)]
+        [DataMember(Code = (byte)PKR_ParameterCode.PlayerName, IsOptional = false)]
         public string PlayerName { get; set; }
 
-        [DataMember(Code = 15, IsOptional = false)]
+        [DataMember(Code = (byte)PKR_ParameterCode.Cashin, IsOptional = false)]
         public long Cashin { get; set; }
     }
 }

@@ -21,7 +21,7 @@ namespace GameProtocol.PKR
 		/// <summary>
 		/// Key 15 also names Seri in PAY4, since keys are scoped to each message.
 		/// </summary>
-		[DataMember(Code=(byte)15 , IsOptional=false)]
+		[DataMember(Code=(byte)PKR_ParameterCode.Cashin , IsOptional=false)]
 		public long Cashin
 		{
 			get;set;

@@ -16,7 +16,7 @@ namespace GameProtocol.PKR
             CodeRun = "PKR0";
         }
 
-        [DataMember(Code = 15, IsOptional = false)]
+        [DataMember(Code = (byte)PKR_ParameterCode.Cashin, IsOptional = false)]
         public long Cashin { get; set; }
     }
 }

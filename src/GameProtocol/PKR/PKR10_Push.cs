@@ -85,7 +85,7 @@ namespace GameProtocol.PKR
             }
         }
 
-        [DataMember(Code = 14, IsOptional =false)]
+        [DataMember(Code = (byte)PKR_ParameterCode.ResultPlayers, IsOptional =false)]
         public PlayerResult[] ResultPlayers {get;set;}
 	}
 }

@@ -33,7 +33,7 @@ namespace GameProtocol.PKR
         /// Code 14 is the byte key for this array in the parameter dictionary, and IsOptional =
         /// false marks it as required.
         /// </summary>
-        [DataMember(Code = 14, IsOptional = false)]
+        [DataMember(Code = (byte)PKR_ParameterCode.ResultPlayers, IsOptional = false)]
         public PlayerResult[] ResultPlayers { set; get; }
 
         /// <summary>

@@ -17,22 +17,22 @@ namespace GameProtocol.PKR
             CodeRun = "PKR13";
         }
 
-        [DataMember(Code = 22, IsOptional = false)]
+        [DataMember(Code = (byte)PKR_ParameterCode.Cash, IsOptional = false)]
         public long Cash { set; get; }
 
-        [DataMember(Code = 15, IsOptional = false)]
+        [DataMember(Code = (byte)PKR_ParameterCode.Cashin, IsOptional = false)]
         public long Cashin { set; get; }
 
         /// <summary>
         /// The limits use codes 35 and 36, and nothing in this class keeps Cashin between them.
         /// </summary>
-        [DataMember(Code = 35, IsOptional = false)]
+        [DataMember(Code = (byte)PKR_ParameterCode.MinCashin, IsOptional = false)]
         public long MinCashin { set; get; }
 
-        [DataMember(Code = 36, IsOptional = false)]
+        [DataMember(Code = (byte)PKR_ParameterCode.MaxCashin, IsOptional = false)]
         public long MaxCashin { set; get; }
 
-        [DataMember(Code = 53, IsOptional = false)]
+        [DataMember(Code = (byte)PKR_ParameterCode.Message, IsOptional = false)]
         public string Message { set; get; }
     }
 }

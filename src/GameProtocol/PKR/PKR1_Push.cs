@@ -28,10 +28,10 @@ namespace GameProtocol.PKR
         /// Code 16 keys the Players array. PKR2_Push and PKR4_Push use the same key for their own,
         /// different Player types.
         /// </summary>
-        [DataMember(Code = 16, IsOptional = false)]
+        [DataMember(Code = (byte)PKR_ParameterCode.Players, IsOptional = false)]
         public Player[] Players { set; get; }
 
-        [DataMember(Code = 17, IsOptional = false)]
+        [DataMember(Code = (byte)PKR_ParameterCode.Dealer, IsOptional = false)]
         public string Dealer { set; get; }
 
         /// <summary>
@@ -41,7 +41,7 @@ namespace GameProtocol.PKR
         public int DealerCard { set; get; }
 
 
-        [DataMember(Code = 53, IsOptional = false)]
+        [DataMember(Code = (byte)PKR_ParameterCode.Message, IsOptional = false)]
         public string Message { set; get; }
 
         /// <summary>

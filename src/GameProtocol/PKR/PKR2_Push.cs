@@ -29,26 +29,26 @@ namespace GameProtocol.PKR
         /// Code 16 holds this file's own Player type, not the PKR1 or PKR4 one, so each message
         /// must be read with its own class.
         /// </summary>
-        [DataMember(Code = 16, IsOptional = false)]
+        [DataMember(Code = (byte)PKR_ParameterCode.Players, IsOptional = false)]
         public Player[] Players { set; get; }
 
-        [DataMember(Code = 17, IsOptional = false)]
+        [DataMember(Code = (byte)PKR_ParameterCode.Dealer, IsOptional = false)]
         public string Dealer { set; get; }
 
         /// <summary>
         /// SmallBlind and BigBlind are strings under keys 33 and 34, the same keys PKR4_Push uses
         /// for them.
         /// </summary>
-        [DataMember(Code = 33, IsOptional = false)]
+        [DataMember(Code = (byte)PKR_ParameterCode.SmallBlind, IsOptional = false)]
         public string SmallBlind { set; get; }
 
-        [DataMember(Code = 34, IsOptional = false)]
+        [DataMember(Code = (byte)PKR_ParameterCode.BigBlind, IsOptional = false)]
         public string BigBlind { set; get; }
 
         /// <summary>
         /// Code 11 keys NextPlayer here and in every other message of this set that carries it.
         /// </summary>
-        [DataMember(Code = 11, IsOptional = false)]
+        [DataMember(Code = (byte)PKR_ParameterCode.NextPlayer, IsOptional = false)]
         public string NextPlayer { set; get; }
 
         /// <summary>

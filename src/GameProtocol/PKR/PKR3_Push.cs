@@ -21,25 +21,25 @@ namespace GameProtocol.PKR
         public PKR3_Push(Dictionary<byte, object> dict) : base(dict) {
             CodeRun = "PKR3";
         }
-        [DataMember(Code = 13, IsOptional = false)]
+        [DataMember(Code = (byte)PKR_ParameterCode.PlayerName, IsOptional = false)]
         public string  PlayerName{ set; get; }
 
-        [DataMember(Code = 19, IsOptional = false)]
+        [DataMember(Code = (byte)PKR_ParameterCode.CashBet, IsOptional = false)]
         public long CashBet { set; get; }
 
-        [DataMember(Code = 20, IsOptional = false)]
+        [DataMember(Code = (byte)PKR_ParameterCode.CashStraddle, IsOptional = false)]
         public long CashStraddle { set; get; }
 
-        [DataMember(Code = 15, IsOptional = false)]
+        [DataMember(Code = (byte)PKR_ParameterCode.Cashin, IsOptional = false)]
         public long Cashin { set; get; }
 
-        [DataMember(Code = 11, IsOptional = false)]
+        [DataMember(Code = (byte)PKR_ParameterCode.NextPlayer, IsOptional = false)]
         public string NextPlayer { set; get; }
 
-        [DataMember(Code = 24, IsOptional = false)]
+        [DataMember(Code = (byte)PKR_ParameterCode.ActionId, IsOptional = false)]
         public int ActionId { set; get; }
 
-        [DataMember(Code = 25, IsOptional = false)]
+        [DataMember(Code = (byte)PKR_ParameterCode.ActionName, IsOptional = false)]
         public string ActionName { set; get; }  
     }
 
@@ -58,31 +58,31 @@ namespace GameProtocol.PKR
             CodeRun = "PKR3";
         }
 
-        [DataMember(Code = 19, IsOptional = false)]
+        [DataMember(Code = (byte)PKR_ParameterCode.CashBet, IsOptional = false)]
         public long CashBet { set; get; }
 
-        [DataMember(Code = 20, IsOptional = false)]
+        [DataMember(Code = (byte)PKR_ParameterCode.CashStraddle, IsOptional = false)]
         public long CashStraddle { set; get; }
 
-        [DataMember(Code = 22, IsOptional = false)]
+        [DataMember(Code = (byte)PKR_ParameterCode.Cash, IsOptional = false)]
         public long Cash { set; get; }
 
-        [DataMember(Code = 15, IsOptional = false)]
+        [DataMember(Code = (byte)PKR_ParameterCode.Cashin, IsOptional = false)]
         public long Cashin { set; get; }
 
-        [DataMember(Code = 11, IsOptional = false)]
+        [DataMember(Code = (byte)PKR_ParameterCode.NextPlayer, IsOptional = false)]
         public string NextPlayer { set; get; }
 
-        [DataMember(Code = 24, IsOptional = false)]
+        [DataMember(Code = (byte)PKR_ParameterCode.ActionId, IsOptional = false)]
         public int ActionId { set; get; }
 
-        [DataMember(Code = 25, IsOptional = false)]
+        [DataMember(Code = (byte)PKR_ParameterCode.ActionName, IsOptional = false)]
         public string ActionName { set; get; }
 
         /// <summary>
         /// Code 21 is also used for IsUserAction in PKR6_Response.
         /// </summary>
-        [DataMember(Code = 21, IsOptional = false)]
+        [DataMember(Code = (byte)PKR_ParameterCode.IsUserAction, IsOptional = false)]
         public bool IsUserAction { set; get; }
 
         /// <summary>

@@ -22,12 +22,12 @@ namespace GameProtocol.PKR
 
 
 		//Cash Straddle
-		[DataMember(Code = (byte) 20, IsOptional = false)] 
+		[DataMember(Code = (byte)PKR_ParameterCode.CashStraddle, IsOptional = false)] 
 		public Int64 CashStraddle { get; set; }
 		/// <summary>
 		/// Code 21 carries the same flag in PKR6.
 		/// </summary>
-		[DataMember(Code = (byte) 21, IsOptional = false)] 
+		[DataMember(Code = (byte)PKR_ParameterCode.IsUserAction, IsOptional = false)] 
 		public bool IsUserAction { get; set; }
 	}
 }

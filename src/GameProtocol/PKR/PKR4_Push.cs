@@ -28,56 +28,56 @@ namespace GameProtocol.PKR
         /// Gets or sets the round name.
         /// </summary>
         /// <value>The round name.</value>
-        [DataMember(Code = 23, IsOptional = false)]
+        [DataMember(Code = (byte)PKR_ParameterCode.RoundName, IsOptional = false)]
         public string RoundName { set; get; }
 
         /// <summary>
         /// Gets or sets the dealer.
         /// </summary>
         /// <value>The dealer.</value>
-        [DataMember(Code = 17, IsOptional = false)]
+        [DataMember(Code = (byte)PKR_ParameterCode.Dealer, IsOptional = false)]
         public string Dealer { set; get; }
 
         /// <summary>
         /// Gets or sets the small blind.
         /// </summary>
         /// <value>The small blind.</value>
-        [DataMember(Code = 33, IsOptional = false)]
+        [DataMember(Code = (byte)PKR_ParameterCode.SmallBlind, IsOptional = false)]
         public string SmallBlind { set; get; }
 
         /// <summary>
         /// Gets or sets the big blind.
         /// </summary>
         /// <value>The big blind.</value>
-        [DataMember(Code = 34, IsOptional = false)]
+        [DataMember(Code = (byte)PKR_ParameterCode.BigBlind, IsOptional = false)]
         public string BigBlind { set; get; }
 
         /// <summary>
         /// Gets or sets the straddle.
         /// </summary>
         /// <value>The straddle.</value>
-        [DataMember(Code = 60, IsOptional = false)]
+        [DataMember(Code = (byte)PKR_ParameterCode.Straddle, IsOptional = false)]
         public string Straddle { set; get; }
 
         /// <summary>
         /// Gets or sets the re straddle.
         /// </summary>
         /// <value>The re straddle.</value>
-        [DataMember(Code = 61, IsOptional = false)]
+        [DataMember(Code = (byte)PKR_ParameterCode.ReStraddle, IsOptional = false)]
         public string ReStraddle { set; get; }
 
         /// <summary>
         /// Gets or sets the players.
         /// </summary>
         /// <value>The players.</value>
-        [DataMember(Code = 16, IsOptional = false)]
+        [DataMember(Code = (byte)PKR_ParameterCode.Players, IsOptional = false)]
         public Player[] Players { set; get; }
 
         /// <summary>
         /// Gets or sets the name of the next player.
         /// </summary>
         /// <value>The name of the next player.</value>
-        [DataMember(Code = 11, IsOptional = false)]
+        [DataMember(Code = (byte)PKR_ParameterCode.NextPlayer, IsOptional = false)]
         public string NextPlayer { set; get; }
 
         /// <summary>

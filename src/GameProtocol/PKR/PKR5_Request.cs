@@ -23,7 +23,7 @@ namespace GameProtocol.PKR
 		}
 
         //Cash Bet
-        [DataMember(Code = (byte)19, IsOptional = false)]
+        [DataMember(Code = (byte)PKR_ParameterCode.CashBet, IsOptional = false)]
         public Int64 CashBet { get; set; }
 	}
 }

@@ -17,34 +17,34 @@ namespace GameProtocol.PKR
         public PKR5_Response(Dictionary<byte, object> data) : base(data) {
             CodeRun = "PKR5";
         }
-        [DataMember(Code = 19, IsOptional = false)]
+        [DataMember(Code = (byte)PKR_ParameterCode.CashBet, IsOptional = false)]
         public long CashBet { set; get; }
 
-        [DataMember(Code = 22, IsOptional = false)]
+        [DataMember(Code = (byte)PKR_ParameterCode.Cash, IsOptional = false)]
         public long Cash { set; get; }
 
-        [DataMember(Code = 15, IsOptional = false)]
+        [DataMember(Code = (byte)PKR_ParameterCode.Cashin, IsOptional = false)]
         public long Cashin { set; get; }
 
-        [DataMember(Code = 24, IsOptional = false)]
+        [DataMember(Code = (byte)PKR_ParameterCode.ActionId, IsOptional = false)]
         public int ActionId { set; get; }
 
-        [DataMember(Code = 25, IsOptional = false)]
+        [DataMember(Code = (byte)PKR_ParameterCode.ActionName, IsOptional = false)]
         public string ActionName { set; get; }
 
         /// <summary>
         /// IsEndRound uses code 26, the same key PKR6_Push and PKR6_Response use for it.
         /// </summary>
-        [DataMember(Code = 26, IsOptional = false)]
+        [DataMember(Code = (byte)PKR_ParameterCode.IsEndRound, IsOptional = false)]
         public bool IsEndRound { set; get; }
 
-        [DataMember(Code = 11, IsOptional = false)]
+        [DataMember(Code = (byte)PKR_ParameterCode.NextPlayer, IsOptional = false)]
         public string NextPlayer { set; get; }
 
         /// <summary>
         /// CenterCash is an array of longs under code 27, the same key the PKR6 messages use.
         /// </summary>
-        [DataMember(Code = 27, IsOptional = false)]
+        [DataMember(Code = (byte)PKR_ParameterCode.CenterCash, IsOptional = false)]
         public long[] CenterCash { set; get; }      
    }
 }

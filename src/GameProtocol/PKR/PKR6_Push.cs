@@ -22,28 +22,28 @@ namespace GameProtocol.PKR
         /// <summary>
         /// PlayerName uses code 13, as in PKR3_Push.
         /// </summary>
-        [DataMember(Code = 13, IsOptional = false)]
+        [DataMember(Code = (byte)PKR_ParameterCode.PlayerName, IsOptional = false)]
         public string PlayerName { set; get; }
 
-        [DataMember(Code = 24, IsOptional = false)]
+        [DataMember(Code = (byte)PKR_ParameterCode.ActionId, IsOptional = false)]
         public int ActionId { set; get; }
 
-        [DataMember(Code = 25, IsOptional = false)]
+        [DataMember(Code = (byte)PKR_ParameterCode.ActionName, IsOptional = false)]
         public string ActionName { set; get; }
 
-        [DataMember(Code = 26, IsOptional = false)]
+        [DataMember(Code = (byte)PKR_ParameterCode.IsEndRound, IsOptional = false)]
         public bool IsEndRound { set; get; }
 
-        [DataMember(Code = 11, IsOptional = false)]
+        [DataMember(Code = (byte)PKR_ParameterCode.NextPlayer, IsOptional = false)]
         public string NextPlayer { set; get; }
 
-        [DataMember(Code = 27, IsOptional = false)]
+        [DataMember(Code = (byte)PKR_ParameterCode.CenterCash, IsOptional = false)]
         public long[] CenterCash { set; get; }
 
         /// <summary>
         /// Raisable uses code 59, which no other message in this set uses.
         /// </summary>
-        [DataMember(Code = 59, IsOptional = false)]
+        [DataMember(Code = (byte)PKR_ParameterCode.Raisable, IsOptional = false)]
         public bool Raisable { set; get; }       
     }
 
@@ -61,25 +61,25 @@ namespace GameProtocol.PKR
         public PKR6_Response(Dictionary<byte, object> data) : base(data) {
             CodeRun = "PKR6";
         }
-        [DataMember(Code = 24, IsOptional = false)]
+        [DataMember(Code = (byte)PKR_ParameterCode.ActionId, IsOptional = false)]
         public int ActionId { set; get; }
 
-        [DataMember(Code = 25, IsOptional = false)]
+        [DataMember(Code = (byte)PKR_ParameterCode.ActionName, IsOptional = false)]
         public string ActionName { set; get; }
 
-        [DataMember(Code = 26, IsOptional = false)]
+        [DataMember(Code = (byte)PKR_ParameterCode.IsEndRound, IsOptional = false)]
         public bool IsEndRound { set; get; }
 
-        [DataMember(Code = 11, IsOptional = false)]
+        [DataMember(Code = (byte)PKR_ParameterCode.NextPlayer, IsOptional = false)]
         public string NextPlayer { set; get; }
 
-        [DataMember(Code = 27, IsOptional = false)]
+        [DataMember(Code = (byte)PKR_ParameterCode.CenterCash, IsOptional = false)]
         public long[] CenterCash { set; get; }
 
         /// <summary>
         /// IsUserAction shares code 21 with PKR3_Response.
         /// </summary>
-        [DataMember(Code = 21, IsOptional = false)]
+        [DataMember(Code = (byte)PKR_ParameterCode.IsUserAction, IsOptional = false)]
         public bool IsUserAction { set; get; }     
     }
 }

@@ -18,7 +18,7 @@ namespace GameProtocol.PKR
 			CodeRun = "PKR6";
 		}
 
-        [DataMember(Code = (byte)21, IsOptional = false)]
+        [DataMember(Code = (byte)PKR_ParameterCode.IsUserAction, IsOptional = false)]
         public bool IsUserAction { get; set; }
 	}
 }

@@ -21,13 +21,13 @@ namespace GameProtocol.PKR
   /// </summary>
   public class PKR7_Push : MessageBase
   {
-    [DataMember(Code = 16)]
+    [DataMember(Code = (byte)PKR_ParameterCode.Players)]
     public Player[] Players { get; set; }
-    [DataMember(Code = 28)]
+    [DataMember(Code = (byte)PKR_ParameterCode.Layers)]
     public Layer[] Layers { get; set; }
-    [DataMember(Code = 27)]
+    [DataMember(Code = (byte)PKR_ParameterCode.CenterCash)]
     public long[] CenterCash { get; set; }
-    [DataMember(Code = 29)]
+    [DataMember(Code = (byte)PKR_ParameterCode.History)]
     public int[] History { get; set; }
 
     public PKR7_Push() { CodeRun = "PKR7"; }

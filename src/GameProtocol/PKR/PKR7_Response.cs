@@ -13,7 +13,7 @@ namespace GameProtocol.PKR
 {
   public class PKR7_Response : ResponseBase
   {
-    [DataMember(Code = 16)]
+    [DataMember(Code = (byte)PKR_ParameterCode.Players)]
     public Player[] Players { get; set; }
 
     public PKR7_Response() { CodeRun = "PKR7"; }

@@ -10,7 +10,7 @@ namespace GameProtocol.PKR
 {
   public class PKR8_Push : MessageBase
   {
-    [DataMember(Code = 16)]
+    [DataMember(Code = (byte)PKR_ParameterCode.Players)]
     public PKR7_Push.Player[] Players { get; set; }
 
     public PKR8_Push() { CodeRun = "PKR8"; }

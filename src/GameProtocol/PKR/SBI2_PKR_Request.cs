@@ -14,14 +14,14 @@ namespace GameProtocol.PKR
             CodeRun = "SBI_PKR2";
         }
 
-        [Photon.SocketServer.Rpc.DataMember(Code = (byte)55, IsOptional = false)]
+        [Photon.SocketServer.Rpc.DataMember(Code = (byte)PKR_ParameterCode.GameId, IsOptional = false)]
         public string GameId
         {
             get;
             set;
         }
 
-        [Photon.SocketServer.Rpc.DataMember(Code = (byte)56, IsOptional = false)]
+        [Photon.SocketServer.Rpc.DataMember(Code = (byte)PKR_ParameterCode.TableId, IsOptional = false)]
         public string TableId
         {
             get;
@@ -38,7 +38,7 @@ namespace GameProtocol.PKR
             set;
         }
 
-        [Photon.SocketServer.Rpc.DataMember(Code = (byte)62, IsOptional = false)]
+        [Photon.SocketServer.Rpc.DataMember(Code = (byte)PKR_ParameterCode.Password, IsOptional = false)]
         public string Password
         {
             get;

@@ -12,32 +12,32 @@ namespace GameProtocol.PKR
 {
   public class SBI2_PKR_Response : ResponseBase
   {
-    [DataMember(Code = 32)]
+    [DataMember(Code = (byte)PKR_ParameterCode.CashType)]
     public int CashType { get; set; }
 
-    [DataMember(Code = 33)]
+    [DataMember(Code = (byte)PKR_ParameterCode.SmallBlind)]
     public long SmallBlind { get; set; }
 
     [DataMember(Code = 34)]
     public long Blind { get; set; }
 
-    [DataMember(Code = 35)]
+    [DataMember(Code = (byte)PKR_ParameterCode.MinCashin)]
     public long MinCashin { get; set; }
 
-    [DataMember(Code = 36)]
+    [DataMember(Code = (byte)PKR_ParameterCode.MaxCashin)]
     public long MaxCashin { get; set; }
 
     /// <summary>
     /// Times is declared before Tip even though its code, 38, is higher. Members are matched by
     /// code, not by the order they are declared in.
     /// </summary>
-    [DataMember(Code = 38)]
+    [DataMember(Code = (byte)PKR_ParameterCode.Times)]
     public Time Times { get; set; }
 
-    [DataMember(Code = 37)]
+    [DataMember(Code = (byte)PKR_ParameterCode.Tip)]
     public long Tip { get; set; }
 
-    [DataMember(Code = 39)]
+    [DataMember(Code = (byte)PKR_ParameterCode.SlotCount)]
     public int SlotCount { get; set; }
 
     public class Time

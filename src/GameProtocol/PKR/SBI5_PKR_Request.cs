@@ -17,28 +17,28 @@ namespace GameProtocol.PKR
         /// <summary>
         /// Keys 55 and 56 match GameId and TableId in SBI2_PKR_Request.
         /// </summary>
-        [Photon.SocketServer.Rpc.DataMember(Code = (byte)55, IsOptional = false)]
+        [Photon.SocketServer.Rpc.DataMember(Code = (byte)PKR_ParameterCode.GameId, IsOptional = false)]
         public string GameId
         {
             get;
             set;
         }
 
-        [Photon.SocketServer.Rpc.DataMember(Code = (byte)56, IsOptional = false)]
+        [Photon.SocketServer.Rpc.DataMember(Code = (byte)PKR_ParameterCode.TableId, IsOptional = false)]
         public string TableId
         {
             get;
             set;
         }
 
-        [Photon.SocketServer.Rpc.DataMember(Code = (byte)57, IsOptional = false)]
+        [Photon.SocketServer.Rpc.DataMember(Code = (byte)PKR_ParameterCode.Position, IsOptional = false)]
         public int Position
         {
             get;
             set;
         }
 
-        [Photon.SocketServer.Rpc.DataMember(Code = (byte)58, IsOptional = false)]
+        [Photon.SocketServer.Rpc.DataMember(Code = (byte)PKR_ParameterCode.JType, IsOptional = false)]
         public int JType
         {
             get;

@@ -15,31 +15,31 @@ namespace GameProtocol.PKR
 {
   public class SBI5_PKR_Response : ResponseBase
   {
-    [DataMember(Code = 35)]
+    [DataMember(Code = (byte)PKR_ParameterCode.MinCashin)]
     public long MinCashin { get; set; }
 
-    [DataMember(Code = 40)]
+    [DataMember(Code = (byte)PKR_ParameterCode.TableState)]
     public int TableState { get; set; }
 
     [DataMember(Code = 41)]
     public User UserObj { get; set; }
 
-    [DataMember(Code = 16)]
+    [DataMember(Code = (byte)PKR_ParameterCode.Players)]
     public Player[] Players { get; set; }
 
     [DataMember(Code = 19)]
     public long[] CurrentBet { get; set; }
 
-    [DataMember(Code = 54)]
+    [DataMember(Code = (byte)PKR_ParameterCode.TablePot)]
     public long[] TablePot { get; set; }
 
-    [DataMember(Code = 46)]
+    [DataMember(Code = (byte)PKR_ParameterCode.CenterCards)]
     public int[] CenterCards { get; set; }
 
-    [DataMember(Code = 47)]
+    [DataMember(Code = (byte)PKR_ParameterCode.Master)]
     public string Master { get; set; }
 
-    [DataMember(Code = 17)]
+    [DataMember(Code = (byte)PKR_ParameterCode.Dealer)]
     public string Dealer { get; set; }
 
     [DataMember(Code = 11)]
@@ -49,19 +49,19 @@ namespace GameProtocol.PKR
     /// IsOptional marks this member and the four after it as ones the message may leave out, unlike
     /// every member above them.
     /// </summary>
-    [DataMember(Code = 42, IsOptional = true)]
+    [DataMember(Code = (byte)PKR_ParameterCode.TimeRemain, IsOptional = true)]
     public int TimeRemain { get; set; }
 
-    [DataMember(Code = 29, IsOptional = true)]
+    [DataMember(Code = (byte)PKR_ParameterCode.History, IsOptional = true)]
     public int[] History { get; set; }
 
-    [DataMember(Code = 43, IsOptional = true)]
+    [DataMember(Code = (byte)PKR_ParameterCode.Jackpot, IsOptional = true)]
     public bool Jackpot { get; set; }
 
-    [DataMember(Code = 44, IsOptional = true)]
+    [DataMember(Code = (byte)PKR_ParameterCode.TotalPot, IsOptional = true)]
     public long TotalPot { get; set; }
 
-    [DataMember(Code = 45, IsOptional = true)]
+    [DataMember(Code = (byte)PKR_ParameterCode.PotRotate, IsOptional = true)]
     public float PotRotate { get; set; }
 
     public class User
