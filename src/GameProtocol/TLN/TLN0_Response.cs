@@ -28,31 +28,31 @@ namespace GameProtocol.TLN
 		/// Shares codes 10 to 18 with the TLN0_Push members of the same names. This form lacks
 		/// PlayerName (21) and SuggestCards (22).
 		/// </summary>
-		[DataMember(Code = 10, IsOptional = false)]
+		[DataMember(Code = (byte)TLN_ParameterCode.Cards, IsOptional = false)]
 		public int[] Cards {get;set;}
 		
-		[DataMember(Code = 11, IsOptional = false)]
+		[DataMember(Code = (byte)TLN_ParameterCode.End, IsOptional = false)]
 		public bool End {get;set;}
 		
 		[DataMember(Code = 12, IsOptional = false)]
 		public string NextPlayerName {get;set;}
 		
-		[DataMember(Code = 13, IsOptional = false)]
+		[DataMember(Code = (byte)TLN_ParameterCode.Type, IsOptional = false)]
 		public int Type {get;set;}
 		
-		[DataMember(Code = 14, IsOptional = false)]
+		[DataMember(Code = (byte)TLN_ParameterCode.Earn, IsOptional = false)]
 		public long Earn {get;set;}
 		
-		[DataMember(Code = 15, IsOptional = false)]
+		[DataMember(Code = (byte)TLN_ParameterCode.PlayerPay, IsOptional = false)]
 		public string PlayerPay {get;set;}
 		
-		[DataMember(Code = 16, IsOptional = false)]
+		[DataMember(Code = (byte)TLN_ParameterCode.Order, IsOptional = false)]
 		public int Order {get;set;}
 		
-		[DataMember(Code = 17, IsOptional = false)]
+		[DataMember(Code = (byte)TLN_ParameterCode.ThuaCong, IsOptional = false)]
 		public string[] ThuaCong {get;set;}
 		
-		[DataMember(Code = 18, IsOptional = false)]
+		[DataMember(Code = (byte)TLN_ParameterCode.NewRound, IsOptional = false)]
 		public bool NewRound {get;set;}
 
 

@@ -102,7 +102,7 @@ namespace GameProtocol.TLN
 
 
 		
-		[DataMember(Code = 23, IsOptional = false)]
+		[DataMember(Code = (byte)TLN_ParameterCode.ResultPlayers, IsOptional = false)]
 		public PlayerResult[] ResultPlayers {get;set;}
 
 	}

@@ -24,16 +24,16 @@ namespace GameProtocol.TLN
 
 
 		
-		[DataMember(Code = 21, IsOptional = false)]
+		[DataMember(Code = (byte)TLN_ParameterCode.PlayerName, IsOptional = false)]
 		public string PlayerName {get;set;}
 		
-		[DataMember(Code = 12, IsOptional = false)]
+		[DataMember(Code = (byte)TLN_ParameterCode.NextPlayer, IsOptional = false)]
 		public string NextPlayer {get;set;}
 		
-		[DataMember(Code = 18, IsOptional = false)]
+		[DataMember(Code = (byte)TLN_ParameterCode.NewRound, IsOptional = false)]
 		public bool NewRound {get;set;}
 
-		[DataMember(Code = 22, IsOptional = false)]
+		[DataMember(Code = (byte)TLN_ParameterCode.SuggestCards, IsOptional = false)]
 		public int[][] SuggestCards {get;set;}
 
 	}

@@ -24,10 +24,10 @@ namespace GameProtocol.TLN
 
 
 		
-		[DataMember(Code = 12, IsOptional = false)]
+		[DataMember(Code = (byte)TLN_ParameterCode.NextPlayer, IsOptional = false)]
 		public string NextPlayer {get;set;}
 		
-		[DataMember(Code = 18, IsOptional = false)]
+		[DataMember(Code = (byte)TLN_ParameterCode.NewRound, IsOptional = false)]
 		public bool NewRound {get;set;}
 
 	}

@@ -23,7 +23,7 @@ namespace GameProtocol.TLN
 		}
 
 		
-		[DataMember(Code = 10, IsOptional = false)]
+		[DataMember(Code = (byte)TLN_ParameterCode.Cards, IsOptional = false)]
 		public int[] Cards {get;set;}
 
 

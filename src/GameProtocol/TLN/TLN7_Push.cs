@@ -95,7 +95,7 @@ namespace GameProtocol.TLN
 
 
 		
-		[DataMember(Code = 19, IsOptional = false)]
+		[DataMember(Code = (byte)TLN_ParameterCode.WinPlayers, IsOptional = false)]
 		public PlayerWin[] WinPlayers {get;set;}
 
 	}

@@ -88,7 +88,7 @@ namespace GameProtocol.TLN
 		/// <summary>
 		/// Despite the plural name, this holds a single PlayerUpdate, not an array.
 		/// </summary>
-		[DataMember(Code = 20, IsOptional = false)]
+		[DataMember(Code = (byte)TLN_ParameterCode.UpdatePlayers, IsOptional = false)]
 		public PlayerUpdate UpdatePlayers {get;set;}
 
 

@@ -29,7 +29,7 @@ namespace GameProtocol.TLN
         /// <summary>
         /// Marked as not optional, so a card array must be present under code 10.
         /// </summary>
-        [DataMember(Code = (byte)(10), IsOptional = false)]
+        [DataMember(Code = (byte)TLN_ParameterCode.Cards, IsOptional = false)]
         public int[] Cards { get; set; }
     }
 
