@@ -27,56 +27,56 @@ namespace GameProtocol.UDT
         }
 
         //Version
-        [DataMember(Code = (byte)10, IsOptional = false)]
+        [DataMember(Code = (byte)UDT_ParameterCode.Version, IsOptional = false)]
         public string Version { get; set; }
 
         //Platform
-        [DataMember(Code = (byte)11, IsOptional = false)]
+        [DataMember(Code = (byte)UDT_ParameterCode.Platform, IsOptional = false)]
         public string Platform { get; set; }
 
         //DeviceName
-        [DataMember(Code = (byte)12, IsOptional = false)]
+        [DataMember(Code = (byte)UDT_ParameterCode.DeviceName, IsOptional = false)]
         public string DeviceName { get; set; }
 
         //Channel
-        [DataMember(Code = (byte)13, IsOptional = false)]
+        [DataMember(Code = (byte)UDT_ParameterCode.Channel, IsOptional = false)]
         public string Channel { get; set; }
 
         //MacAddr
-        [DataMember(Code = (byte)14, IsOptional = false)]
+        [DataMember(Code = (byte)UDT_ParameterCode.MacAddr, IsOptional = false)]
         public string MacAddr { get; set; }
 
         //Language
-        [DataMember(Code = (byte)15, IsOptional = false)]
+        [DataMember(Code = (byte)UDT_ParameterCode.Language, IsOptional = false)]
         public string Language { get; set; }
 
         //Imei
-        [DataMember(Code = (byte)16, IsOptional = false)]
+        [DataMember(Code = (byte)UDT_ParameterCode.Imei, IsOptional = false)]
         public string Imei { get; set; }
 
         //Cell
-        [DataMember(Code = (byte)17, IsOptional = false)]
+        [DataMember(Code = (byte)UDT_ParameterCode.CellId, IsOptional = false)]
         public string CellId { get; set; }
 
         //Mcc
-        [DataMember(Code = (byte)19, IsOptional = false)]
+        [DataMember(Code = (byte)UDT_ParameterCode.Mcc, IsOptional = false)]
         public string Mcc { get; set; }
 
         //Mnc
-        [DataMember(Code = (byte)18, IsOptional = false)]
+        [DataMember(Code = (byte)UDT_ParameterCode.Mnc, IsOptional = false)]
         public string Mnc { get; set; }
 
         //Lac
-        [DataMember(Code = (byte)20, IsOptional = false)]
+        [DataMember(Code = (byte)UDT_ParameterCode.Lac, IsOptional = false)]
         public string Lac { get; set; }
 
-        [DataMember(Code = (byte)30, IsOptional = false)]
+        [DataMember(Code = (byte)UDT_ParameterCode.Utm_Medium, IsOptional = false)]
         public string Utm_Medium { get; set; }
 
-        [DataMember(Code = (byte)31, IsOptional = false)]
+        [DataMember(Code = (byte)UDT_ParameterCode.Utm_Term, IsOptional = false)]
         public string Utm_Term { get; set; }
 
-        [DataMember(Code = (byte)33, IsOptional = false)]
+        [DataMember(Code = (byte)UDT_ParameterCode.Utm_Content, IsOptional = false)]
         public string Utm_Content { get; set; }
 
         /// <summary>
@@ -84,7 +84,7 @@ namespace GameProtocol.UDT
         /// just as Mnc uses 18 and Mcc uses 19 above, so changing a code changes the key the value
         /// is sent under.
         /// </summary>
-        [DataMember(Code = (byte)32, IsOptional = false)]
+        [DataMember(Code = (byte)UDT_ParameterCode.Utm_Campaign, IsOptional = false)]
         public string Utm_Campaign { get; set; }
     }
 
