@@ -585,6 +585,7 @@ namespace Game.Tests
                 Assert.Equal(new[] { "Nạp thẻ bị lỗi" }, ask("  Nạp thẻ bị lỗi ").Chats.Select(c => c.Content));
                 Assert.Equal("A question can be at most 500 characters long", ask(new string('x', 501)).ErrorMsg);
                 MSG11_Response second = ask("Mã thẻ 123");
+                Assert.Equal("MSG11", second.CodeRun);
                 Assert.Equal(new[] { "Nạp thẻ bị lỗi", "Mã thẻ 123" }, second.Chats.Select(c => c.Content));
                 Assert.All(second.Chats, c => Assert.Equal("support01", c.Username));
                 Assert.Equal(new[] { "Hỗ trợ: đã nhận câu hỏi #1", "Hỗ trợ: đã nhận câu hỏi #2" }, account.Mails.Select(m => m.Title.Substring(22)));

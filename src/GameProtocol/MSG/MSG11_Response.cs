@@ -1,6 +1,6 @@
 /*
- * Response carrying an array of Chat records under required key 11. The parameterless constructor
- * sets CodeRun to MSG11 and the data constructor sets it to MSG0.
+ * Response carrying an array of Chat records under required key 11. Both constructors set CodeRun
+ * to MSG11.
  */
 using Photon.SocketServer.Rpc;
 using System.Collections.Generic;
@@ -16,7 +16,7 @@ namespace GameProtocol.MSG
         }
         public MSG11_Response(Dictionary<byte, object> data) : base(data)
         {
-            CodeRun = "MSG0";
+            CodeRun = "MSG11";
         }
 
         [DataMember(Code = 11, IsOptional = false)]
