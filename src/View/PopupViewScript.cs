@@ -46,11 +46,11 @@ namespace View
         {
             is_show = false;
 
-            UIEventListener.Get(OKButton).onClick += OnOkClick;
-            UIEventListener.Get(CancelButton).onClick += OnCancelClick;
-
             UIEventListener.Get(OKButton).onClick += ClosePopup;
             UIEventListener.Get(CancelButton).onClick += ClosePopup;
+
+            UIEventListener.Get(OKButton).onClick += OnOkClick;
+            UIEventListener.Get(CancelButton).onClick += OnCancelClick;
 
             RegisterUpdater(ShowMessage);
             RegisterUpdater(ShowFullMessage);
@@ -227,6 +227,10 @@ namespace View
             OKButton.transform.GetChild(0).GetComponent<UILabel>().text = LangHelper.GetText(ok_key);
             CancelButton.transform.GetChild(0).GetComponent<UILabel>().text = LangHelper.GetText(cancel_key);
             //END DATA
+            System.Collections.Generic.Dictionary<string, object> data = 
+                new System.Collections.Generic.Dictionary<string, object>();
+            data.Add("message", string.Empty);
+            ShowFullMessage(data);
         }
 
         /// <summary>
@@ -298,8 +302,9 @@ namespace View
         {
             if (onokclick != null)
             {
-                onokclick();
+                OnButtonClick callback = onokclick;
                 onokclick = null;
+                callback();
             }
         }
 
@@ -307,8 +312,9 @@ namespace View
         {
             if (oncancelclick != null)
             {
-                oncancelclick();
+                OnButtonClick callback = oncancelclick;
                 oncancelclick = null;
+                callback();
             }
         }
 

@@ -10,7 +10,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The money formats the labels show and the view's updater dispatch.
+    /// The money formats the labels show, the view's updater dispatch and the popup's buttons.
     /// </summary>
     public class RulesTests
     {
@@ -88,6 +88,23 @@ namespace Game.Tests
             Assert.True(secondEnd.IsEnded);
             Object.Destroy(view.gameObject);
             player.RunFrame();
+        }
+
+        [Fact]
+        public void AnOkThatOpensTheNextPopupLeavesItOpenWithItsOwnButtons()
+        {
+            // As the splash's failed version check asks at once whether to retry.
+            PlayerHost player = World.Player;
+            PopupViewScript popup = PopupViewScript.GetInstance();
+            bool retried = false;
+            popup.ShowAlertPopup("Checking Version Fail", () => popup.ShowFullPopup("Do you want to retry?", () => retried = true), "ok_default", 10);
+            player.RunFor(0.5);
+            World.Run("click PopupPrefab(Clone)/OKButton");
+            player.RunFor(0.5);
+            Assert.Contains("Do you want to retry?", World.Run("show PopupPrefab(Clone)/Content"));
+            Assert.Equal(1f, popup.PopupPanel.alpha);
+            World.Run("click PopupPrefab(Clone)/OKButton");
+            Assert.True(retried);
         }
     }
 }
