@@ -65,7 +65,7 @@ public class SumaryViewScript : MonoBehaviour
         {
             for (int i = 0; i < result.Length; i++)
             {
-                int itemHeight = 0;
+                int itemHeight = 50;
 
                 bool _isWon = result[i].Cash >= 0;
 
