@@ -568,20 +568,30 @@ namespace View
                 request.ContentLength = fileToSend.Length;
                 var responseText = string.Empty;
 
-                using (Stream requestStream = request.GetRequestStream())
+                try
                 {
-                    requestStream.Write(fileToSend, 0, fileToSend.Length);
-                    requestStream.Close();
-                }
-
-                using (HttpWebResponse response = (HttpWebResponse) request.GetResponse())
-                {
-                    using (StreamReader reader = new StreamReader(response.GetResponseStream(), Encoding.ASCII))
+                    using (Stream requestStream = request.GetRequestStream())
                     {
-                        responseText = reader.ReadToEnd();
+                        requestStream.Write(fileToSend, 0, fileToSend.Length);
+                        requestStream.Close();
                     }
 
-                    Debug.LogError("Response " + responseText);
+                    using (HttpWebResponse response = (HttpWebResponse) request.GetResponse())
+                    {
+                        using (StreamReader reader = new StreamReader(response.GetResponseStream(), Encoding.ASCII))
+                        {
+                            responseText = reader.ReadToEnd();
+                        }
+
+                        Debug.LogError("Response " + responseText);
+                    }
+                }
+                catch (WebException)
+                {
+                    PopupViewScript.GetInstance()
+                        .ShowAlertPopup(LangHelper.GetText("changeavatarerr"), null, "ok_default", 1, string.Empty, -1);
+                    end.OnEnd(this);
+                    yield break;
                 }
 
 

@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Net.Http;
+using System.Reflection;
 using GameProtocol.ACC;
 using GameProtocol.FRI;
 using GameProtocol.LGI;
@@ -188,6 +190,19 @@ namespace Game.Tests
                     Assert.True(World.RunUntil(() => account.Avatar != before && Count("ACC3") == uploads + 1));
                     Assert.StartsWith(photos, account.Avatar);
                 }
+
+                // The web host refuses the upload: the error shows, and the avatar stays.
+                WebServer web = (WebServer)typeof(GameServer).GetField("web", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(World.Server);
+                var routes = (Dictionary<string, Func<HttpListenerRequest, byte[]>>)typeof(WebServer).GetField("routes", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(web);
+                Func<HttpListenerRequest, byte[]> served = routes["photos"];
+                string kept = account.Avatar;
+                web.Route("photos", request => null);
+                World.Run("call ProfileViewScript.ClickCamera");
+                World.Run("call ProfileViewScript.OnClickOpentAlbum");
+                bool refused = World.RunUntil(() => Popup().Contains(LangHelper.GetText("changeavatarerr")));
+                web.Route("photos", served);
+                Assert.True(refused);
+                Assert.Equal(kept, account.Avatar);
             }
             finally
             {
